@@ -1,0 +1,386 @@
+using DevExpress.XtraReports.UI;
+using melvinix;
+using MelvinixCore;
+using MelvinixDataLib;
+using System;
+using System.Collections.Generic;
+
+namespace SolriTec.Classes
+{
+    public static class Receipts
+    {
+        /// <summary>
+        /// Prints a saved invoice as a retail slip. Every failure is swallowed, so callers cannot
+        /// tell whether anything printed.
+        /// </summary>
+        public static void PrintReceipt(string InvoiceNumber,double AmoutTendered, double Change, bool FromPayment)
+        {
+            #region Retail Receipt
+
+            try
+            {
+                InvoiceHeader oInvoice = new InvoiceHeader();
+                List<InvoiceLine> oLines = new List<InvoiceLine>();
+
+                oInvoice = CustomerInvoice.GetInvoiceHeader(InvoiceNumber);
+                // TransactionClosed is set only on this in-memory header, for display. Nothing in
+                // this method saves it.
+                if (FromPayment)
+                {
+                    //Close Invoice TransactionClosed
+                    oInvoice.TransactionClosed = true;
+                }
+                oLines = CustomerInvoice.GetInvoiceLines(InvoiceNumber);
+
+                GenPrinting.ReportParameters oRP = new GenPrinting.ReportParameters();
+                oRP = GenPrinting.GetReportParameters(false);
+
+                TermsCond oTnC = new TermsCond();
+                oTnC = GenPrinting.GetTandC("RECEIPT");
+
+                Reports.rptReceipt rptReceipt = new Reports.rptReceipt();
+
+                // Each binding source name must match a data member the report layout binds to.
+                rptReceipt.bsHeader.DataSource = oInvoice;
+                rptReceipt.bsLines.DataSource = oLines;
+                rptReceipt.bsReportParameters.DataSource = oRP;
+                rptReceipt.bsTerms.DataSource = oTnC;
+
+
+                // Report parameters are set by position: 0 is the amount tendered and 1 is the
+                // change. Changing their order in the report designer would change what prints
+                // here.
+                rptReceipt.Parameters[0].Value = AmoutTendered;
+                rptReceipt.Parameters[1].Value = Change;
+
+                
+
+                // The printer status is compared as text to "Online". Any other status, including
+                // an unknown printer, shows the message and skips printing.
+                if (PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserRecieptPrinter(PubClass.PUserName)).ToString() == "Online")
+                {
+                    rptReceipt.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
+                    // The report is disposed only after a successful print. On the offline branch
+                    // it is left undisposed.
+                    rptReceipt.Dispose();
+                }
+                else
+                {
+                    DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                }
+
+                //Mark Invoice As printed
+                CustomerInvoice.UpdateInvoicePrinted(InvoiceNumber);
+            }
+            catch (Exception)
+            {
+
+            }
+           
+
+            #endregion
+        }
+
+        /// <summary>
+        /// Same as PrintReceipt, but the lines are supplied by the caller rather than read from the
+        /// database. The invoice is never marked printed.
+        /// </summary>
+        public static void PrintReceiptUnSaved(string InvoiceNumber, double AmoutTendered, double Change, List<InvoiceLine> ILines,bool FromPayment)
+        {
+            #region Retail Receipt
+
+            try
+            {
+                InvoiceHeader oInvoice = new InvoiceHeader();
+                List<InvoiceLine> oLines = new List<InvoiceLine>();
+
+                oInvoice = CustomerInvoice.GetInvoiceHeader(InvoiceNumber);
+                if (FromPayment)
+                {
+                    //Close Invoice TransactionClosed
+                    oInvoice.TransactionClosed = true;
+                }
+                oLines = ILines;
+
+                GenPrinting.ReportParameters oRP = new GenPrinting.ReportParameters();
+                oRP = GenPrinting.GetReportParameters(false);
+
+                TermsCond oTnC = new TermsCond();
+                oTnC = GenPrinting.GetTandC("RECEIPT");
+
+                Reports.rptReceipt rptReceipt = new Reports.rptReceipt();
+
+                rptReceipt.bsHeader.DataSource = oInvoice;
+                rptReceipt.bsLines.DataSource = oLines;
+                rptReceipt.bsReportParameters.DataSource = oRP;
+                rptReceipt.bsTerms.DataSource = oTnC;
+
+
+                rptReceipt.Parameters[0].Value = AmoutTendered;
+                rptReceipt.Parameters[1].Value = Change;
+
+
+                if (PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserRecieptPrinter(PubClass.PUserName)).ToString() == "Online")
+                {
+                    rptReceipt.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
+                    rptReceipt.Dispose();
+                }
+                else
+                {
+                    DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+
+            #endregion
+        }
+
+        /// <summary>
+        /// Prints an account payment slip. The balance is read at print time, so it reflects
+        /// whatever has already been posted. Parameters: 0 is the amount, 1 is the receipt number,
+        /// 2 is the balance.
+        /// </summary>
+        public static void PrintPayment(string CustomerNumber, string ReceiptNumber, double AmoutTendered)
+        {
+            #region Print Payment
+
+            try
+            {
+                GenPrinting.ReportCustomer rptCust = new GenPrinting.ReportCustomer();
+                rptCust = GenPrinting.GetReportCustomer(CustomerNumber);
+
+                // If the customer is not found, the slip still prints, with empty customer fields.
+                double CurrentBalance = CustomerStatement.GetCurrentBalance(CustomerNumber);
+
+
+                GenPrinting.ReportParameters oRP = new GenPrinting.ReportParameters();
+                oRP = GenPrinting.GetReportParameters(false);
+
+                TermsCond oTnC = new TermsCond();
+                oTnC = GenPrinting.GetTandC("RECEIPT");
+
+                Reports.rptReceiptCustPayment rptCustPayment = new Reports.rptReceiptCustPayment();
+
+                rptCustPayment.bsCustomer.DataSource = rptCust;
+                rptCustPayment.bsReportParameters.DataSource = oRP;
+                rptCustPayment.bsTerms.DataSource = oTnC;
+
+                rptCustPayment.Parameters[0].Value = AmoutTendered;
+                rptCustPayment.Parameters[1].Value = ReceiptNumber;
+                rptCustPayment.Parameters[2].Value = CurrentBalance;
+
+
+                if (PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserRecieptPrinter(PubClass.PUserName)).ToString() == "Online")
+                {
+                    rptCustPayment.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
+                    rptCustPayment.Dispose();
+                }
+                else
+                {
+                    DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+            #endregion
+        }
+
+        /// <summary>
+        /// Prints an invoice charged to an account and adds the current statement balance as
+        /// parameter 2. The customer is passed separately from the invoice, and nothing here checks
+        /// that they match.
+        /// </summary>
+        public static void PrintAccountReceipt(string InvoiceNumber, string CustomerNumber, double AmoutTendered, double Change)
+        {
+
+            #region Retail Receipt
+
+            try
+            {
+                InvoiceHeader oInvoice = new InvoiceHeader();
+                List<InvoiceLine> oLines = new List<InvoiceLine>();
+
+                oInvoice = CustomerInvoice.GetInvoiceHeader(InvoiceNumber);
+
+                oLines = CustomerInvoice.GetInvoiceLines(InvoiceNumber);
+
+                //Lets get statement balance
+                double CurrentBalance = CustomerStatement.GetCurrentBalance(CustomerNumber);
+
+                GenPrinting.ReportParameters oRP = new GenPrinting.ReportParameters();
+                oRP = GenPrinting.GetReportParameters(false);
+
+                TermsCond oTnC = new TermsCond();
+                oTnC = GenPrinting.GetTandC("RECEIPT");
+
+                Reports.rptReceiptAccount rptReceipt = new Reports.rptReceiptAccount();
+
+                rptReceipt.bsHeader.DataSource = oInvoice;
+                rptReceipt.bsLines.DataSource = oLines;
+                rptReceipt.bsReportParameters.DataSource = oRP;
+                rptReceipt.bsTerms.DataSource = oTnC;
+
+
+                rptReceipt.Parameters[0].Value = AmoutTendered;
+                rptReceipt.Parameters[1].Value = Change;
+                rptReceipt.Parameters[2].Value = CurrentBalance;
+                
+
+                if (PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserRecieptPrinter(PubClass.PUserName)).ToString() == "Online")
+                {
+                    rptReceipt.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
+                    rptReceipt.Dispose();
+                }
+                else
+                {
+                    DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                }
+
+                //Mark Invoice As printed
+                CustomerInvoice.UpdateInvoicePrinted(InvoiceNumber);
+            }
+            catch (Exception)
+            {
+
+            }
+
+            #endregion
+        }
+
+
+        /// <summary>
+        /// A loan instalment slip. IsReprint only changes the title. Parameter order is: amount,
+        /// change, receipt number, application id as text, method, date.
+        /// </summary>
+        public static void PrintPeerFinPaymentReceipt(string CustomerNumber, int LoanApplicationID,
+            double AmoutTendered, double Change, string PaymentMethod, string ReceiptNumber, DateTime PaymentDate,bool IsReprint)
+        {
+            try { 
+                GenPrinting.ReportParameters oRP = new GenPrinting.ReportParameters();
+                oRP = GenPrinting.GetReportParameters(false);
+
+                GenPrinting.ReportCustomer rptCust = new GenPrinting.ReportCustomer();
+                rptCust = GenPrinting.GetReportCustomer(CustomerNumber);
+
+                SolriTec.Reports.rptReceiptPeerFin rptCustPayment = new Reports.rptReceiptPeerFin();
+
+                rptCustPayment.bsReportParameters.DataSource = oRP;
+                rptCustPayment.bsCustomer.DataSource = rptCust;
+
+                rptCustPayment.lblInvoiceType.Text = IsReprint ? "PeerFin Payment Receipt - Copy" : "PeerFin Payment Receipt";
+
+
+                //Parameters
+                rptCustPayment.Parameters[0].Value = AmoutTendered;
+                rptCustPayment.Parameters[1].Value = Change;  
+                rptCustPayment.Parameters[2].Value = ReceiptNumber;
+                rptCustPayment.Parameters[3].Value = LoanApplicationID.ToString();
+                rptCustPayment.Parameters[4].Value = PaymentMethod;
+                rptCustPayment.Parameters[5].Value = PaymentDate;
+              
+
+                if (PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserRecieptPrinter(PubClass.PUserName)).ToString() == "Online")
+                {
+                    rptCustPayment.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
+                    rptCustPayment.Dispose();
+                }
+                else
+                {
+                    DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+
+        /// <summary>
+        /// A lay-by instalment slip with the same parameter order as the loan slip, except that the
+        /// agreement number is used in place of the application id.
+        /// </summary>
+        public static void PrintLayByPaymentReceipt(string CustomerNumber, string AgreementNumber,
+            double AmoutTendered, double Change, string PaymentMethod, string ReceiptNumber, DateTime PaymentDate,bool IsReprint)
+        {
+            try
+            {
+                GenPrinting.ReportParameters oRP = new GenPrinting.ReportParameters();
+                oRP = GenPrinting.GetReportParameters(false);
+
+                GenPrinting.ReportCustomer rptCust = new GenPrinting.ReportCustomer();
+                rptCust = GenPrinting.GetReportCustomer(CustomerNumber);
+
+                SolriTec.Reports.rptReceiptLayBy rptCustPayment = new Reports.rptReceiptLayBy();
+
+                rptCustPayment.bsReportParameters.DataSource = oRP;
+                rptCustPayment.bsCustomer.DataSource = rptCust;
+
+                rptCustPayment.lblInvoiceType.Text = IsReprint ? "LayBy Payment Receipt - Copy" : "LayBy Payment Receipt";
+
+                //Parameters
+                rptCustPayment.Parameters[0].Value = AmoutTendered;
+                rptCustPayment.Parameters[1].Value = Change;
+                rptCustPayment.Parameters[2].Value = ReceiptNumber;
+                rptCustPayment.Parameters[3].Value = AgreementNumber;
+                rptCustPayment.Parameters[4].Value = PaymentMethod;
+                rptCustPayment.Parameters[5].Value = PaymentDate;
+
+
+                if (PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserRecieptPrinter(PubClass.PUserName)).ToString() == "Online")
+                {
+                    rptCustPayment.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
+                    rptCustPayment.Dispose();
+                }
+                else
+                {
+                    DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+
+        /// <summary>
+        /// Prints the loyalty balance data exactly as it is passed in. A null BD is bound without
+        /// any check.
+        /// </summary>
+        public static void PrintLoyaltyPointReceipt(MelvinixMyBonus.LoadTransactionsService.BalanceData BD, string CardNumber)
+        {
+            try
+            {
+                GenPrinting.ReportParameters oRP = new GenPrinting.ReportParameters();
+                oRP = GenPrinting.GetReportParameters(false);
+
+                SolriTec.Reports.rptReceiptMyBonus rptCustPayment = new Reports.rptReceiptMyBonus();
+
+                rptCustPayment.bsReportParameters.DataSource = oRP;
+                rptCustPayment.bsBalanceData.DataSource = BD;
+
+                rptCustPayment.Parameters[0].Value = CardNumber;
+
+                if (PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserRecieptPrinter(PubClass.PUserName)).ToString() == "Online")
+                {
+                    rptCustPayment.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
+                    rptCustPayment.Dispose();
+                }
+                else
+                {
+                    DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+    }
+}
