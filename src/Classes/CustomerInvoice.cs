@@ -851,7 +851,7 @@ namespace SolriTec.Classes
                 string MailMessage = string.Empty;
                 SmtpClient oSmtp = new SmtpClient();
 
-                string MailFrom = Users.GetUserEmail(PubClass.PUserName);
+                string MailFrom = UserInfo.GetUserEmail(PubClass.PUserName);
 
                 // The branded path calls an async void method without waiting, so this method
                 // returns before the HTML body is built or the mail is sent, and that method's
@@ -1449,6 +1449,25 @@ namespace SolriTec.Classes
                 // GETDATE() runs on the server, so the delivery date follows the server's clock
                 // rather than the workstation's.
                 FC.ExecuteCommand("UPDATE InvoiceHeader SET DNPrinted = 1, Reference = {0} , DeliveryDate = GETDATE() WHERE InvoiceNumber = {1}", DNNumber, InvoiceNumber);
+            }
+        }
+
+        /// <summary>
+        /// Turns the invoice's logo upright before it is exported: a picture from a camera or
+        /// phone keeps its orientation in an EXIF tag (0x0112) that the report does not apply, so
+        /// the image is rotated or flipped as the tag says, and the tag is removed.
+        /// </summary>
+        public static void RotateImage(rptCustInvoice TheReport)
+        {
+            System.Drawing.Image Logo = (TheReport.bsReportParameters.DataSource as GenPrinting.ReportParameters)?.Logo;
+            if (Logo != null && Logo.PropertyIdList.Contains(0x0112))
+            {
+                System.Drawing.RotateFlipType[] Turns = { System.Drawing.RotateFlipType.RotateNoneFlipNone, System.Drawing.RotateFlipType.RotateNoneFlipX,
+                    System.Drawing.RotateFlipType.Rotate180FlipNone, System.Drawing.RotateFlipType.Rotate180FlipX, System.Drawing.RotateFlipType.Rotate90FlipX,
+                    System.Drawing.RotateFlipType.Rotate90FlipNone, System.Drawing.RotateFlipType.Rotate270FlipX, System.Drawing.RotateFlipType.Rotate270FlipNone };
+                int Orientation = Logo.GetPropertyItem(0x0112).Value[0];
+                Logo.RotateFlip(Turns[Math.Max(1, Math.Min(8, Orientation)) - 1]);
+                Logo.RemovePropertyItem(0x0112);
             }
         }
     }

@@ -546,28 +546,28 @@ namespace SolriTec.Classes
         /// </summary>
         public class CStatement
         {
-            public DateTime JournalDate { get; set; }
+            public DateTime? JournalDate { get; set; }
             public string Reference { get; set; }
             public string Description { get; set; }
-            public double Debit { get; set; }
-            public double Credit { get; set; }
+            public double? Debit { get; set; }
+            public double? Credit { get; set; }
             /// <summary>
             /// Balance holds the journal's stored running balance, except in the B/F row, where it
             /// is the computed opening balance.
             /// </summary>
-            public double Balance { get; set; }
+            public double? Balance { get; set; }
         }
         /// <summary>
         /// CStatement plus Reason, filled only by GetStatementByDateLedger.
         /// </summary>
         public class CStatementLedger
         {
-            public DateTime JournalDate { get; set; }
+            public DateTime? JournalDate { get; set; }
             public string Reference { get; set; }
             public string Description { get; set; }
-            public double Debit { get; set; }
-            public double Credit { get; set; }
-            public double Balance { get; set; }
+            public double? Debit { get; set; }
+            public double? Credit { get; set; }
+            public double? Balance { get; set; }
             public string Reason { get; set; }
         }
 
@@ -753,11 +753,11 @@ namespace SolriTec.Classes
 
 
 
-                SolriTec.GenPrinting.ReportParameters RP = new SolriTec.GenPrinting.ReportParameters();
-                RP = SolriTec.GenPrinting.GetReportParameters(false);
+                SolriTec.Classes.GenPrinting.ReportParameters RP = new SolriTec.Classes.GenPrinting.ReportParameters();
+                RP = SolriTec.Classes.GenPrinting.GetReportParameters(false);
 
-                SolriTec.GenPrinting.ReportCustomer CR = new SolriTec.GenPrinting.ReportCustomer();
-                CR = SolriTec.GenPrinting.GetReportCustomer(CustNumber);
+                SolriTec.Classes.GenPrinting.ReportCustomer CR = new SolriTec.Classes.GenPrinting.ReportCustomer();
+                CR = SolriTec.Classes.GenPrinting.GetReportCustomer(CustNumber);
 
 
                 SolriTec.Reports.rptCustStatement Report = new SolriTec.Reports.rptCustStatement();
@@ -819,11 +819,11 @@ namespace SolriTec.Classes
                 CStatements = GetLegalStatement(CustNumber, STP);
 
 
-                SolriTec.GenPrinting.ReportParameters RP = new SolriTec.GenPrinting.ReportParameters();
-                RP = SolriTec.GenPrinting.GetReportParameters(false);
+                SolriTec.Classes.GenPrinting.ReportParameters RP = new SolriTec.Classes.GenPrinting.ReportParameters();
+                RP = SolriTec.Classes.GenPrinting.GetReportParameters(false);
 
-                SolriTec.GenPrinting.ReportCustomer CR = new SolriTec.GenPrinting.ReportCustomer();
-                CR = SolriTec.GenPrinting.GetReportCustomer(CustNumber);
+                SolriTec.Classes.GenPrinting.ReportCustomer CR = new SolriTec.Classes.GenPrinting.ReportCustomer();
+                CR = SolriTec.Classes.GenPrinting.GetReportCustomer(CustNumber);
 
 
                 SolriTec.Reports.rptCustStatement Report = new SolriTec.Reports.rptCustStatement();
@@ -884,11 +884,11 @@ namespace SolriTec.Classes
                 CA = GetCustAgeing(CustNumber, IncludeCredits, ByDate, DateFrom, DateTo);
 
 
-                SolriTec.GenPrinting.ReportParameters RP = new SolriTec.GenPrinting.ReportParameters();
-                RP = SolriTec.GenPrinting.GetReportParameters(false);
+                SolriTec.Classes.GenPrinting.ReportParameters RP = new SolriTec.Classes.GenPrinting.ReportParameters();
+                RP = SolriTec.Classes.GenPrinting.GetReportParameters(false);
 
-                SolriTec.GenPrinting.ReportCustomer CR = new SolriTec.GenPrinting.ReportCustomer();
-                CR = SolriTec.GenPrinting.GetReportCustomer(CustNumber);
+                SolriTec.Classes.GenPrinting.ReportCustomer CR = new SolriTec.Classes.GenPrinting.ReportCustomer();
+                CR = SolriTec.Classes.GenPrinting.GetReportCustomer(CustNumber);
 
 
                 SolriTec.Reports.rptCustStatement Report = new SolriTec.Reports.rptCustStatement();
@@ -923,7 +923,7 @@ namespace SolriTec.Classes
         /// only if every step completes and the helper leaves ErrorMessage empty; any exception
         /// leaves it false.
         /// </summary>
-        public static void EMailStatementDirect(string CustNumber, string MailFromAddress, string ToAddress, string Body, StatementPeriod STP, bool ByDate, DateTime DateFrom, DateTime DateTo, SolriTec.GenPrinting.ReportParameters RP, bool IsConsStatement, out bool Success, bool IncludeCredits = false)
+        public static void EMailStatementDirect(string CustNumber, string MailFromAddress, string ToAddress, string Body, StatementPeriod STP, bool ByDate, DateTime DateFrom, DateTime DateTo, SolriTec.Classes.GenPrinting.ReportParameters RP, bool IsConsStatement, out bool Success, bool IncludeCredits = false)
         {
             Success = false;
 
@@ -943,8 +943,8 @@ namespace SolriTec.Classes
                 CA = GetCustAgeing(CustNumber, IncludeCredits, ByDate, DateFrom, DateTo);
 
 
-                SolriTec.GenPrinting.ReportCustomer CR = new SolriTec.GenPrinting.ReportCustomer();
-                CR = SolriTec.GenPrinting.GetReportCustomer(CustNumber);
+                SolriTec.Classes.GenPrinting.ReportCustomer CR = new SolriTec.Classes.GenPrinting.ReportCustomer();
+                CR = SolriTec.Classes.GenPrinting.GetReportCustomer(CustNumber);
 
 
                 SolriTec.Reports.rptCustStatement Report = new SolriTec.Reports.rptCustStatement();
@@ -1028,8 +1028,8 @@ namespace SolriTec.Classes
                 CA = GetCustAgeing(CustNumber, false, false, DateTime.Now, DateTime.Now);
 
 
-                SolriTec.GenPrinting.ReportParameters RP = new SolriTec.GenPrinting.ReportParameters();
-                RP = SolriTec.GenPrinting.GetReportParameters(false);
+                SolriTec.Classes.GenPrinting.ReportParameters RP = new SolriTec.Classes.GenPrinting.ReportParameters();
+                RP = SolriTec.Classes.GenPrinting.GetReportParameters(false);
 
                 
                 TermsCond TC = new TermsCond();
@@ -1157,11 +1157,11 @@ namespace SolriTec.Classes
                 CStatements = GetLegalStatement(CustNumber, STP);
 
 
-                SolriTec.GenPrinting.ReportParameters RP = new SolriTec.GenPrinting.ReportParameters();
-                RP = SolriTec.GenPrinting.GetReportParameters(false);
+                SolriTec.Classes.GenPrinting.ReportParameters RP = new SolriTec.Classes.GenPrinting.ReportParameters();
+                RP = SolriTec.Classes.GenPrinting.GetReportParameters(false);
 
-                SolriTec.GenPrinting.ReportCustomer CR = new SolriTec.GenPrinting.ReportCustomer();
-                CR = SolriTec.GenPrinting.GetReportCustomer(CustNumber);
+                SolriTec.Classes.GenPrinting.ReportCustomer CR = new SolriTec.Classes.GenPrinting.ReportCustomer();
+                CR = SolriTec.Classes.GenPrinting.GetReportCustomer(CustNumber);
 
 
                 SolriTec.Reports.rptCustStatement Report = new SolriTec.Reports.rptCustStatement();
@@ -1198,7 +1198,7 @@ namespace SolriTec.Classes
         /// If loading fails, the exception is swallowed and a report with whatever sources were
         /// already bound is returned.
         /// </summary>
-        public static SolriTec.Reports.rptCustStatement CreateStatementReport(string CustNumber, StatementPeriod STP, bool ByDate, DateTime DateFrom, DateTime DateTo, CustAgeing ThisAgeing, SolriTec.GenPrinting.ReportParameters RP, TermsCond TC, bool IsConsStatement)
+        public static SolriTec.Reports.rptCustStatement CreateStatementReport(string CustNumber, StatementPeriod STP, bool ByDate, DateTime DateFrom, DateTime DateTo, CustAgeing ThisAgeing, SolriTec.Classes.GenPrinting.ReportParameters RP, TermsCond TC, bool IsConsStatement)
         {
             SolriTec.Reports.rptCustStatement Report = new SolriTec.Reports.rptCustStatement();
 
@@ -1210,8 +1210,8 @@ namespace SolriTec.Classes
 
 
 
-               SolriTec.GenPrinting.ReportCustomer CR = new SolriTec.GenPrinting.ReportCustomer();
-                CR = SolriTec.GenPrinting.GetReportCustomer(CustNumber);
+               SolriTec.Classes.GenPrinting.ReportCustomer CR = new SolriTec.Classes.GenPrinting.ReportCustomer();
+                CR = SolriTec.Classes.GenPrinting.GetReportCustomer(CustNumber);
 
 
 
@@ -1245,8 +1245,8 @@ namespace SolriTec.Classes
                 CA = GetCustAgeing(CustNumber, IncludeCredits, false, DateTime.Now, DateTime.Now);
 
 
-                SolriTec.GenPrinting.ReportParameters RP = new SolriTec.GenPrinting.ReportParameters();
-                RP = SolriTec.GenPrinting.GetReportParameters(false);
+                SolriTec.Classes.GenPrinting.ReportParameters RP = new SolriTec.Classes.GenPrinting.ReportParameters();
+                RP = SolriTec.Classes.GenPrinting.GetReportParameters(false);
 
                 TermsCond TC = new TermsCond();
                 TC = GenPrinting.GetTandC("INVOICE");
@@ -1341,8 +1341,8 @@ namespace SolriTec.Classes
                 CA = GetCustAgeing(CustNumber, IncludeCredits, false, DateTime.Now, DateTime.Now);
 
 
-                SolriTec.GenPrinting.ReportParameters RP = new SolriTec.GenPrinting.ReportParameters();
-                RP = SolriTec.GenPrinting.GetReportParameters(false);
+                SolriTec.Classes.GenPrinting.ReportParameters RP = new SolriTec.Classes.GenPrinting.ReportParameters();
+                RP = SolriTec.Classes.GenPrinting.GetReportParameters(false);
 
                 TermsCond TC = new TermsCond();
                 TC = GenPrinting.GetTandC("INVOICE");
@@ -1393,7 +1393,7 @@ namespace SolriTec.Classes
         /// statement period, while STPInvoice separately sets how far back invoices go. Success
         /// follows the same rule as EMailStatementDirect.
         /// </summary>
-        public static void EMailStatementWithInvoicesStatement(string CustNumber, string MailFromAddress, string ToAddress, string Body, StatementPeriod STP, StatementPeriod STPInvoice, bool ByDate, DateTime DateFrom, DateTime DateTo, SolriTec.GenPrinting.ReportParameters RP, bool IsConsStatement, out bool Success, bool IncludeCredits = false)
+        public static void EMailStatementWithInvoicesStatement(string CustNumber, string MailFromAddress, string ToAddress, string Body, StatementPeriod STP, StatementPeriod STPInvoice, bool ByDate, DateTime DateFrom, DateTime DateTo, SolriTec.Classes.GenPrinting.ReportParameters RP, bool IsConsStatement, out bool Success, bool IncludeCredits = false)
         {
             Success = false;
 

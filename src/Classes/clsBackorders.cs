@@ -9,6 +9,7 @@
  */
 using DevExpress.XtraEditors;
 using DevExpress.XtraReports.UI;
+using SolriTec.Reports;
 using MelvinixDataLib;
 using static SolriTec.Classes.GenPrinting;
 using System;
