@@ -42,7 +42,16 @@ namespace SolriTec
             }
 
             object[] Values = Method.GetParameters().Select((p, i) => ConvertArgument(args[i + 2], p.ParameterType)).ToArray();
-            object Result = Method.Invoke(null, Values);
+            object Result;
+            try
+            {
+                Result = Method.Invoke(null, Values);
+            }
+            catch (TargetInvocationException e)
+            {
+                Console.Error.WriteLine(e.InnerException.Message);
+                return 1;
+            }
             if (Method.ReturnType != typeof(void))
             {
                 Write(Result);

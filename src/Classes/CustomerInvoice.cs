@@ -1453,22 +1453,13 @@ namespace SolriTec.Classes
         }
 
         /// <summary>
-        /// Turns the invoice's logo upright before it is exported: a picture from a camera or
-        /// phone keeps its orientation in an EXIF tag (0x0112) that the report does not apply, so
-        /// the image is rotated or flipped as the tag says, and the tag is removed.
+        /// Turns the rendered invoice a quarter turn, between portrait and landscape, and makes
+        /// its pages again, so the image and PDF exported from it next come out turned.
         /// </summary>
         public static void RotateImage(rptCustInvoice TheReport)
         {
-            System.Drawing.Image Logo = (TheReport.bsReportParameters.DataSource as GenPrinting.ReportParameters)?.Logo;
-            if (Logo != null && Logo.PropertyIdList.Contains(0x0112))
-            {
-                System.Drawing.RotateFlipType[] Turns = { System.Drawing.RotateFlipType.RotateNoneFlipNone, System.Drawing.RotateFlipType.RotateNoneFlipX,
-                    System.Drawing.RotateFlipType.Rotate180FlipNone, System.Drawing.RotateFlipType.Rotate180FlipX, System.Drawing.RotateFlipType.Rotate90FlipX,
-                    System.Drawing.RotateFlipType.Rotate90FlipNone, System.Drawing.RotateFlipType.Rotate270FlipX, System.Drawing.RotateFlipType.Rotate270FlipNone };
-                int Orientation = Logo.GetPropertyItem(0x0112).Value[0];
-                Logo.RotateFlip(Turns[Math.Max(1, Math.Min(8, Orientation)) - 1]);
-                Logo.RemovePropertyItem(0x0112);
-            }
+            TheReport.Landscape = !TheReport.Landscape;
+            TheReport.CreateDocument();
         }
     }
 }

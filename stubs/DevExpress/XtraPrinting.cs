@@ -81,7 +81,7 @@ namespace DevExpress.XtraPrinting
 
     static class PdfWriter
     {
-        public static void Write(string path, List<List<string>> pages)
+        public static void Write(string path, List<List<string>> pages, bool landscape)
         {
             List<string> Objects = new List<string>();
             Objects.Add("<< /Type /Catalog /Pages 2 0 R >>");
@@ -89,13 +89,13 @@ namespace DevExpress.XtraPrinting
             Objects.Add("<< /Type /Font /Subtype /Type1 /BaseFont /Courier /Encoding /WinAnsiEncoding >>");
             for (int i = 0; i < pages.Count; i++)
             {
-                StringBuilder Content = new StringBuilder("BT /F1 9 Tf 11 TL 40 800 Td\n");
+                StringBuilder Content = new StringBuilder("BT /F1 9 Tf 11 TL 40 " + (landscape ? 553 : 800) + " Td\n");
                 foreach (string Line in pages[i])
                 {
                     Content.Append("(" + Line.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)") + ") Tj T*\n");
                 }
                 Content.Append("ET");
-                Objects.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 3 0 R >> >> /Contents " + (5 + 2 * i) + " 0 R >>");
+                Objects.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 " + (landscape ? "842 595" : "595 842") + "] /Resources << /Font << /F1 3 0 R >> >> /Contents " + (5 + 2 * i) + " 0 R >>");
                 Objects.Add("<< /Length " + Latin1.GetByteCount(Content.ToString()) + " >>\nstream\n" + Content + "\nendstream");
             }
             using (MemoryStream Pdf = new MemoryStream())

@@ -209,6 +209,11 @@ namespace DevExpress.XtraReports.UI
         public PrintingSystemBase PrintingSystem { get; } = new PrintingSystemBase();
 
         /// <summary>
+        /// Whether the pages lie on their long side.
+        /// </summary>
+        public bool Landscape { get; set; }
+
+        /// <summary>
         /// The text of each page, created first if need be, with its page number at the foot: the
         /// number within the document the page was made in, or its place among all the pages when
         /// numbering runs on.
@@ -235,6 +240,7 @@ namespace DevExpress.XtraReports.UI
                 }
                 Document.DocumentName = Name ?? GetType().Name;
                 Document.PrintController = new StandardPrintController();
+                Document.DefaultPageSettings.Landscape = Landscape;
                 Document.PrintPage += (sender, e) =>
                 {
                     Page.Draw(e.Graphics, Text[Index], Font, e.MarginBounds.Left, e.MarginBounds.Top);
@@ -247,7 +253,7 @@ namespace DevExpress.XtraReports.UI
 
         public void ExportToPdf(string path)
         {
-            PdfWriter.Write(path, Document());
+            PdfWriter.Write(path, Document(), Landscape);
         }
 
         public void ExportToMht(string path)
@@ -264,7 +270,8 @@ namespace DevExpress.XtraReports.UI
         {
             List<List<string>> Text = Document();
             List<int> Range = options.Pages(Text.Count);
-            using (Bitmap Image = new Bitmap(options.Resolution * 827 / 100, options.Resolution * 1169 / 100 * Range.Count))
+            int Width = Landscape ? 1169 : 827, Height = Landscape ? 827 : 1169;
+            using (Bitmap Image = new Bitmap(options.Resolution * Width / 100, options.Resolution * Height / 100 * Range.Count))
             using (Graphics Graphics = Graphics.FromImage(Image))
             using (Font Font = new Font(FontFamily.GenericMonospace, 9))
             {
@@ -272,7 +279,7 @@ namespace DevExpress.XtraReports.UI
                 Graphics.Clear(Color.White);
                 for (int i = 0; i < Range.Count; i++)
                 {
-                    Page.Draw(Graphics, Text[Range[i]], Font, 50, 50 + i * 1169);
+                    Page.Draw(Graphics, Text[Range[i]], Font, 50, 50 + i * Height);
                 }
                 Image.Save(path, options.Format);
             }
