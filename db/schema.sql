@@ -472,3 +472,35 @@ CREATE TABLE GCLine (
     CardNumber NVARCHAR,
     Amount FLOAT
 );
+
+-- Stock held on consignment from suppliers: every movement, and the usage invoices that bill it.
+CREATE TABLE ConsignmentTable (
+    ID INTEGER PRIMARY KEY AUTOINCREMENT,
+    DocumentNo NVARCHAR,
+    ConsInvNo NVARCHAR,
+    DocType NVARCHAR,
+    Paid BIT NOT NULL DEFAULT 0,
+    PartNumber NVARCHAR,
+    AliasItemcode NVARCHAR,
+    TransDate DATETIME,
+    TransQty FLOAT NOT NULL DEFAULT 0,
+    UnitCostPrice FLOAT NOT NULL DEFAULT 0,
+    TransTotal FLOAT NOT NULL DEFAULT 0,
+    InvCost FLOAT NOT NULL DEFAULT 0
+);
+
+-- Consignment invoices to customers.
+CREATE TABLE InvoiceHeaderCon (
+    ConsInvoiceNumber NVARCHAR PRIMARY KEY,
+    CustomerNumber NVARCHAR,
+    InvoiceDate DATETIME
+);
+
+CREATE TABLE InvoiceLineCon (
+    LineID INTEGER PRIMARY KEY AUTOINCREMENT,
+    ConsInvoiceNumber NVARCHAR,
+    PartNumber NVARCHAR,
+    Description NVARCHAR,
+    Quantity FLOAT NOT NULL DEFAULT 0,
+    Total FLOAT NOT NULL DEFAULT 0
+);

@@ -2,11 +2,12 @@
  * The start: SolriTec.exe <Class> <Method> [arguments...] calls the public static method of that
  * name in SolriTec.Classes (or SolriTec) with the arguments converted to its parameter types
  * (dates as yyyy-MM-dd; a parameter of any other type is read from the XML file the argument
- * names), writes what it returns, and keeps the message loop going while a window the job opened
- * is still open.
+ * names; an out parameter takes none), writes what it returns and its out values, and keeps the
+ * message loop going while a window the job opened is still open.
  */
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -31,9 +32,10 @@ namespace SolriTec
 
             Type Class = Type.GetType("SolriTec.Classes." + args[0]) ?? Type.GetType("SolriTec." + args[0]);
             MethodInfo Method = Class?.GetMethods(BindingFlags.Public | BindingFlags.Static)
-                .Where(m => m.Name == args[1] && m.GetParameters().Length == args.Length - 2)
+                // An out parameter takes no argument: its value is written after the call.
+                .Where(m => m.Name == args[1] && m.GetParameters().Count(p => !p.IsOut) == args.Length - 2)
                 // Of overloads, the one that reads the most of its arguments from XML files.
-                .OrderByDescending(m => m.GetParameters().Count(p => !typeof(IConvertible).IsAssignableFrom(p.ParameterType) && File.Exists(args[p.Position + 2])))
+                .OrderByDescending(m => m.GetParameters().Where(p => !p.IsOut).Where((p, i) => !typeof(IConvertible).IsAssignableFrom(p.ParameterType) && File.Exists(args[i + 2])).Count())
                 .FirstOrDefault();
             if (Method == null)
             {
@@ -41,7 +43,8 @@ namespace SolriTec
                 return 1;
             }
 
-            object[] Values = Method.GetParameters().Select((p, i) => ConvertArgument(args[i + 2], p.ParameterType)).ToArray();
+            Queue<string> Arguments = new Queue<string>(args.Skip(2));
+            object[] Values = Method.GetParameters().Select(p => p.IsOut ? null : ConvertArgument(Arguments.Dequeue(), p.ParameterType)).ToArray();
             object Result;
             try
             {
@@ -55,6 +58,10 @@ namespace SolriTec
             if (Method.ReturnType != typeof(void))
             {
                 Write(Result);
+            }
+            foreach (ParameterInfo Out in Method.GetParameters().Where(p => p.IsOut))
+            {
+                Console.WriteLine(Out.Name + ": " + Values[Out.Position]);
             }
 
             if (Application.OpenForms.Count > 0)

@@ -383,7 +383,7 @@ namespace SolriTec.Classes
                 GenPrinting.ReportParameters ReportParameters = new GenPrinting.ReportParameters();
                 ReportParameters = GenPrinting.GetReportParameters(false);
 
-                Classes.TermsCond TCond = new TermsCond();
+                TermsCond TCond = new TermsCond();
                 TCond = GenPrinting.GetTandC("INVOICE");
 
                 Reports.rptCustInvoiceCons CI = new Reports.rptCustInvoiceCons();
@@ -452,7 +452,7 @@ namespace SolriTec.Classes
                 GenPrinting.ReportParameters ReportParameters = new GenPrinting.ReportParameters();
                 ReportParameters = GenPrinting.GetReportParameters(false);
 
-                Classes.TermsCond TCond = new TermsCond();
+                TermsCond TCond = new TermsCond();
                 TCond = GenPrinting.GetTandC("INVOICE");
 
                 Reports.rptCustInvoiceCons CI = new Reports.rptCustInvoiceCons();

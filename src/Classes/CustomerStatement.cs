@@ -113,8 +113,9 @@ namespace SolriTec.Classes
         }
 
         /// <summary>
-        /// Same sum as GetBalanceBF, but the cutoff is FromDate itself, with journals dated on or
-        /// before it included. It is used when GetStatement is asked for an explicit date range.
+        /// Same sum as GetBalanceBF, but the cutoff is FromDate itself, with journals dated before
+        /// it included, as the range listing starts on it. It is used when GetStatement is asked
+        /// for an explicit date range.
         /// Failures are swallowed and return 0.
         /// </summary>
         public static double GetBalanceBFByDate(string CustNumber, DateTime FromDate, bool IsConsStatement)
@@ -135,11 +136,11 @@ namespace SolriTec.Classes
                 {
                     if (IsConsStatement)
                     {
-                        CBalance = dc.Journals.Where(J => J.JournalDate <= CalcDate && J.Client == CustNumber).Select(J => (double)J.IntAmount).Sum();
+                        CBalance = dc.Journals.Where(J => J.JournalDate < CalcDate && J.Client == CustNumber).Select(J => (double)J.IntAmount).Sum();
                     }
                     else
                     {
-                        CBalance = dc.Journals.Where(J => J.JournalDate <= CalcDate && J.Client == CustNumber).Select(J => (double)J.Amount).Sum();
+                        CBalance = dc.Journals.Where(J => J.JournalDate < CalcDate && J.Client == CustNumber).Select(J => (double)J.Amount).Sum();
                     }
                 }
 

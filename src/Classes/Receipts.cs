@@ -14,6 +14,7 @@ using System.Windows.Forms;
 using MelvinixDataLib;
 using DevExpress.XtraReports.UI;
 using SolriTec.Reports;
+using melvinix;
 
 namespace SolriTec.Classes
 {
@@ -304,6 +305,41 @@ namespace SolriTec.Classes
             }
             catch (Exception)
             {
+            }
+        }
+
+
+        /// <summary>
+        /// Prints the loyalty balance data exactly as it is passed in. A null BD is bound without
+        /// any check.
+        /// </summary>
+        public static void PrintLoyaltyPointReceipt(MelvinixMyBonus.LoadTransactionsService.BalanceData BD, string CardNumber)
+        {
+            try
+            {
+                GenPrinting.ReportParameters oRP = new GenPrinting.ReportParameters();
+                oRP = GenPrinting.GetReportParameters(false);
+
+                SolriTec.Reports.rptReceiptMyBonus rptCustPayment = new Reports.rptReceiptMyBonus();
+
+                rptCustPayment.bsReportParameters.DataSource = oRP;
+                rptCustPayment.bsBalanceData.DataSource = BD;
+
+                rptCustPayment.Parameters[0].Value = CardNumber;
+
+                if (PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserRecieptPrinter(PubClass.PUserName)).ToString() == "Online")
+                {
+                    rptCustPayment.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
+                    rptCustPayment.Dispose();
+                }
+                else
+                {
+                    DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                }
+            }
+            catch (Exception)
+            {
+
             }
         }
     }

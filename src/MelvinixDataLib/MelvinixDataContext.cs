@@ -155,5 +155,20 @@ namespace MelvinixDataLib
         {
             get { return GetTable<CustConsignment>(); }
         }
+
+        public Table<ConsignmentTable> ConsignmentTables
+        {
+            get { return GetTable<ConsignmentTable>(); }
+        }
+
+        public Table<InvoiceHeaderCon> InvoiceHeaderCons
+        {
+            get { return GetTable<InvoiceHeaderCon>(); }
+        }
+
+        public Table<InvoiceLineCon> InvoiceLineCons
+        {
+            get { return GetTable<InvoiceLineCon>(); }
+        }
     }
 }

@@ -27,12 +27,12 @@ namespace DevExpress.XtraPrinting
         internal readonly int Number;
         internal readonly int Count;
 
-        internal static void Draw(Graphics Graphics, List<string> Lines, Font Font, float Left, float Top)
+        internal static void Draw(Graphics Graphics, List<string> Lines, Font Font, float Left, float Top, float LineHeight)
         {
             foreach (string Line in Lines)
             {
                 Graphics.DrawString(Line, Font, Brushes.Black, Left, Top);
-                Top += Font.GetHeight(Graphics);
+                Top += LineHeight;
             }
         }
     }

@@ -170,6 +170,7 @@ namespace DevExpress.XtraReports.UI
     public class XtraReport : Band, IReport
     {
         public const int LinesPerPage = 60;
+        public const int CharactersPerLine = 95;
 
         public List<Band> Bands { get; } = new List<Band>();
         public ParameterCollection Parameters { get; } = new ParameterCollection();
@@ -180,8 +181,11 @@ namespace DevExpress.XtraReports.UI
         /// </summary>
         public void CreateDocument()
         {
-            List<string> Lines = new List<string>();
-            Render(Lines);
+            List<string> Rendered = new List<string>();
+            Render(Rendered);
+            // A line longer than the page is wide goes on over the next lines.
+            List<string> Lines = Rendered.SelectMany(l => Enumerable.Range(0, Math.Max(1, (l.Length + CharactersPerLine - 1) / CharactersPerLine))
+                .Select(i => l.Substring(i * CharactersPerLine, Math.Min(CharactersPerLine, l.Length - i * CharactersPerLine)))).ToList();
             Pages.Clear();
             int Count = Visible ? Math.Max(1, (Lines.Count + LinesPerPage - 1) / LinesPerPage) : 0;
             for (int Number = 1; Number <= Count; Number++)
@@ -243,7 +247,9 @@ namespace DevExpress.XtraReports.UI
                 Document.DefaultPageSettings.Landscape = Landscape;
                 Document.PrintPage += (sender, e) =>
                 {
-                    Page.Draw(e.Graphics, Text[Index], Font, e.MarginBounds.Left, e.MarginBounds.Top);
+                    // Drawn in points, the page's bounds being in hundredths of an inch.
+                    e.Graphics.PageUnit = GraphicsUnit.Point;
+                    Page.Draw(e.Graphics, Text[Index], Font, e.MarginBounds.Left * 0.72f, e.MarginBounds.Top * 0.72f, e.MarginBounds.Height * 0.72f / (LinesPerPage + 2f));
                     Index++;
                     e.HasMorePages = Index < Text.Count;
                 };
@@ -279,9 +285,13 @@ namespace DevExpress.XtraReports.UI
                 Graphics.Clear(Color.White);
                 for (int i = 0; i < Range.Count; i++)
                 {
-                    Page.Draw(Graphics, Text[Range[i]], Font, 50, 50 + i * Height);
+                    Page.Draw(Graphics, Text[Range[i]], Font, 50, 50 + i * Height, Font.GetHeight(Graphics));
                 }
-                Image.Save(path, options.Format);
+                // Through a managed stream, so the path is read as the file functions read it.
+                using (FileStream Stream = File.Create(path))
+                {
+                    Image.Save(Stream, options.Format);
+                }
             }
         }
     }

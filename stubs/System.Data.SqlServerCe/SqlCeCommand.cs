@@ -1,5 +1,5 @@
 // Stand-in for SQL Server Compact 3.5 (System.Data.SqlServerCe), storing the data in SQLite.
-// Each run builds a SQLite command from the (rewritten) text and the parameter values.
+// Each run builds a SQLite command from the rewritten text and the parameter values.
 using System.Data.Common;
 using System.Globalization;
 using Mono.Data.Sqlite;
@@ -8,24 +8,9 @@ namespace System.Data.SqlServerCe
 {
     public sealed class SqlCeCommand : DbCommand
     {
-        private readonly SqlCeParameterCollection parameters = new SqlCeParameterCollection();
+        public SqlCeCommand() { }
 
-        public SqlCeCommand()
-        {
-        }
-
-        public SqlCeCommand(string commandText)
-        {
-            CommandText = commandText;
-        }
-
-        public SqlCeCommand(string commandText, SqlCeConnection connection)
-        {
-            CommandText = commandText;
-            Connection = connection;
-        }
-
-        public SqlCeCommand(string commandText, SqlCeConnection connection, SqlCeTransaction transaction)
+        public SqlCeCommand(string commandText, SqlCeConnection connection = null, SqlCeTransaction transaction = null)
         {
             CommandText = commandText;
             Connection = connection;
@@ -39,11 +24,7 @@ namespace System.Data.SqlServerCe
         public override UpdateRowSource UpdatedRowSource { get; set; }
         public new SqlCeConnection Connection { get; set; }
         public new SqlCeTransaction Transaction { get; set; }
-
-        public new SqlCeParameterCollection Parameters
-        {
-            get { return parameters; }
-        }
+        public new SqlCeParameterCollection Parameters { get; } = new SqlCeParameterCollection();
 
         protected override DbConnection DbConnection
         {
@@ -57,80 +38,38 @@ namespace System.Data.SqlServerCe
             set { Transaction = (SqlCeTransaction)value; }
         }
 
-        protected override DbParameterCollection DbParameterCollection
-        {
-            get { return parameters; }
-        }
+        protected override DbParameterCollection DbParameterCollection => Parameters;
 
-        public override void Prepare()
-        {
-        }
+        public override void Prepare() { }
 
-        public override void Cancel()
-        {
-        }
+        public override void Cancel() { }
+
+        public new SqlCeParameter CreateParameter() => new SqlCeParameter();
+        protected override DbParameter CreateDbParameter() => CreateParameter();
+        public new SqlCeDataReader ExecuteReader() => ExecuteReader(CommandBehavior.Default);
+        public new SqlCeDataReader ExecuteReader(CommandBehavior behavior) => new SqlCeDataReader(CreateSqliteCommand(), behavior);
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => ExecuteReader(behavior);
 
         public override int ExecuteNonQuery()
         {
-            using (SqliteCommand command = CreateSqliteCommand())
-            {
-                return command.ExecuteNonQuery();
-            }
+            using (SqliteCommand command = CreateSqliteCommand()) return command.ExecuteNonQuery();
         }
 
         public override object ExecuteScalar()
         {
-            using (SqliteCommand command = CreateSqliteCommand())
-            {
-                return command.ExecuteScalar();
-            }
-        }
-
-        public new SqlCeDataReader ExecuteReader()
-        {
-            return new SqlCeDataReader(CreateSqliteCommand(), CommandBehavior.Default);
-        }
-
-        public new SqlCeDataReader ExecuteReader(CommandBehavior behavior)
-        {
-            return new SqlCeDataReader(CreateSqliteCommand(), behavior);
-        }
-
-        public new SqlCeParameter CreateParameter()
-        {
-            return new SqlCeParameter();
-        }
-
-        protected override DbParameter CreateDbParameter()
-        {
-            return CreateParameter();
-        }
-
-        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
-        {
-            return ExecuteReader(behavior);
+            using (SqliteCommand command = CreateSqliteCommand()) return command.ExecuteScalar();
         }
 
         private SqliteCommand CreateSqliteCommand()
         {
-            if (Connection == null)
-            {
-                throw new InvalidOperationException("The command has no connection.");
-            }
+            if (Connection == null) throw new InvalidOperationException("The command has no connection.");
             SqliteCommand command = Connection.Inner.CreateCommand();
             command.CommandText = SqlCeSqlRewriter.Rewrite(CommandText);
-            if (Transaction != null)
-            {
-                command.Transaction = Transaction.Inner;
-            }
-            foreach (SqlCeParameter parameter in parameters)
+            command.Transaction = Transaction?.Inner;
+            foreach (SqlCeParameter parameter in Parameters)
             {
                 string name = parameter.ParameterName ?? "";
-                if (!name.StartsWith("@"))
-                {
-                    name = "@" + name;
-                }
-                command.Parameters.Add(new SqliteParameter(name, ToSqliteValue(parameter.Value)));
+                command.Parameters.Add(new SqliteParameter(name.StartsWith("@") ? name : "@" + name, ToSqliteValue(parameter.Value)));
             }
             return command;
         }
@@ -138,29 +77,15 @@ namespace System.Data.SqlServerCe
         // Dates as sortable text, booleans as 0/1, Guids as text, decimals as REAL.
         private static object ToSqliteValue(object value)
         {
-            if (value == null)
-            {
-                return DBNull.Value;
-            }
+            if (value == null) return DBNull.Value;
             if (value is DateTime)
             {
                 DateTime date = (DateTime)value;
-                string format = date.Millisecond == 0 ? "yyyy-MM-dd HH:mm:ss" : "yyyy-MM-dd HH:mm:ss.fff";
-                return date.ToString(format, CultureInfo.InvariantCulture);
+                return date.ToString(date.Millisecond == 0 ? "yyyy-MM-dd HH:mm:ss" : "yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
             }
-            if (value is bool)
-            {
-                return (bool)value ? 1L : 0L;
-            }
-            if (value is Guid || value is char)
-            {
-                return value.ToString();
-            }
-            if (value is decimal)
-            {
-                return (double)(decimal)value;
-            }
-            return value;
+            if (value is bool) return (bool)value ? 1L : 0L;
+            if (value is decimal) return (double)(decimal)value;
+            return value is Guid || value is char ? value.ToString() : value;
         }
     }
 }

@@ -30,9 +30,16 @@ namespace System.Data.SqlServerCe
 
         internal SqliteConnection Inner { get; }
 
+        // SQLite lets several readers be open on one connection. Saying so (MultipleActiveResultSets) keeps
+        // LINQ to SQL from copying open results into a DataTable, which would need exact column types.
         public override string ConnectionString
         {
-            get { return connectionString; }
+            get
+            {
+                if (connectionString.Length == 0 || connectionString.IndexOf("MultipleActiveResultSets", StringComparison.OrdinalIgnoreCase) >= 0)
+                    return connectionString;
+                return connectionString.TrimEnd(' ', ';') + ";MultipleActiveResultSets=True";
+            }
             set
             {
                 connectionString = value ?? "";
@@ -47,82 +54,34 @@ namespace System.Data.SqlServerCe
             }
         }
 
-        public override string Database
-        {
-            get { return ""; }
-        }
+        public override string Database => "";
+        public override string DataSource => dataSource;
+        public override string ServerVersion => "3.5.8080.0";
+        public override ConnectionState State => Inner.State;
+        protected override DbProviderFactory DbProviderFactory => SqlCeProviderFactory.Instance;
 
-        public override string DataSource
-        {
-            get { return dataSource; }
-        }
+        public override void Open() => Inner.Open();
+        public override void Close() => Inner.Close();
+        public override void ChangeDatabase(string databaseName) => throw new NotSupportedException("SQL Server Compact has one database per file.");
+        public new SqlCeTransaction BeginTransaction() => BeginTransaction(IsolationLevel.ReadCommitted);
+        public new SqlCeCommand CreateCommand() => new SqlCeCommand("", this);
+        protected override DbCommand CreateDbCommand() => CreateCommand();
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) => BeginTransaction(isolationLevel);
 
-        public override string ServerVersion
-        {
-            get { return "3.5.8080.0"; }
-        }
-
-        public override ConnectionState State
-        {
-            get { return Inner.State; }
-        }
-
-        protected override DbProviderFactory DbProviderFactory
-        {
-            get { return SqlCeProviderFactory.Instance; }
-        }
-
-        public override void Open()
-        {
-            Inner.Open();
-        }
-
-        public override void Close()
-        {
-            Inner.Close();
-        }
-
-        public override void ChangeDatabase(string databaseName)
-        {
-            throw new NotSupportedException("SQL Server Compact has no databases to change to.");
-        }
-
-        public new SqlCeTransaction BeginTransaction()
-        {
-            return (SqlCeTransaction)BeginDbTransaction(IsolationLevel.ReadCommitted);
-        }
-
+        // SQLite knows only Serializable (immediate lock) and ReadCommitted (deferred lock).
         public new SqlCeTransaction BeginTransaction(IsolationLevel isolationLevel)
         {
-            return (SqlCeTransaction)BeginDbTransaction(isolationLevel);
-        }
-
-        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
-        {
-            // SQLite knows only Serializable (immediate lock) and ReadCommitted (deferred lock).
             IsolationLevel level = isolationLevel == IsolationLevel.Serializable ? IsolationLevel.Serializable : IsolationLevel.ReadCommitted;
             return new SqlCeTransaction(this, Inner.BeginTransaction(level));
         }
 
-        public new SqlCeCommand CreateCommand()
-        {
-            return new SqlCeCommand("", this);
-        }
-
-        protected override DbCommand CreateDbCommand()
-        {
-            return CreateCommand();
-        }
-
         protected override void Dispose(bool disposing)
         {
-            if (disposing)
-            {
-                Inner.Dispose();
-            }
+            if (disposing) Inner.Dispose();
             base.Dispose(disposing);
         }
 
+        // |DataDirectory| is the AppDomain's "DataDirectory" (else the program's folder); relative paths start there too.
         private static string ResolvePath(string path)
         {
             path = path.Trim();
@@ -130,18 +89,11 @@ namespace System.Data.SqlServerCe
             if (path.StartsWith(DataDirectoryToken, StringComparison.OrdinalIgnoreCase))
             {
                 string directory = AppDomain.CurrentDomain.GetData("DataDirectory") as string;
-                if (string.IsNullOrEmpty(directory))
-                {
-                    directory = baseDirectory;
-                }
-                path = Path.Combine(directory.Replace('\\', '/'), path.Substring(DataDirectoryToken.Length).TrimStart('\\', '/'));
+                directory = string.IsNullOrEmpty(directory) ? baseDirectory : directory.Replace('\\', '/');
+                path = Path.Combine(directory, path.Substring(DataDirectoryToken.Length).TrimStart('\\', '/'));
             }
             path = path.Replace('\\', '/');
-            if (!Path.IsPathRooted(path))
-            {
-                path = Path.Combine(baseDirectory, path);
-            }
-            return path;
+            return Path.IsPathRooted(path) ? path : Path.Combine(baseDirectory, path);
         }
     }
 }

@@ -13,8 +13,7 @@ namespace System.Data.SqlServerCe
         private static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
         private static readonly string[] DateFormats =
         {
-            "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd HH:mm:ss.FFFFFFF", "yyyy-MM-dd", "yyyy-MM-dd HH:mm",
-            "yyyy-MM-ddTHH:mm:ss", "yyyy-MM-ddTHH:mm:ss.FFFFFFF"
+            "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd HH:mm:ss.FFFFFFF", "yyyy-MM-dd", "yyyy-MM-dd HH:mm", "yyyy-MM-ddTHH:mm:ss", "yyyy-MM-ddTHH:mm:ss.FFFFFFF"
         };
 
         private readonly SqliteCommand command;
@@ -26,28 +25,29 @@ namespace System.Data.SqlServerCe
             inner = command.ExecuteReader(behavior);
         }
 
-        public override int Depth { get { return 0; } }
-        public override int FieldCount { get { return inner.FieldCount; } }
-        public override bool HasRows { get { return inner.HasRows; } }
-        public override bool IsClosed { get { return inner.IsClosed; } }
-        public override int RecordsAffected { get { return inner.RecordsAffected; } }
-        public override object this[int ordinal] { get { return GetValue(ordinal); } }
-        public override object this[string name] { get { return GetValue(GetOrdinal(name)); } }
+        public override int Depth => 0;
+        public override int FieldCount => inner.FieldCount;
+        public override bool HasRows => inner.HasRows;
+        public override bool IsClosed => inner.IsClosed;
+        public override int RecordsAffected => inner.RecordsAffected;
+        public override object this[int ordinal] => GetValue(ordinal);
+        public override object this[string name] => GetValue(GetOrdinal(name));
 
-        public override bool Read() { return inner.Read(); }
-        public override bool NextResult() { return inner.NextResult(); }
-        public override string GetName(int ordinal) { return inner.GetName(ordinal); }
-        public override int GetOrdinal(string name) { return inner.GetOrdinal(name); }
-        public override string GetDataTypeName(int ordinal) { return inner.GetDataTypeName(ordinal); }
-        public override DataTable GetSchemaTable()
-        {
-            DataTable table = inner.GetSchemaTable();
-            foreach (DataRow row in table.Rows)
-            {
-                row["DataType"] = GetFieldType(Convert.ToInt32(row["ColumnOrdinal"]));
-            }
-            return table;
-        }
+        public override bool Read() => inner.Read();
+        public override bool NextResult() => inner.NextResult();
+        public override string GetName(int ordinal) => inner.GetName(ordinal);
+        public override int GetOrdinal(string name) => inner.GetOrdinal(name);
+        public override string GetDataTypeName(int ordinal) => inner.GetDataTypeName(ordinal);
+        public override IEnumerator GetEnumerator() => new DbEnumerator(this);
+        public override bool IsDBNull(int ordinal) => inner.IsDBNull(ordinal);
+        public override byte GetByte(int ordinal) => Convert.ToByte(GetValue(ordinal), Invariant);
+        public override short GetInt16(int ordinal) => Convert.ToInt16(GetValue(ordinal), Invariant);
+        public override int GetInt32(int ordinal) => Convert.ToInt32(GetValue(ordinal), Invariant);
+        public override long GetInt64(int ordinal) => Convert.ToInt64(GetValue(ordinal), Invariant);
+        public override float GetFloat(int ordinal) => Convert.ToSingle(GetValue(ordinal), Invariant);
+        public override double GetDouble(int ordinal) => Convert.ToDouble(GetValue(ordinal), Invariant);
+        public override decimal GetDecimal(int ordinal) => Convert.ToDecimal(GetValue(ordinal), Invariant);
+        public override char GetChar(int ordinal) => GetString(ordinal)[0];
 
         // SQLite's INTEGER is SQL Server's int (Int32); other declared types keep SQLite's mapping.
         public override Type GetFieldType(int ordinal)
@@ -56,89 +56,55 @@ namespace System.Data.SqlServerCe
             return type.Equals("INTEGER", StringComparison.OrdinalIgnoreCase) ? typeof(int) : inner.GetFieldType(ordinal);
         }
 
+        public override DataTable GetSchemaTable()
+        {
+            DataTable table = inner.GetSchemaTable();
+            foreach (DataRow row in table.Rows) row["DataType"] = GetFieldType(Convert.ToInt32(row["ColumnOrdinal"]));
+            return table;
+        }
+
         public override object GetValue(int ordinal)
         {
             object value = inner.GetValue(ordinal);
             if (value is long && GetFieldType(ordinal) == typeof(int) && (long)value >= int.MinValue && (long)value <= int.MaxValue)
-            {
                 return (int)(long)value;
-            }
             return value;
         }
-        public override IEnumerator GetEnumerator() { return new DbEnumerator(this); }
-        public override bool IsDBNull(int ordinal) { return inner.IsDBNull(ordinal); }
 
         public override int GetValues(object[] values)
         {
             int count = Math.Min(values.Length, FieldCount);
-            for (int i = 0; i < count; i++)
-            {
-                values[i] = GetValue(i);
-            }
+            for (int i = 0; i < count; i++) values[i] = GetValue(i);
             return count;
         }
 
         public override bool GetBoolean(int ordinal)
         {
             object value = GetValue(ordinal);
-            if (value is bool)
-            {
-                return (bool)value;
-            }
             string text = value as string;
-            if (text != null)
-            {
-                return text == "1" || text.Equals("true", StringComparison.OrdinalIgnoreCase);
-            }
-            return Convert.ToInt64(value, Invariant) != 0;
+            if (text != null) return text == "1" || text.Equals("true", StringComparison.OrdinalIgnoreCase);
+            return value is bool ? (bool)value : Convert.ToInt64(value, Invariant) != 0;
         }
-
-        public override byte GetByte(int ordinal) { return Convert.ToByte(GetValue(ordinal), Invariant); }
-        public override short GetInt16(int ordinal) { return Convert.ToInt16(GetValue(ordinal), Invariant); }
-        public override int GetInt32(int ordinal) { return Convert.ToInt32(GetValue(ordinal), Invariant); }
-        public override long GetInt64(int ordinal) { return Convert.ToInt64(GetValue(ordinal), Invariant); }
-        public override float GetFloat(int ordinal) { return Convert.ToSingle(GetValue(ordinal), Invariant); }
-        public override double GetDouble(int ordinal) { return Convert.ToDouble(GetValue(ordinal), Invariant); }
-        public override decimal GetDecimal(int ordinal) { return Convert.ToDecimal(GetValue(ordinal), Invariant); }
-        public override char GetChar(int ordinal) { return GetString(ordinal)[0]; }
 
         public override DateTime GetDateTime(int ordinal)
         {
             object value = GetValue(ordinal);
-            if (value is DateTime)
-            {
-                return (DateTime)value;
-            }
-            string text = Convert.ToString(value, Invariant).Trim();
-            return DateTime.ParseExact(text, DateFormats, Invariant, DateTimeStyles.None);
+            if (value is DateTime) return (DateTime)value;
+            return DateTime.ParseExact(Convert.ToString(value, Invariant).Trim(), DateFormats, Invariant, DateTimeStyles.None);
         }
 
         public override string GetString(int ordinal)
         {
             object value = GetValue(ordinal);
-            if (value is DateTime)
-            {
-                return ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss", Invariant);
-            }
-            if (value is byte[])
-            {
-                return Encoding.UTF8.GetString((byte[])value);
-            }
-            return Convert.ToString(value, Invariant);
+            if (value is DateTime) return ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss", Invariant);
+            return value is byte[] ? Encoding.UTF8.GetString((byte[])value) : Convert.ToString(value, Invariant);
         }
 
         public override Guid GetGuid(int ordinal)
         {
             object value = GetValue(ordinal);
-            if (value is Guid)
-            {
-                return (Guid)value;
-            }
-            if (value is byte[])
-            {
-                return new Guid((byte[])value);
-            }
-            return new Guid(Convert.ToString(value, Invariant));
+            if (value is Guid) return (Guid)value;
+            return value is byte[] ? new Guid((byte[])value) : new Guid(Convert.ToString(value, Invariant));
         }
 
         public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length)
@@ -161,10 +127,7 @@ namespace System.Data.SqlServerCe
 
         private static long CopyPart(Array data, long dataOffset, Array buffer, int bufferOffset, int length)
         {
-            if (buffer == null)
-            {
-                return data.Length;
-            }
+            if (buffer == null) return data.Length;
             int count = (int)Math.Max(0, Math.Min(length, data.Length - dataOffset));
             Array.Copy(data, dataOffset, buffer, bufferOffset, count);
             return count;

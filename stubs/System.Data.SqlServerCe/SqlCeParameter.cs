@@ -8,20 +8,12 @@ namespace System.Data.SqlServerCe
 {
     public sealed class SqlCeParameter : DbParameter
     {
-        public SqlCeParameter()
-        {
-        }
+        public SqlCeParameter() { }
 
         public SqlCeParameter(string parameterName, object value)
         {
             ParameterName = parameterName;
             Value = value;
-        }
-
-        public SqlCeParameter(string parameterName, SqlDbType sqlDbType)
-        {
-            ParameterName = parameterName;
-            SqlDbType = sqlDbType;
         }
 
         public override DbType DbType { get; set; } = DbType.String;
@@ -35,57 +27,37 @@ namespace System.Data.SqlServerCe
         public override DataRowVersion SourceVersion { get; set; } = DataRowVersion.Current;
         public override object Value { get; set; }
 
-        public override void ResetDbType()
-        {
-            DbType = DbType.String;
-        }
+        public override void ResetDbType() => DbType = DbType.String;
     }
 
     public sealed class SqlCeParameterCollection : DbParameterCollection
     {
         private readonly List<SqlCeParameter> items = new List<SqlCeParameter>();
 
-        public override int Count
-        {
-            get { return items.Count; }
-        }
+        public override int Count => items.Count;
+        public override object SyncRoot => items;
 
-        public override object SyncRoot
-        {
-            get { return items; }
-        }
-
-        public new SqlCeParameter this[int index]
-        {
-            get { return items[index]; }
-            set { items[index] = value; }
-        }
-
-        public new SqlCeParameter this[string parameterName]
-        {
-            get { return items[IndexOfOrThrow(parameterName)]; }
-            set { items[IndexOfOrThrow(parameterName)] = value; }
-        }
-
-        public SqlCeParameter Add(SqlCeParameter parameter)
-        {
-            items.Add(parameter);
-            return parameter;
-        }
-
-        public SqlCeParameter Add(string parameterName, object value)
-        {
-            return Add(new SqlCeParameter(parameterName, value));
-        }
-
-        public SqlCeParameter Add(string parameterName, SqlDbType sqlDbType)
-        {
-            return Add(new SqlCeParameter(parameterName, sqlDbType));
-        }
+        public SqlCeParameter Add(string parameterName, object value) => AddWithValue(parameterName, value);
+        public override void Clear() => items.Clear();
+        public override bool Contains(object value) => items.Contains(value as SqlCeParameter);
+        public override bool Contains(string value) => IndexOf(value) >= 0;
+        public override void CopyTo(Array array, int index) => ((ICollection)items).CopyTo(array, index);
+        public override IEnumerator GetEnumerator() => items.GetEnumerator();
+        public override int IndexOf(object value) => items.IndexOf(value as SqlCeParameter);
+        public override void Insert(int index, object value) => items.Insert(index, (SqlCeParameter)value);
+        public override void Remove(object value) => items.Remove((SqlCeParameter)value);
+        public override void RemoveAt(int index) => items.RemoveAt(index);
+        public override void RemoveAt(string parameterName) => items.RemoveAt(IndexOfName(parameterName));
+        protected override DbParameter GetParameter(int index) => items[index];
+        protected override DbParameter GetParameter(string parameterName) => items[IndexOfName(parameterName)];
+        protected override void SetParameter(int index, DbParameter value) => items[index] = (SqlCeParameter)value;
+        protected override void SetParameter(string parameterName, DbParameter value) => items[IndexOfName(parameterName)] = (SqlCeParameter)value;
 
         public SqlCeParameter AddWithValue(string parameterName, object value)
         {
-            return Add(new SqlCeParameter(parameterName, value));
+            var parameter = new SqlCeParameter(parameterName, value);
+            items.Add(parameter);
+            return parameter;
         }
 
         public override int Add(object value)
@@ -96,95 +68,20 @@ namespace System.Data.SqlServerCe
 
         public override void AddRange(Array values)
         {
-            foreach (object value in values)
-            {
-                Add(value);
-            }
+            foreach (object value in values) Add(value);
         }
 
-        public override void Clear()
-        {
-            items.Clear();
-        }
-
-        public override bool Contains(object value)
-        {
-            return IndexOf(value) >= 0;
-        }
-
-        public override bool Contains(string value)
-        {
-            return IndexOf(value) >= 0;
-        }
-
-        public override void CopyTo(Array array, int index)
-        {
-            ((ICollection)items).CopyTo(array, index);
-        }
-
-        public override IEnumerator GetEnumerator()
-        {
-            return items.GetEnumerator();
-        }
-
-        public override int IndexOf(object value)
-        {
-            return items.IndexOf(value as SqlCeParameter);
-        }
-
+        // Names match with or without the leading '@'.
         public override int IndexOf(string parameterName)
         {
             string name = (parameterName ?? "").TrimStart('@');
             return items.FindIndex(p => string.Equals((p.ParameterName ?? "").TrimStart('@'), name, StringComparison.OrdinalIgnoreCase));
         }
 
-        public override void Insert(int index, object value)
-        {
-            items.Insert(index, (SqlCeParameter)value);
-        }
-
-        public override void Remove(object value)
-        {
-            items.Remove((SqlCeParameter)value);
-        }
-
-        public override void RemoveAt(int index)
-        {
-            items.RemoveAt(index);
-        }
-
-        public override void RemoveAt(string parameterName)
-        {
-            items.RemoveAt(IndexOfOrThrow(parameterName));
-        }
-
-        protected override DbParameter GetParameter(int index)
-        {
-            return items[index];
-        }
-
-        protected override DbParameter GetParameter(string parameterName)
-        {
-            return items[IndexOfOrThrow(parameterName)];
-        }
-
-        protected override void SetParameter(int index, DbParameter value)
-        {
-            items[index] = (SqlCeParameter)value;
-        }
-
-        protected override void SetParameter(string parameterName, DbParameter value)
-        {
-            items[IndexOfOrThrow(parameterName)] = (SqlCeParameter)value;
-        }
-
-        private int IndexOfOrThrow(string parameterName)
+        private int IndexOfName(string parameterName)
         {
             int index = IndexOf(parameterName);
-            if (index < 0)
-            {
-                throw new IndexOutOfRangeException("No parameter named " + parameterName + ".");
-            }
+            if (index < 0) throw new IndexOutOfRangeException("No parameter named " + parameterName + ".");
             return index;
         }
     }

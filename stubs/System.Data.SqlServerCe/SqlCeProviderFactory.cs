@@ -7,19 +7,8 @@ namespace System.Data.SqlServerCe
     {
         public static readonly SqlCeProviderFactory Instance = new SqlCeProviderFactory();
 
-        public override DbConnection CreateConnection()
-        {
-            return new SqlCeConnection();
-        }
-
-        public override DbCommand CreateCommand()
-        {
-            return new SqlCeCommand();
-        }
-
-        public override DbParameter CreateParameter()
-        {
-            return new SqlCeParameter();
-        }
+        public override DbConnection CreateConnection() => new SqlCeConnection();
+        public override DbCommand CreateCommand() => new SqlCeCommand();
+        public override DbParameter CreateParameter() => new SqlCeParameter();
     }
 }

@@ -15,38 +15,16 @@ namespace System.Data.SqlServerCe
         }
 
         internal SqliteTransaction Inner { get; }
+        public new SqlCeConnection Connection => connection;
+        protected override DbConnection DbConnection => connection;
+        public override IsolationLevel IsolationLevel => Inner.IsolationLevel;
 
-        public new SqlCeConnection Connection
-        {
-            get { return connection; }
-        }
-
-        protected override DbConnection DbConnection
-        {
-            get { return connection; }
-        }
-
-        public override IsolationLevel IsolationLevel
-        {
-            get { return Inner.IsolationLevel; }
-        }
-
-        public override void Commit()
-        {
-            Inner.Commit();
-        }
-
-        public override void Rollback()
-        {
-            Inner.Rollback();
-        }
+        public override void Commit() => Inner.Commit();
+        public override void Rollback() => Inner.Rollback();
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing)
-            {
-                Inner.Dispose();
-            }
+            if (disposing) Inner.Dispose();
             base.Dispose(disposing);
         }
     }

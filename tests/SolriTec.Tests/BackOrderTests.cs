@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using MelvinixCore;
 using SolriTec.Classes;
@@ -65,7 +64,6 @@ namespace SolriTec.Tests
             string Shown = Windows.CloseModals(() => clsBackorders.PrintBO("BO1", false)).Single();
 
             Assert.Contains("Printer Offline", Shown);
-            Thread.Sleep(3000);
             Assert.Equal(Before, Windows.Printed());
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using MelvinixCore;
 using SolriTec.Classes;
@@ -91,7 +90,6 @@ namespace SolriTec.Tests
             Assert.Contains("Printer Offline", Windows.CloseModals(() => CustomerCreditNotes.PrintCreditNote("CN1", "C001", false)).Single());
             Assert.Contains("Printer Offline", Windows.CloseModals(() => CustomerCreditNotes.PrintCreditExchange("CE1", false)).Single());
 
-            Thread.Sleep(3000);
             Assert.Equal(Before, Windows.Printed());
         }
     }

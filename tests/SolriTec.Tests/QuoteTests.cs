@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using MelvinixCore;
 using SolriTec.Classes;
@@ -42,7 +41,6 @@ namespace SolriTec.Tests
 
             Assert.Contains("Printer Offline", Windows.CloseModals(() => clsCustomerQuotes.PrintQuote("Q1", false, false)).Single());
 
-            Thread.Sleep(3000);
             Assert.Equal(Before, Windows.Printed());
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using MelvinixCore.Classes.History;
 using SolriTec.Classes;
 using Xunit;
@@ -84,7 +83,6 @@ namespace SolriTec.Tests
 
             Assert.Equal(6, Shown.Count);
             Assert.All(Shown, s => Assert.Contains("Printer Offline", s));
-            Thread.Sleep(3000);
             Assert.Equal(Before, Windows.Printed());
         }
     }

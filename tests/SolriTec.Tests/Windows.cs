@@ -54,8 +54,15 @@ namespace SolriTec.Tests
             return Control.Text + "\n" + string.Join("\n", Control.Controls.Cast<Control>().Select(Texts));
         }
 
+        /// <summary>
+        /// The PDFs printed so far, once CUPS has no job left to finish.
+        /// </summary>
         public static string[] Printed()
         {
+            for (int Try = 0; Try < 120 && Run("lpstat", "-o").Trim() != ""; Try++)
+            {
+                Thread.Sleep(250);
+            }
             return Directory.Exists(PrintedFolder) ? Directory.GetFiles(PrintedFolder, "*.pdf") : new string[0];
         }
 
@@ -80,12 +87,17 @@ namespace SolriTec.Tests
 
         public static string PdfText(string PdfPath)
         {
-            ProcessStartInfo Start = new ProcessStartInfo("pdftotext", "-layout \"" + PdfPath + "\" -") { RedirectStandardOutput = true, UseShellExecute = false };
-            using (Process PdfToText = Process.Start(Start))
+            return Run("pdftotext", "-layout \"" + PdfPath + "\" -");
+        }
+
+        static string Run(string Program, string Arguments)
+        {
+            ProcessStartInfo Start = new ProcessStartInfo(Program, Arguments) { RedirectStandardOutput = true, UseShellExecute = false };
+            using (Process Command = Process.Start(Start))
             {
-                string Text = PdfToText.StandardOutput.ReadToEnd();
-                PdfToText.WaitForExit();
-                return Text;
+                string Output = Command.StandardOutput.ReadToEnd();
+                Command.WaitForExit();
+                return Output;
             }
         }
     }
