@@ -318,6 +318,7 @@ namespace DevExpress.XtraReports.UI
             TextBox Text = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericMonospace, 9) };
             Text.Text = String.Join(Environment.NewLine, Report.Document().Select(p => String.Join(Environment.NewLine, p)));
             PreviewForm.Controls.Add(Text);
+            PreviewForm.Shown += (sender, e) => Text.Select(0, 0);
             PreviewForm.ShowDialog();
         }
 

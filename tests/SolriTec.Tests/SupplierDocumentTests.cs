@@ -22,7 +22,7 @@ namespace SolriTec.Tests
             AddDocuments(Db);
         }
 
-        public static void AddDocuments(TestDatabase Db)
+        internal static void AddDocuments(TestDatabase Db)
         {
             Db.Execute("INSERT INTO CCVHeader (CCVNumber, SupplierNumber) VALUES ('CCV1', 'S001')");
             Db.Execute("INSERT INTO CCVLine (CCVLineID, CCVNumber, Description, IsAlias, Size) VALUES (7, 'CCV1', 'Trousers', 0, 'L')");
