@@ -15,20 +15,14 @@ namespace System.Data.SqlServerCe
             new Regex(@"\[dbo\]\.", Options), new Regex(@"@@IDENTITY\b", Options), new Regex(@"\bGETDATE\s*\(\s*\)", Options)
         };
         private static readonly string[] SimpleReplacements = { "", "last_insert_rowid()", "datetime('now','localtime')" };
-        private static readonly Regex Function = new Regex(@"\b(CONVERT|LEN|DATALENGTH|CHARINDEX|DATEPART|DATEADD)\s*\(", Options);
-        private static readonly Regex Apply = new Regex(@"\bOUTER\s+APPLY\s*\(", Options);
-        private static readonly Regex ApplyAlias = new Regex(@"\G\s*AS\s+(\[\w+\])", Options);
-        private static readonly Regex SelectItem = new Regex(@"^(?<expr>.*?)\s+AS\s+(?<name>\[[^\]]+\])$|^(?<expr>.*?(?<name>\[[^\]]+\]))$", Options | RegexOptions.Singleline);
+        private static readonly Regex Function = new Regex(@"\bCONVERT\s*\(", Options);
         private static readonly Regex Top = new Regex(@"\bSELECT\s+(DISTINCT\s+)?TOP\s*(\((?<n>[^()]*)\)|(?<n>\d+))", Options);
-        // Pairs of a DATEPART/DATEADD part name and its strftime format or datetime() modifier unit.
-        private static readonly string[] DateFormats = { "year", "%Y", "yy", "%Y", "month", "%m", "mm", "%m", "day", "%d", "dd", "%d", "dayofyear", "%j", "hour", "%H", "minute", "%M", "mi", "%M", "second", "%S", "ss", "%S" };
-        private static readonly string[] DateUnits = { "year", "years", "yy", "years", "month", "months", "mm", "months", "day", "days", "dd", "days", "hour", "hours", "minute", "minutes", "mi", "minutes", "second", "seconds", "ss", "seconds" };
 
         public static string Rewrite(string sql)
         {
             if (string.IsNullOrEmpty(sql)) return sql;
             for (int i = 0; i < Simple.Length; i++) sql = Simple[i].Replace(sql, SimpleReplacements[i]);
-            return RewritePluses(RewriteTops(RewriteApplies(RewriteFunctions(sql))));
+            return RewritePluses(RewriteTops(RewriteFunctions(sql)));
         }
 
         // The last call first, so the arguments of each call are already rewritten; text before a match does not move.
@@ -45,32 +39,10 @@ namespace System.Data.SqlServerCe
             return sql;
         }
 
+        // CONVERT(Type, x[, style]) becomes CAST(x AS <SQLite type>).
         private static string FunctionFor(string name, List<string> args)
         {
-            string first = args[0];
-            string part = first.ToLowerInvariant();
-            bool milliseconds = part == "millisecond" || part == "ms";
-            if (name == "CONVERT" && args.Count >= 2) return "CAST(" + args[1] + " AS " + SqliteType(part) + ")";
-            if (name == "LEN" && args.Count == 1) return "length(rtrim(" + first + "))";
-            if (name == "DATALENGTH" && args.Count == 1)
-            {
-                // SQL Server counts two bytes for each NVarChar character.
-                return "(CASE WHEN typeof(" + first + ") = 'text' THEN 2 * length(" + first + ") ELSE length(" + first + ") END)";
-            }
-            if (name == "CHARINDEX" && args.Count == 2) return "instr(" + args[1] + ", " + first + ")";
-            if (name == "DATEPART" && args.Count == 2)
-            {
-                int index = Array.IndexOf(DateFormats, part);
-                if (milliseconds) return "(CAST(strftime('%f', " + args[1] + ") * 1000 AS INTEGER) % 1000)";
-                return index < 0 || index % 2 == 1 ? null : "CAST(strftime('" + DateFormats[index + 1] + "', " + args[1] + ") AS INTEGER)";
-            }
-            if (name == "DATEADD" && args.Count == 3)
-            {
-                int index = Array.IndexOf(DateUnits, part);
-                if (milliseconds) return "datetime(" + args[2] + ", ((" + args[1] + ") / 1000.0) || ' seconds')";
-                return index < 0 || index % 2 == 1 ? null : "datetime(" + args[2] + ", (" + args[1] + ") || ' " + DateUnits[index + 1] + "')";
-            }
-            return null;
+            return args.Count >= 2 ? "CAST(" + args[1] + " AS " + SqliteType(args[0].ToLowerInvariant()) + ")" : null;
         }
 
         private static string SqliteType(string sqlType)
@@ -79,37 +51,6 @@ namespace System.Data.SqlServerCe
                 return "TEXT";
             if (sqlType.Contains("int") || sqlType == "bit") return "INTEGER";
             return sqlType.Contains("binary") || sqlType == "image" ? "BLOB" : "REAL";
-        }
-
-        // "OUTER APPLY (SELECT a AS [x] FROM ...) AS [t2]" is dropped and each [t2].[x] becomes "(SELECT a FROM ...)".
-        // SQLite has no APPLY; LINQ to SQL uses it for single-row subqueries (First, Sum, Count) inside queries.
-        private static string RewriteApplies(string sql)
-        {
-            int limit = sql.Length;
-            while (true)
-            {
-                // The last APPLY first; replacing its columns moves the text before it, so search again after each.
-                MatchCollection matches = Apply.Matches(sql.Substring(0, limit));
-                if (matches.Count == 0) return sql;
-                Match apply = matches[matches.Count - 1];
-                limit = apply.Index;
-                int open = apply.Index + apply.Length - 1;
-                int close = FindClose(sql, open);
-                Match alias = close < 0 ? Match.Empty : ApplyAlias.Match(sql, close + 1);
-                string query = close < 0 ? "" : sql.Substring(open + 1, close - open - 1).Trim();
-                int from = TopLevelFrom(query);
-                if (!alias.Success || from < 0 || !query.StartsWith("SELECT", StringComparison.OrdinalIgnoreCase)) continue;
-                Match top = Top.Match(query);
-                int listStart = top.Success && top.Index == 0 ? top.Length : 6;
-                sql = sql.Substring(0, apply.Index) + sql.Substring(alias.Index + alias.Length);
-                foreach (string item in SplitArguments(query.Substring(listStart, from - listStart)))
-                {
-                    Match parts = SelectItem.Match(item);
-                    string subquery = "(" + query.Substring(0, listStart) + " " + parts.Groups["expr"].Value + " " + query.Substring(from) + ")";
-                    sql = parts.Success ? sql.Replace(alias.Groups[1].Value + "." + parts.Groups["name"].Value, subquery) : sql;
-                }
-                limit = sql.Length;
-            }
         }
 
         // SELECT TOP (n) ... becomes SELECT ... LIMIT n, at the end of the statement or of the enclosing brackets.
@@ -189,19 +130,6 @@ namespace System.Data.SqlServerCe
                 }
                 if (i < 0 || i + 1 >= sql.Length || sql[i + 1] != '.') return i < 0 ? -1 : i + 1;
                 i++;
-            }
-            return -1;
-        }
-
-        private static int TopLevelFrom(string query)
-        {
-            int depth = 0;
-            for (int i = 1; i < query.Length - 4; i++)
-            {
-                i = SkipQuoted(query, i);
-                depth += query[i] == '(' ? 1 : query[i] == ')' ? -1 : 0;
-                if (depth == 0 && string.Compare(query, i, "FROM", 0, 4, StringComparison.OrdinalIgnoreCase) == 0 && !IsWordChar(query[i - 1]) && !IsWordChar(query[i + 4]))
-                    return i;
             }
             return -1;
         }
