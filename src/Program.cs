@@ -2,8 +2,8 @@
  * The start: SolriTec.exe <Class> <Method> [arguments...] calls the public static method of that
  * name in SolriTec.Classes (or SolriTec) with the arguments converted to its parameter types
  * (dates as yyyy-MM-dd; a parameter of any other type is read from the XML file the argument
- * names; an out parameter takes none), writes what it returns and its out values, and keeps the
- * message loop going while a window the job opened is still open.
+ * names; an out parameter takes none), writes what it returns (a returned report it previews)
+ * and its out values, and keeps the message loop going while a window the job opened is still open.
  */
 using System;
 using System.Collections;
@@ -55,7 +55,11 @@ namespace SolriTec
                 Console.Error.WriteLine(e.InnerException.Message);
                 return 1;
             }
-            if (Method.ReturnType != typeof(void))
+            if (Result is DevExpress.XtraReports.UI.XtraReport)
+            {
+                new DevExpress.XtraReports.UI.ReportPrintTool((DevExpress.XtraReports.UI.XtraReport)Result).ShowPreviewDialog();
+            }
+            else if (Method.ReturnType != typeof(void))
             {
                 Write(Result);
             }

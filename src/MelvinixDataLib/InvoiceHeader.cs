@@ -13,7 +13,7 @@ namespace MelvinixDataLib
         [Column] public string CustomerNumber { get; set; }
         [Column] public DateTime? InvoiceDate { get; set; }
         [Column] public string PaymentType { get; set; }
-        [Column] public bool? UseAddr2 { get; set; }
+        [Column] public bool? UseAddr2 { get; set; } = false;
         [Column] public bool? IsInternational { get; set; }
         [Column] public bool IsConsignment { get; set; }
         [Column] public bool TransactionClosed { get; set; }

@@ -1,6 +1,6 @@
 /*
  * Data types of the outside loan service: a loan repayment request (the applicant and their
- * address) and the quote it answers with. Only the members the printing code reads.
+ * address) and the repayment quote it answers with. Only the members the printing code reads.
  */
 namespace MelvinixPeerFinLoans
 {
@@ -11,6 +11,11 @@ namespace MelvinixPeerFinLoans
         /// </summary>
         public class QuoteResponse
         {
+            public decimal LoanAmount { get; set; }
+            public int TermInMonths { get; set; }
+            public decimal InterestRate { get; set; }
+            public decimal Instalment { get; set; }
+            public decimal TotalRepayable { get; set; }
         }
     }
 }

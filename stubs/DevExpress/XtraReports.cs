@@ -169,8 +169,12 @@ namespace DevExpress.XtraReports.UI
 
     public class XtraReport : Band, IReport
     {
-        public const int LinesPerPage = 60;
         public const int CharactersPerLine = 95;
+
+        /// <summary>
+        /// The lines a page holds above its footer: fewer when the page lies on its long side.
+        /// </summary>
+        public int LinesPerPage => Landscape ? 42 : 60;
 
         public List<Band> Bands { get; } = new List<Band>();
         public ParameterCollection Parameters { get; } = new ParameterCollection();
@@ -249,7 +253,12 @@ namespace DevExpress.XtraReports.UI
                 {
                     // Drawn in points, the page's bounds being in hundredths of an inch.
                     e.Graphics.PageUnit = GraphicsUnit.Point;
-                    Page.Draw(e.Graphics, Text[Index], Font, e.MarginBounds.Left * 0.72f, e.MarginBounds.Top * 0.72f, e.MarginBounds.Height * 0.72f / (LinesPerPage + 2f));
+                    // The font is made small enough for a line of CharactersPerLine characters to fit between the margins.
+                    float Size = 9 * Math.Min(1, e.MarginBounds.Width * 0.72f / e.Graphics.MeasureString(new string('0', CharactersPerLine), Font).Width);
+                    using (Font Fitted = new Font(Font.FontFamily, Size))
+                    {
+                        Page.Draw(e.Graphics, Text[Index], Fitted, e.MarginBounds.Left * 0.72f, e.MarginBounds.Top * 0.72f, e.MarginBounds.Height * 0.72f / (LinesPerPage + 2f));
+                    }
                     Index++;
                     e.HasMorePages = Index < Text.Count;
                 };

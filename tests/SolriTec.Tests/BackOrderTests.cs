@@ -16,7 +16,7 @@ namespace SolriTec.Tests
         {
             Db.Execute("INSERT INTO Customer (CustomerNumber, CustomerName) VALUES ('C001', 'Acme')");
             Db.Execute("INSERT INTO InventoryBackOrder (BONumber, CustomerNumber) VALUES ('BO1', ' C001 ')");
-            Db.Execute("INSERT INTO InventoryBackOrderLine (ID, BONumber, PartNumber, Description, IsAlias, Colour, Size, Quantity) VALUES (7, 'BO1', 'P2', 'Trousers', 0, 'Grey', 'L', 1)");
+            Db.Execute("INSERT INTO InventoryBackOrderLine (ID, BONumber, PartNumber, Description, IsAlias, Colour, Size, Quantity) VALUES (7, 'BO1', 'P2', 'Trousers with zip legs, four pockets and a webbing belt', 0, 'Grey', 'L', 17)");
             Db.Execute("INSERT INTO InventoryBackOrderLine (ID, BONumber, PartNumber, Description, IsAlias, Colour, Size, Quantity) VALUES (3, 'BO1', 'P1', 'Shirt', 1, 'Blue', 'M', 2)");
             Db.Execute("INSERT INTO InventoryBackOrderLine (ID, BONumber, PartNumber, Description, IsAlias) VALUES (9, 'BO2', 'P3', 'Hat', 0)");
         }
@@ -53,6 +53,7 @@ namespace SolriTec.Tests
             string Printed = Windows.WaitForPrinted(Before);
             Assert.Contains("BACK ORDER", Printed);
             Assert.Contains("Shirt - Blue - M", Printed);
+            Assert.Contains("7 | BO1 | P2 | Trousers with zip legs, four pockets and a webbing belt | False | Grey | L | 17", Printed);
         }
 
         [Fact]

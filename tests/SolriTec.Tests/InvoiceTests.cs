@@ -165,6 +165,19 @@ namespace SolriTec.Tests
         }
 
         [Fact]
+        public void BlankInvoiceBindsTheCompanyTermsAndRegistrationNumberWithoutAgeing()
+        {
+            Db.Execute("INSERT INTO TermsCond (DocName, TermsConditions) VALUES ('INVOICE', 'Pay in 30 days')");
+
+            string Shown = Windows.CloseModals(() => new DevExpress.XtraReports.UI.ReportPrintTool(CustomerInvoice.CreateBlankInvoiceReport("C001")).ShowPreviewDialog()).Single();
+
+            Assert.Contains("Main Trading", Shown);
+            Assert.Contains("Pay in 30 days", Shown);
+            Assert.Contains("REG77", Shown);
+            Assert.DoesNotContain("AgeingBal", Shown);
+        }
+
+        [Fact]
         public void RotateImageTurnsTheRenderedInvoice()
         {
             Reports.rptCustInvoice Report = CustomerInvoice.CreateInvoiceReport("C001", "INV1", new CustomerStatement.CustAgeing(), GenPrinting.GetReportParameters(false), null);

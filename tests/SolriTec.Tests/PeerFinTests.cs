@@ -12,7 +12,7 @@ namespace SolriTec.Tests
     public class PeerFinTests
     {
         readonly TestDatabase Db = new TestDatabase();
-        readonly clsCalculateLoanRepayment.QuoteResponse Quote = new clsCalculateLoanRepayment.QuoteResponse();
+        readonly clsCalculateLoanRepayment.QuoteResponse Quote = new clsCalculateLoanRepayment.QuoteResponse { LoanAmount = 10000, TermInMonths = 24, InterestRate = 12.5m, Instalment = 473.07m, TotalRepayable = 11353.68m };
         readonly CalucateLoanRepaymentRequest Request = new CalucateLoanRepaymentRequest
         {
             PhysicalAddress = new Address { Addressline1 = "1 High Road", Addressline2 = "Hillside", Town = "Riverton", PostalCode = "2001" },
@@ -34,6 +34,7 @@ namespace SolriTec.Tests
             Assert.Contains("LOAN QUOTATION", Shown);
             Assert.Contains("CustomerName: Acme", Shown);
             Assert.Contains("Subject to approval", Shown);
+            Assert.Contains("Instalment: 473.07", Shown);
         }
 
         [Fact]
@@ -50,6 +51,7 @@ namespace SolriTec.Tests
             Assert.Contains("Address3: Riverton", Shown);
             Assert.Contains("AddressCode: 2001", Shown);
             Assert.Contains("EMail: jane@example.com", Shown);
+            Assert.Contains("InterestRate: 12.5", Shown);
         }
 
         [Fact]
@@ -78,6 +80,7 @@ namespace SolriTec.Tests
             Assert.Equal("CC001/PFQUOTE/", Mail.iSubject);
             Assert.Equal(Pdf, Mail.PDFFile.Replace('\\', '/'));
             Assert.Contains("Acme", Windows.PdfText(Pdf));
+            Assert.Contains("TotalRepayable: 11353.68", Windows.PdfText(Pdf));
         }
 
         [Fact]
