@@ -37,7 +37,7 @@ namespace SolriTec
                 // Of overloads, the one that reads the most of its arguments from XML files.
                 .OrderByDescending(m => m.GetParameters().Where(p => !p.IsOut).Where((p, i) => !typeof(IConvertible).IsAssignableFrom(p.ParameterType) && File.Exists(args[i + 2])).Count())
                 // Of those, the one whose date parameters' arguments read as yyyy-MM-dd dates (each that reads counts for it, each that doesn't against it).
-                .ThenByDescending(m => m.GetParameters().Where(p => !p.IsOut).Select((p, i) => (Nullable.GetUnderlyingType(p.ParameterType) ?? p.ParameterType) != typeof(DateTime) ? 0 : DateTime.TryParseExact(args[i + 2], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime Day) ? 1 : -1).Sum())
+                .ThenByDescending(m => m.GetParameters().Where(p => !p.IsOut).Select((p, i) => (Nullable.GetUnderlyingType(p.ParameterType) ?? p.ParameterType) != typeof(DateTime) ? 0 : DateTime.TryParseExact(args[i + 2], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out _) ? 1 : -1).Sum())
                 .FirstOrDefault();
             if (Method == null)
             {
