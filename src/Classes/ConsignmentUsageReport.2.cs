@@ -217,16 +217,17 @@ namespace SolriTec.Classes
                 // The XML goes into the extra attachment list; the PDF is the main attachment.
                 EmailF.x_arAttachments.Add(d + @"ConsUsage - " + Inv.DocumentNo + ".xml");
                 EmailF.MType = MelvinixCore.Classes.eNums.MailType.SupplierCon;
-                // The subject is "S" + supplier + "/CONSIGNMENT/" + supplier, e.g.
-                // "S123/CONSIGNMENT/123".
-                EmailF.iSubject = "S" + SupplierNumber.Trim() + "/" + "CONSIGNMENT" + "/" + SupplierNumber.Trim();
+                // The subject is "S" + supplier + "/CONSIGNMENT/" + invoice, e.g.
+                // "S123/CONSIGNMENT/CI1".
+                EmailF.iSubject = "S" + SupplierNumber.Trim() + "/" + "CONSIGNMENT" + "/" + ConsInvNumber.Trim();
                 EmailF.PDFFile = d + @"ConsignmentUsagereport" + SupplierNumber.Trim() + ".pdf";
                 // Show is non-modal, so this method returns while the user is still editing the
                 // mail.
                 EmailF.Show();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -399,8 +400,9 @@ namespace SolriTec.Classes
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -463,8 +465,9 @@ namespace SolriTec.Classes
                 EmailF.PDFFile = d + @"Invoice" + CustNumber.Trim() + " - " + InvoiceNumber + ".pdf";
                 EmailF.Show();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }

@@ -213,7 +213,7 @@ namespace SolriTec.Classes
             // files needs that folder to exist already.
             dir += "\\Temp\\";
             // Any exception from here on, such as a missing folder or a failed export, is caught
-            // and ignored, so the method returns with no mail form and no message.
+            // and shown, so the method returns with no mail form and an error message.
             try
             {
                 //Setup the Header
@@ -264,15 +264,16 @@ namespace SolriTec.Classes
                 i_MailForm.MailAttachment = dir + "ConsignmentUsagereport" + SupplierNumber.Trim() + ".pdf";
                 i_MailForm.x_arAttachments.Add(dir + @"ConsUsage - " + ConsHeader.DocumentNo + ".xml");
                 i_MailForm.MType = MelvinixCore.Classes.eNums.MailType.Supplier;
-                // Example: supplier "123" gives the subject "S123/CONSIGNMENT/123".
-                i_MailForm.iSubject = "S" + SupplierNumber.Trim() + "/CONSIGNMENT/" + SupplierNumber.Trim();
+                // Example: supplier "123" and invoice "CI1" give the subject "S123/CONSIGNMENT/CI1".
+                i_MailForm.iSubject = "S" + SupplierNumber.Trim() + "/CONSIGNMENT/" + ConsInvNumber.Trim();
                 i_MailForm.PDFFile = dir + "ConsignmentUsagereport" + SupplierNumber.Trim() +  ".pdf";
 
                 i_MailForm.Show();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
         #endregion
@@ -357,8 +358,7 @@ namespace SolriTec.Classes
         #region Print the Invoice
         /// <summary>
         /// Prints or previews a consignment invoice for a customer with its lines, ageing, invoice
-        /// terms and report parameters. Any exception inside is caught and dropped without a
-        /// message.
+        /// terms and report parameters. Any exception inside is caught and its message shown.
         /// </summary>
         public static void PrintInvoiceCons(string InvoiceNumber, string CustNumber, bool Preview)
         {
@@ -418,7 +418,7 @@ namespace SolriTec.Classes
                 }
             }
             catch (Exception exc)
-            { }
+            { DevExpress.XtraEditors.XtraMessageBox.Show(exc.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error); }
         }
         #endregion
 
@@ -432,8 +432,8 @@ namespace SolriTec.Classes
         {
             var dir = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
             dir += "\\Temp\\";
-            // Any exception from here on is caught and ignored, so a failed export or lookup ends
-            // the method with no mail form and no message.
+            // Any exception from here on is caught and shown, so a failed export or lookup ends
+            // the method with no mail form and an error message.
             try
             {
                 string CCust = MelvinixDataLib.Customers.GetCashAccountCust();
@@ -480,6 +480,7 @@ namespace SolriTec.Classes
             }
             catch (Exception exc)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(exc.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
         #endregion

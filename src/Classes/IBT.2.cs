@@ -148,6 +148,7 @@ namespace SolriTec.Classes
             }
             catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -202,6 +203,7 @@ namespace SolriTec.Classes
             }
             catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -269,6 +271,7 @@ namespace SolriTec.Classes
             }
             catch (Exception Ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -345,9 +348,8 @@ namespace SolriTec.Classes
                     line.Colour = item.Colour;
                     // Cost is the per-unit marked-up cost, the line total spread over both
                     // transferred quantities. For example, MarkUpTotal 150 with ConsTransQty 2 and
-                    // OHTransQty 1 gives 50. The division is on doubles, so a line with both
-                    // quantities zero yields Infinity or NaN, not an exception.
-                    line.Cost = item.MarkUpTotal / (item.ConsTransQty + item.OHTransQty);
+                    // OHTransQty 1 gives 50. A line with both quantities zero gets a cost of 0.
+                    line.Cost = (item.ConsTransQty + item.OHTransQty) == 0 ? 0 : item.MarkUpTotal / (item.ConsTransQty + item.OHTransQty);
                     line.Description = item.Description;
                     line.IBTNumber = IBTNumber;
                     line.IsAlias = item.IsAlias;
@@ -447,6 +449,7 @@ namespace SolriTec.Classes
             }
             catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

@@ -4,9 +4,8 @@
  * loads the records, attaches them with report parameters (and, for transfer notes, customer
  * ageing and "INVOICE" terms) to a report's binding sources, then previews, prints or exports it.
  * E-mailing a transfer first writes its lines as XML through XIBTLine, then exports a PDF, and
- * both files go into the Temp folder beside the executable. Every public action catches all
- * exceptions and ends quietly, so failures show no message and leave no partial result to the
- * caller.
+ * both files go into the Temp folder beside the executable. Every print and transfer-note e-mail
+ * action catches all exceptions and shows their message, leaving no partial result to the caller.
  */
 using MelvinixDataLib;
 using System;
@@ -149,11 +148,12 @@ namespace SolriTec.Classes
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
                 // Any exception from loading data, building the report or printing ends the method
-                // here without a message, so the user sees no error.
+                // here with its message shown to the user.
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
         }
@@ -212,11 +212,12 @@ namespace SolriTec.Classes
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
-                // Failures are swallowed here too, so a picking list that cannot be built or
-                // printed simply does not appear.
+                // Failures are shown here too, so a picking list that cannot be built or
+                // printed does not appear and the user sees why.
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
         }
@@ -230,7 +231,7 @@ namespace SolriTec.Classes
             string Destination = System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
 
             // All output files go to a Temp folder under the executable's directory; if that
-            // folder does not exist the StreamWriter below throws and the catch ends the method
+            // folder does not exist the StreamWriter below throws and the catch shows the error
             // before any mail form opens.
             Destination += "\\Temp\\";
 
@@ -303,10 +304,10 @@ namespace SolriTec.Classes
                 // EMailTR it cannot learn whether the mail was sent.
                 _sendMailForm.Show();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
-                
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -401,8 +402,8 @@ namespace SolriTec.Classes
                     _xLine.Barcode = inv.Barcode;
                     _xLine.Colour = line.Colour;
                     // Cost is a unit cost spread over the total moved quantity: MarkUpTotal 120
-                    // with ConsTransQty 2 and OHTransQty 4 gives 120 / 6 = 20.
-                    _xLine.Cost = line.MarkUpTotal / (line.ConsTransQty + line.OHTransQty);
+                    // with ConsTransQty 2 and OHTransQty 4 gives 120 / 6 = 20; a total of 0 gives 0.
+                    _xLine.Cost = (line.ConsTransQty + line.OHTransQty) == 0 ? 0 : line.MarkUpTotal / (line.ConsTransQty + line.OHTransQty);
                     _xLine.Description = line.Description;
                     _xLine.IBTNumber = IBTNumber;
                     _xLine.IsAlias = line.IsAlias;
@@ -526,11 +527,12 @@ namespace SolriTec.Classes
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
-                // As in the other print methods, any failure ends silently without telling the
-                // user.
+                // As in the other print methods, any failure ends the method with its message
+                // shown to the user.
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
         }

@@ -10,8 +10,7 @@ namespace SolriTec.Classes
     public static class Receipts
     {
         /// <summary>
-        /// Prints a saved invoice as a retail slip. Every failure is swallowed, so callers cannot
-        /// tell whether anything printed.
+        /// Prints a saved invoice as a retail slip. Every failure is shown in an error box.
         /// </summary>
         public static void PrintReceipt(string InvoiceNumber,double AmoutTendered, double Change, bool FromPayment)
         {
@@ -67,14 +66,16 @@ namespace SolriTec.Classes
                 else
                 {
                     DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                    return;
                 }
 
                 //Mark Invoice As printed
                 CustomerInvoice.UpdateInvoicePrinted(InvoiceNumber);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
            
 
@@ -130,9 +131,10 @@ namespace SolriTec.Classes
                     DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
 
             #endregion
@@ -183,9 +185,10 @@ namespace SolriTec.Classes
                     DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
             #endregion
         }
@@ -239,14 +242,16 @@ namespace SolriTec.Classes
                 else
                 {
                     DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                    return;
                 }
 
                 //Mark Invoice As printed
                 CustomerInvoice.UpdateInvoicePrinted(InvoiceNumber);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
 
             #endregion
@@ -294,9 +299,10 @@ namespace SolriTec.Classes
                     DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 
@@ -342,9 +348,10 @@ namespace SolriTec.Classes
                     DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 
@@ -377,9 +384,10 @@ namespace SolriTec.Classes
                     DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
     }

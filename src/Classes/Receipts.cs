@@ -5,8 +5,8 @@
  * and the "RECEIPT" terms. It binds these to the report's binding sources and fills the report
  * parameters by position. It then checks the status of the printer set for
  * melvinix.PubClass.PUserName and prints only when that status text is "Online"; otherwise it shows
- * an error box. Every method catches and discards any exception, so a failure at any step ends the
- * call with no message.
+ * an error box. Every method catches any exception and shows its message, so a failure at any step
+ * ends the call with an error box.
  */
 using System;
 using System.Collections.Generic;
@@ -65,14 +65,16 @@ namespace SolriTec.Classes
                 else
                 {
                     DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
 
-                // Runs after whichever printer branch was taken; only an exception in an earlier
-                // step skips it.
+                // Runs only after the report was sent to the printer; the offline branch and an
+                // exception in an earlier step skip it.
                 CustomerInvoice.UpdateInvoicePrinted(InvoiceNumber);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -120,8 +122,9 @@ namespace SolriTec.Classes
                     DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -164,8 +167,9 @@ namespace SolriTec.Classes
                     DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -208,12 +212,14 @@ namespace SolriTec.Classes
                 else
                 {
                     DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
 
                 CustomerInvoice.UpdateInvoicePrinted(InvoiceNumber);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -261,8 +267,9 @@ namespace SolriTec.Classes
                     DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -303,8 +310,9 @@ namespace SolriTec.Classes
                     DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -337,9 +345,10 @@ namespace SolriTec.Classes
                     DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }

@@ -83,11 +83,22 @@ namespace SolriTec.Tests
 
             frmSendMailC Mail = Windows.TakeOpen<frmSendMailC>();
             Assert.Equal(MelvinixCore.Classes.eNums.MailType.Supplier, Mail.MType);
-            Assert.Equal("SS001/CONSIGNMENT/S001", Mail.iSubject);
+            Assert.Equal("SS001/CONSIGNMENT/CI1", Mail.iSubject);
             Assert.Equal(Pdf, Mail.PDFFile.Replace('\\', '/'));
             Assert.Equal(Xml, ((string)Mail.x_arAttachments[0]).Replace('\\', '/'));
             Assert.Contains("<PartNumber>P1 - (111)</PartNumber>", File.ReadAllText(Xml));
             Assert.Contains("DocumentNumber: D100", Windows.PdfText(Pdf));
+        }
+
+        [Fact]
+        public void EMailsWithoutTheTempFolderShowTheErrorAndOpenNoMailForm()
+        {
+            Directory.Delete(TempFolder, true);
+
+            Assert.Contains("Error", Windows.CloseModals(() => ConsignmentUsageReport.EMailConsInvoice("CI1", "S001", Lines)).Single());
+            Assert.Contains("Error", Windows.CloseModals(() => ConsignmentUsageReport.EMailInvoice("C001", "CN1", true)).Single());
+            Assert.Empty(Application.OpenForms.OfType<frmSendMailC>());
+            Directory.CreateDirectory(TempFolder);
         }
 
         [Fact]

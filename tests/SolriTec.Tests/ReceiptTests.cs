@@ -111,7 +111,7 @@ namespace SolriTec.Tests
         }
 
         [Fact]
-        public void OfflinePrinterShowsTheBoxPrintsNothingButStillMarksPrinted()
+        public void OfflinePrinterShowsTheBoxPrintsNothingAndMarksNothing()
         {
             Db.Execute("UPDATE Users SET ReceiptPrinter = 'NoSuchPrinter'");
             string[] Before = Windows.Printed();
@@ -119,7 +119,9 @@ namespace SolriTec.Tests
             string Shown = Windows.CloseModals(() => Receipts.PrintReceipt("INV1", 50, 30, false)).Single();
 
             Assert.Contains("Printer Offline", Shown);
-            Assert.True(CustomerInvoice.GetInvoiceHeader("INV1").Printed);
+            Assert.False(CustomerInvoice.GetInvoiceHeader("INV1").Printed);
+            Assert.Contains("Printer Offline", Windows.CloseModals(() => Receipts.PrintAccountReceipt("INV1", "C001", 20, 5)).Single());
+            Assert.False(CustomerInvoice.GetInvoiceHeader("INV1").Printed);
             Assert.Equal(Before, Windows.Printed());
         }
     }
