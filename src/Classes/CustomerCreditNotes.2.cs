@@ -48,8 +48,8 @@ namespace SolriTec.Classes
         }
 
         /// <summary>
-        /// Prints to the user's A4 printer, or shows a preview when Preview is true. All exceptions
-        /// are swallowed, so failures leave the user without feedback.
+        /// Prints to the user's A4 printer, or shows a preview when Preview is true. Any exception
+        /// is shown to the user in an error box.
         /// </summary>
         public static void PrintCreditNote(string CreditNoteNumber, string CustNumber, bool Preview)
         {
@@ -75,7 +75,7 @@ namespace SolriTec.Classes
 
                 GenPrinting.ReportParameters rp = new GenPrinting.ReportParameters();
                 // UseAddr2 is nullable; Value throws when it is null or the header was not found,
-                // and the empty catch then ends the call with no message.
+                // and the catch then shows the error.
                 rp = GenPrinting.GetReportParameters(CNHeader.UseAddr2.Value);
 
                 TermsCond tc = new TermsCond();
@@ -115,9 +115,9 @@ namespace SolriTec.Classes
 
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
 
@@ -126,7 +126,7 @@ namespace SolriTec.Classes
 
         /// <summary>
         /// Exports the credit note to PDF and opens a mail form with it attached. Any exception is
-        /// swallowed, so a failed export or missing note opens no form and shows nothing.
+        /// shown, so a failed export or missing note opens no form and shows the error.
         /// </summary>
         public static void EMailCreditNote(string CustNumber, string CreditNoteNumber)
         {
@@ -179,7 +179,7 @@ namespace SolriTec.Classes
                 frmMail.IsNew = true;
                 
                 frmMail.MailAttachment = filepath + "CreditNote" + CustNumber.Trim() + " - " + CreditNoteNumber + ".pdf";
-                frmMail.MType = eNums.MailType.SupOrder;
+                frmMail.MType = eNums.MailType.Customer;
                 // Subject format is "C" + customer + "/CREDITNOTE/" + number; for customer " 123 "
                 // and note "CN9" this gives "C123/CREDITNOTE/CN9".
                 frmMail.iSubject = "C" + CustNumber.Trim() + "/CREDITNOTE/" + CreditNoteNumber.Trim();
@@ -190,9 +190,9 @@ namespace SolriTec.Classes
                 frmMail.Show();
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
 
@@ -274,9 +274,9 @@ namespace SolriTec.Classes
                 }
 
 	        }
-	        catch (Exception)
+	        catch (Exception ex)
 	        {
-		
+                XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 	        }
         }
 

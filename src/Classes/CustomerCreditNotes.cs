@@ -111,9 +111,9 @@ namespace SolriTec.Classes
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
         public static void EMailCreditNote(string CustNumber, string CreditNoteNumber)
@@ -169,9 +169,9 @@ namespace SolriTec.Classes
                 frm.PDFFile = tmpfile + "CreditNote" + CustNumber.Trim() + " - " + CreditNoteNumber + ".pdf";
                 frm.Show();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 
@@ -242,9 +242,9 @@ namespace SolriTec.Classes
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
     }

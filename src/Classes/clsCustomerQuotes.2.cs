@@ -116,14 +116,14 @@ namespace SolriTec.Classes
             }
             catch (Exception ex)
             {
-
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 
 
         /// <summary>
         /// Exports the quote to Temp, then opens the customer mail form. If the header is null or
-        /// an error occurs, the user sees nothing because of the empty catch.
+        /// an error occurs, the user sees the error instead.
         /// </summary>
         public static void EMailQuote(Boolean UseAddr2, string QuoteNumber)
         {
@@ -178,7 +178,7 @@ namespace SolriTec.Classes
             }
             catch (Exception ex)
             {
-
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
     }

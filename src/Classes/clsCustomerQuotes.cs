@@ -107,12 +107,13 @@ namespace SolriTec.Classes
                     else
                     {
                         XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                        report.Dispose();
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
         public static void EMailQuote(bool UseAddr2, string QuoteNumber)
@@ -172,9 +173,9 @@ namespace SolriTec.Classes
                 frm.PDFFile = tmpfile + qType + QuoteHeader.CustomerNumber.Trim() + " - " + QuoteNumber + ".pdf";
                 frm.Show();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
     }

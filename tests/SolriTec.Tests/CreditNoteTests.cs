@@ -39,9 +39,11 @@ namespace SolriTec.Tests
         }
 
         [Fact]
-        public void ANoteWithoutAnAddressSetShowsNothing()
+        public void ANoteWithoutAnAddressSetOrAnUnknownNumberShowsTheError()
         {
-            Assert.Empty(Windows.CloseModals(() => CustomerCreditNotes.PrintCreditNote("CN2", "C001", true)));
+            Assert.StartsWith("Error\n", Windows.CloseModals(() => CustomerCreditNotes.PrintCreditNote("CN2", "C001", true)).Single());
+            Assert.StartsWith("Error\n", Windows.CloseModals(() => CustomerCreditNotes.PrintCreditExchange("CE9", true)).Single());
+            Assert.StartsWith("Error\n", Windows.CloseModals(() => CustomerCreditNotes.EMailCreditNote("C001", "CN9")).Single());
         }
 
         [Fact]

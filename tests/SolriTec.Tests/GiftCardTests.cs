@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using SolriTec.Classes;
 using Xunit;
@@ -35,6 +36,14 @@ namespace SolriTec.Tests
             Assert.Empty(Windows.CloseModals(() => clsGiftCard.PrintGCSlip("GC1", false, false)));
 
             Assert.Contains("CARD-A", Windows.WaitForPrinted(Before));
+        }
+
+        [Fact]
+        public void AGiftCardDatabaseThatCannotBeReachedShowsTheError()
+        {
+            MelvinixGC.GCSettings.ConnectionString = "Data Source=" + Path.Combine(Path.GetTempPath(), "NoSuchFolder", "GiftCards.sdf");
+
+            Assert.StartsWith("Error\n", Windows.CloseModals(() => clsGiftCard.PrintGCSlip("GC1", true, true)).Single());
         }
 
         [Fact]

@@ -67,6 +67,24 @@ namespace SolriTec.Tests
         }
 
         [Fact]
+        public void ARequestWithoutAnAddressShowsTheError()
+        {
+            CalucateLoanRepaymentRequest NoAddress = new CalucateLoanRepaymentRequest { Person = Request.Person };
+
+            Assert.StartsWith("Error\n", Windows.CloseModals(() => clsPeerFin.PrintPeerFinQuote(NoAddress, true, Quote)).Single());
+            Assert.StartsWith("Error\n", Windows.CloseModals(() => clsPeerFin.EMailPeerFinQuote(NoAddress, Quote)).Single());
+        }
+
+        [Fact]
+        public void ForACustomerADatabaseThatCannotBeReachedShowsTheError()
+        {
+            MelvinixDataLib.ConnectionSettings.Default.NewDataSQLConnectionString = "Data Source=" + Path.Combine(Path.GetTempPath(), "NoSuchFolder", "NewDataSQL.sdf");
+
+            Assert.StartsWith("Error\n", Windows.CloseModals(() => clsPeerFin.PrintPeerFinQuote("C001", true, Quote)).Single());
+            Assert.StartsWith("Error\n", Windows.CloseModals(() => clsPeerFin.EMailPeerFinQuote("C001", Quote)).Single());
+        }
+
+        [Fact]
         public void EMailForACustomerOpensTheMailFormWithThePdf()
         {
             string Pdf = Path.Combine(Temp, "PeerFin QuotationC001.pdf");

@@ -45,6 +45,14 @@ namespace SolriTec.Tests
         }
 
         [Fact]
+        public void AnUnknownQuoteOrAnUnsetQuotationStringShowsTheError()
+        {
+            Assert.StartsWith("Error\n", Windows.CloseModals(() => clsCustomerQuotes.EMailQuote(false, "Q9")).Single());
+            Db.Execute("UPDATE Parameters SET QuotationString = NULL");
+            Assert.StartsWith("Error\n", Windows.CloseModals(() => clsCustomerQuotes.PrintQuote("Q1", false, true)).Single());
+        }
+
+        [Fact]
         public void EMailWritesThePdfAndOpensTheMailFormWithIt()
         {
             string Pdf = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Temp", "QuotationC001 - Q1.pdf");
