@@ -43,6 +43,7 @@ namespace SolriTec
             catch (Exception ex)
             {
                 
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 
@@ -76,8 +77,8 @@ namespace SolriTec
 
                 foreach (var item in GroupTransactions)
                 {
-                    // Later groups for an item only add to its quantities. Cost and Description
-                    // stay as the first group set them.
+                    // Later groups for an item only add to its quantities, and set its Cost if
+                    // no receipt came before. Description stays as the first group set it.
                     if(list.Any(x=>x.AliasItemcode==item.AliasItemcode && x.PartNumber==item.PartNumber))
                     {
                         ConsLines AlterLI= list.Where(x => x.AliasItemcode == item.AliasItemcode && x.PartNumber == item.PartNumber).FirstOrDefault();
@@ -86,6 +87,7 @@ namespace SolriTec
                         // it still creates a line if it is the item's first group.
                         AlterLI.QtyCredit += item.DocType == "CREDIT" || item.DocType == "CONSIBTCANCEL" ? (int)item.TransQty : 0;
                         AlterLI.QtyInvoiced +=  item.DocType == "USAGEINVOICE" ? (int)item.TransQty : 0;
+                        AlterLI.Cost = AlterLI.QtyReceived == 0 && (item.DocType == "CONSINVOICE" || item.DocType == "CONSIBT") && item.TransQty != 0 ? item.TotalCost / item.TransQty : AlterLI.Cost;
                         AlterLI.QtyReceived += item.DocType == "CONSINVOICE" || item.DocType == "CONSIBT" ? (int)item.TransQty : 0;
                         // On hand is recalculated from the running totals after each merge. For
                         // example, received 10, invoiced 3 and credited 2 gives 5; at a Cost of
@@ -98,9 +100,9 @@ namespace SolriTec
                         ConsLines LI = new ConsLines();
 
                         LI.AliasItemcode = item.AliasItemcode;
-                        // Unit cost comes only from the first document-type group seen for the
-                        // item. For example, a TotalCost of 50 over a TransQty of 4 gives 12.5.
-                        LI.Cost = item.TotalCost / item.TransQty;
+                        // Unit cost comes only from the first receipt group seen for the item. For
+                        // example, a TotalCost of 50 over a TransQty of 4 gives 12.5.
+                        LI.Cost = (item.DocType == "CONSINVOICE" || item.DocType == "CONSIBT") && item.TransQty != 0 ? item.TotalCost / item.TransQty : 0;
                         // The description is looked up once per item, not once per group.
                         LI.Description = InventoryDLLINQ.GetItemDescription(item.PartNumber);
                         LI.PartNumber = item.PartNumber;

@@ -44,8 +44,9 @@ namespace SolriTec
 
                 source.Dispose();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -81,6 +82,9 @@ namespace SolriTec
 
                         con.QtyCredit += (((item.DocType == "CREDIT") || (item.DocType == "CONSIBTCANCEL")) ? (int)item.TransQty : 0);
                         con.QtyInvoiced += (item.DocType == "USAGEINVOICE") ? (int)item.TransQty : 0;
+                        // The first receipt group met sets the unit cost when none was received
+                        // before.
+                        con.Cost = ((con.QtyReceived == 0) && ((item.DocType == "CONSINVOICE") || (item.DocType == "CONSIBT")) && (item.TransQty != 0)) ? item.TotalCost / item.TransQty : con.Cost;
                         con.QtyReceived += ((item.DocType == "CONSINVOICE") || (item.DocType == "CONSIBT")) ? (int)item.TransQty : 0;
                         // On-hand quantity and value are recomputed after every merge, so they
                         // hold the final figures once the last group for the item is added.
@@ -93,17 +97,16 @@ namespace SolriTec
                     {
                         ConsLines con = new ConsLines();
                         con.AliasItemcode = item.AliasItemcode;
-                        // The unit cost comes from whichever document-type group is met first for
-                        // the item, as group total over group quantity, e.g. 250 / 10 = 25. The
-                        // merge branch never changes it.
-                        con.Cost = item.TotalCost / item.TransQty;
+                        // The unit cost comes from the first receipt group met for the item, as
+                        // group total over group quantity, e.g. 250 / 10 = 25; until one is met
+                        // (or its quantity sums to zero) it is 0, and the merge branch sets it.
+                        con.Cost = (((item.DocType == "CONSINVOICE") || (item.DocType == "CONSIBT")) && (item.TransQty != 0)) ? item.TotalCost / item.TransQty : 0;
                         // The description lookup runs once per distinct item, only when its row is
                         // first created.
                         con.Description = MelvinixDataLib.InventoryDLLINQ.GetItemDescription(item.PartNumber);
                         con.PartNumber = item.PartNumber;
                         // Each group feeds exactly one of the three counters. A DocType outside
-                        // the five listed codes adds to none of them, yet it still creates the row
-                        // and sets its cost.
+                        // the five listed codes adds to none of them, yet it still creates the row.
                         con.QtyCredit = (((item.DocType == "CREDIT") || (item.DocType == "CONSIBTCANCEL")) ? (int)item.TransQty : 0);
                         con.QtyInvoiced = (item.DocType == "USAGEINVOICE") ? (int)item.TransQty : 0;
                         con.QtyReceived = ((item.DocType == "CONSINVOICE") || (item.DocType == "CONSIBT")) ? (int)item.TransQty : 0;

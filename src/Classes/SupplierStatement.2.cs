@@ -18,7 +18,7 @@ namespace SolriTec.Classes
 
         /// <summary>
         /// Returns the supplier's running total up to and including ToDate, summing every journal
-        /// amount dated on or before it. Any failure during the query leaves the result at 0.
+        /// amount dated on or before it. Any failure during the query is thrown on to the caller.
         /// </summary>
         public static double GetBalanceBFByDate(string SuppNumber, DateTime ToDate)
         {
@@ -29,13 +29,14 @@ namespace SolriTec.Classes
                 using (MelvinixDataContext db = new MelvinixDataContext())
                 {
                     // The date test is inclusive, so journals dated exactly on ToDate count
-                    // towards the brought-forward figure. If no journal matches, the result comes
-                    // back as 0 through the catch below.
-                    Results = db.SupplierJournals.Where(J => J.InvDate <= CalcDate && J.Supplier == SuppNumber).Select(J => (double)J.Amount).Sum();
+                    // towards the brought-forward figure. If no journal matches, the null sum
+                    // comes back as 0.
+                    Results = db.SupplierJournals.Where(J => J.InvDate <= CalcDate && J.Supplier == SuppNumber).Select(J => J.Amount).Sum() ?? 0;
                 }
             }
             catch (Exception Ex)
             {
+                throw;
             }
             return Results;
         }
@@ -175,6 +176,7 @@ namespace SolriTec.Classes
             }
             catch (Exception Ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -265,6 +267,7 @@ namespace SolriTec.Classes
             }
             catch (Exception Ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -317,6 +320,7 @@ namespace SolriTec.Classes
             }
             catch (Exception Ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -468,6 +472,7 @@ namespace SolriTec.Classes
             }
             catch (Exception Ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -520,6 +525,7 @@ namespace SolriTec.Classes
             }
             catch (Exception Ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -588,6 +594,7 @@ namespace SolriTec.Classes
             }
             catch (Exception Ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -664,6 +671,7 @@ namespace SolriTec.Classes
             }
             catch (Exception Ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

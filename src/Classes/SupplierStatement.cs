@@ -5,8 +5,7 @@
  * GenPrinting supplies the shared report parameters and supplier details. The rows are then bound
  * to the report's binding sources, and the report is previewed or printed. Direct printing only
  * happens when the user's A4 printer reports the status "Online"; otherwise a message box is
- * shown. Most entry points catch every exception and return quietly, so callers get no failure
- * signal.
+ * shown. Most entry points catch every exception and show its message to the user.
  */
 namespace SolriTec.Classes
 {
@@ -60,8 +59,8 @@ using System.Windows;
     /// <summary>
     /// Returns the brought-forward balance by summing every journal Amount for the supplier dated
     /// on or before ToDate, inclusive. For example, amounts 100 and -40 up to that date give 60.
-    /// When no journal rows match, the SQL SUM yields null and the conversion to double throws. Any
-    /// such failure ends in the empty catch, so the method returns 0.
+    /// When no journal rows match, the SQL SUM yields null and the method returns 0. Any failure
+    /// is thrown on to the caller.
     /// </summary>
     public static double GetBalanceBFByDate(string SuppNumber, DateTime ToDate)
     {
@@ -71,7 +70,7 @@ using System.Windows;
 
         DateTime CalcDate;
 
-        // Starts at 0 so the catch path returns a zero balance.
+        // Starts at 0; the query replaces it.
         double ClientBFBalance = 0;
         try
         {
@@ -79,11 +78,12 @@ using System.Windows;
 
             using (MelvinixDataContext DB = new MelvinixDataContext())
             {
-                ClientBFBalance = DB.SupplierJournals.Where(J => J.InvDate <= CalcDate && J.Supplier == SuppNumber).Sum(J => (double)J.Amount);
+                ClientBFBalance = DB.SupplierJournals.Where(J => J.InvDate <= CalcDate && J.Supplier == SuppNumber).Sum(J => J.Amount) ?? 0;
             }
         }
         catch (Exception Ex)
         {
+            throw;
         }
 
         return ClientBFBalance;
@@ -223,6 +223,7 @@ using System.Windows;
         }
         catch (Exception Ex)
         {
+            DevExpress.XtraEditors.XtraMessageBox.Show(Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 
@@ -262,8 +263,8 @@ using System.Windows;
 
     /// <summary>
     /// Prints or previews a credit claim voucher from its header and lines. The header's
-    /// SupplierNumber is dereferenced, so an unknown CCVNumber throws into the empty catch and
-    /// nothing is shown.
+    /// SupplierNumber is dereferenced, so an unknown CCVNumber throws into the catch, which shows
+    /// the error.
     /// </summary>
     public static void PrintCCV(string CCVNumber, Boolean Preview)
     {
@@ -320,6 +321,7 @@ using System.Windows;
         }
         catch (Exception Ex)
         {
+            DevExpress.XtraEditors.XtraMessageBox.Show(Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
     }
@@ -382,6 +384,7 @@ using System.Windows;
         }
         catch (Exception Ex)
         {
+            DevExpress.XtraEditors.XtraMessageBox.Show(Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 
@@ -438,7 +441,8 @@ using System.Windows;
     /// Prints or previews a purchase order. ByGTB chooses the grouped layout, fed with OrderLineGTB
     /// rows, over the full layout fed with the raw order lines. In both layouts ShowInternational
     /// is passed to the report's parameter of that name, and lines are sorted by AliasItemcode. An
-    /// unknown PONumber leaves oHeader null, so reading SupplierNumber throws into the empty catch.
+    /// unknown PONumber leaves oHeader null, so reading SupplierNumber throws into the catch, which
+    /// shows the error.
     /// </summary>
     public static void PrintPO(string PONumber, Boolean Preview, Boolean ShowInternational, Boolean ByGTB)
     {
@@ -478,7 +482,7 @@ using System.Windows;
                     oGTBLine.Description = Line.Description;
                     // Three separate inventory lookups are made for each line. Upper-casing and
                     // trimming make values such as "nike " and "NIKE" identical text. ToUpper
-                    // would throw on a null result, which the outer catch swallows.
+                    // would throw on a null result, which the outer catch shows.
                     oGTBLine.InvBrand = MelvinixDataLib.InventoryDLLINQ.GetItemCodeBrand(Line.PartNumber).ToUpper().Trim();
                     oGTBLine.InvGroup = MelvinixDataLib.InventoryDLLINQ.GetItemCodeGroup(Line.PartNumber).ToUpper().Trim();
                     oGTBLine.InvType = MelvinixDataLib.InventoryDLLINQ.GetItemCodeType(Line.PartNumber).ToUpper().Trim();
@@ -556,6 +560,7 @@ using System.Windows;
         }
         catch (Exception Ex)
         {
+            DevExpress.XtraEditors.XtraMessageBox.Show(Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
     }
@@ -623,6 +628,7 @@ using System.Windows;
         }
         catch (Exception Ex)
         {
+            DevExpress.XtraEditors.XtraMessageBox.Show(Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 
@@ -705,6 +711,7 @@ using System.Windows;
         }
         catch (Exception Ex)
         {
+            DevExpress.XtraEditors.XtraMessageBox.Show(Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
     }
@@ -797,6 +804,7 @@ using System.Windows;
         }
         catch (Exception Ex)
         {
+            DevExpress.XtraEditors.XtraMessageBox.Show(Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 

@@ -115,13 +115,14 @@ namespace SolriTec.Classes
             catch (Exception ex)
             {
 
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 
         /// <summary>
         /// Exports the back order to a PDF in the Temp folder beside the executable, then opens the
         /// mail form with that file attached. If the header is not found, the CustomerNumber access
-        /// throws, and the empty catch stops anything from happening.
+        /// throws, and the catch shows the error instead.
         /// </summary>
         public static void EMailBO(string BONumber)
         {
@@ -171,6 +172,7 @@ namespace SolriTec.Classes
             catch (Exception ex)
             {
 
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
     }

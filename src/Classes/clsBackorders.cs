@@ -110,9 +110,10 @@ namespace SolriTec.Classes
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
+                XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
         public static void EMailBO(string BONumber)
@@ -171,9 +172,10 @@ namespace SolriTec.Classes
                                
                 frm.Show();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
+                XtraMessageBox.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
         #endregion

@@ -69,6 +69,25 @@ namespace SolriTec.Tests
         }
 
         [Fact]
+        public void PrintWhenTheDatabaseCannotBeReachedShowsTheError()
+        {
+            File.Delete(Db.FilePath);
+
+            string Shown = Windows.CloseModals(() => clsBackorders.PrintBO("BO1", false)).Single();
+
+            Assert.StartsWith("Error", Shown);
+        }
+
+        [Fact]
+        public void EMailOfAnUnknownBackOrderShowsTheErrorAndOpensNoMailForm()
+        {
+            string Shown = Windows.CloseModals(() => clsBackorders.EMailBO("BO9")).Single();
+
+            Assert.StartsWith("Error", Shown);
+            Assert.Empty(Application.OpenForms.OfType<frmSendMailC>());
+        }
+
+        [Fact]
         public void EMailWritesThePdfAndOpensTheMailFormWithIt()
         {
             string Pdf = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Temp", "C001 - BO1.pdf");

@@ -41,6 +41,32 @@ namespace SolriTec.Tests
         }
 
         [Fact]
+        public void CostIsTheFirstReceiptsPriceWhenAUsageOrAnEmptyGroupComesFirst()
+        {
+            string Insert = "INSERT INTO CustConsignment (CustomerNumber, DocType, PartNumber, AliasItemcode, TransQty, TransTotal) VALUES ('C003', @p0, @p1, '', @p2, @p3)";
+            Db.Execute(Insert, "USAGEINVOICE", "P1", 2, 60);
+            Db.Execute(Insert, "CONSINVOICE", "P1", 5, 100);
+            Db.Execute(Insert, "CONSINVOICE", "P2", 2, 40);
+            Db.Execute(Insert, "CONSINVOICE", "P2", -2, -40);
+            Db.Execute(Insert, "CONSIBT", "P2", 4, 80);
+
+            var Stock = clsCustConsignments.GetConsStock("C003");
+
+            Assert.Equal(new[] { 20.0, 20 }, Stock.Select(s => s.Cost));
+            Assert.Equal(new[] { 60.0, 80 }, Stock.Select(s => s.TotalCost));
+        }
+
+        [Fact]
+        public void PreviewWhenTheDatabaseCannotBeReachedShowsTheError()
+        {
+            System.IO.File.Delete(Db.FilePath);
+
+            string Shown = Windows.CloseModals(() => clsCustConsignments.PrintCustConsignment("C001")).Single();
+
+            Assert.StartsWith("Error", Shown);
+        }
+
+        [Fact]
         public void PreviewShowsTheCustomerAndItsStock()
         {
             string Shown = Windows.CloseModals(() => clsCustConsignments.PrintCustConsignment("C001")).Single();
