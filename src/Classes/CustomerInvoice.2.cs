@@ -102,6 +102,7 @@ namespace SolriTec.Classes
                     R.bsHeader.DataSource = IH;
                     R.bsLines.DataSource = InvoiceLines;
                     R.bsTerms.DataSource = TC;
+                    R.Parameters[0].Value = AccNo;
                     R.bsReportParameters.DataSource = RP;
                     // If the invoice payment type is cash then display or hide the bank information
                     if (IH.PaymentType == "Cash")
@@ -122,11 +123,13 @@ namespace SolriTec.Classes
                             catch (Exception ex)
                             {
                                 DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                return;
                             }
                         }
                         else 
                         {
                             DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
                         }
                     }
                     else if (Preview == true)
@@ -203,6 +206,7 @@ namespace SolriTec.Classes
                             else
                             {
                                 DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                return;
                             }
                         }
                         else if (Preview == true)
@@ -260,6 +264,7 @@ namespace SolriTec.Classes
                             else
                             {
                                 DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                return;
                             }
                         }
                         else if (Preview == true)
@@ -271,11 +276,12 @@ namespace SolriTec.Classes
                     }
                 }
                 // This runs whenever the branches above complete without an exception, after a
-                // preview as well as after printing.
+                // preview or a print; the offline message and a failed print return first.
                 UpdateInvoicePrinted(InvoiceNumber);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             }
         }
@@ -342,6 +348,7 @@ namespace SolriTec.Classes
                         else
                         {
                             DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
                         }
                     }
                     else if (Preview == true)
@@ -398,6 +405,7 @@ namespace SolriTec.Classes
                         else
                         {
                             DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
                         }
                     }
                     else if (Preview == true)
@@ -409,8 +417,9 @@ namespace SolriTec.Classes
                 }
                 UpdateInvoicePrinted(InvoiceNumber);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             }
         }
@@ -572,16 +581,17 @@ namespace SolriTec.Classes
                 // mail is sent.
                 UpdateInvoicePrinted(InvoiceNumber);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             }
         }
 
 
         /// <summary>
-        /// This returns the full path of the exported PDF, or an empty string if anything fails
-        /// before or during the export.
+        /// This returns the full path of the exported PDF; anything that fails before or during
+        /// the export is passed on to the caller.
         /// </summary>
         public static string CreatePDFInvoice(string CustNumber, string InvoiceNumber, bool ByQty)
         {
@@ -723,6 +733,7 @@ namespace SolriTec.Classes
             }
             catch (Exception)
             {
+                throw;
 
             }
             return Filename;
@@ -778,8 +789,9 @@ namespace SolriTec.Classes
                     MelvinixCore.Classes.SendMail.SendSimpleEMail(oSmtp, MailFrom, MailSubject, Email, "", m_arAttachment, MailBody, ref sErrorMessage);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -947,7 +959,7 @@ namespace SolriTec.Classes
                     // culture keeps the day and month names in English whatever the machine's
                     // culture is.
                     string gmtdate = System.DateTime.Now.ToString("ddd, dd MMM yyyy HH:mm:ss zzz", cur);
-                    gmtdate.Remove(gmtdate.Length - 3, 1);
+                    gmtdate = gmtdate.Remove(gmtdate.Length - 3, 1);
                     string recvheader = string.Format("from {0} ([127.0.0.1]) by {0} ([127.0.0.1]) with SMTPSVC;\r\n\t {1}", oServer.HeloDomain, gmtdate);
                     oMail.Headers.Insert(0, new HeaderItem("Received", recvheader));
                 }
@@ -1080,6 +1092,7 @@ namespace SolriTec.Classes
             }
             catch (Exception)
             {
+                throw;
             }
             return Report;
         }
@@ -1205,7 +1218,7 @@ namespace SolriTec.Classes
                 IH = CustomerInvoice.GetInvoiceHeader(InvoiceNumber);
                 rptInvoicePaymentRequest rptInvoicePaymentRequest = new rptInvoicePaymentRequest();
                 rptInvoicePaymentRequest.bsHeader.DataSource = IH;
-                if (melvinix.PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserA4Printer(melvinix.PubClass.PUserName)).ToString() == "Online")
+                if (melvinix.PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserRecieptPrinter(melvinix.PubClass.PUserName)).ToString() == "Online")
                 {
                     rptInvoicePaymentRequest.Print(UserInfo.GetUserRecieptPrinter(melvinix.PubClass.PUserName));
                     rptInvoicePaymentRequest.Dispose();
@@ -1215,8 +1228,9 @@ namespace SolriTec.Classes
                     DevExpress.XtraEditors.XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -1250,8 +1264,9 @@ namespace SolriTec.Classes
                     tool.Dispose();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

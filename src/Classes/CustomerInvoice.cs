@@ -114,7 +114,7 @@ namespace SolriTec.Classes
         /// <summary>
         /// Prints or previews a saved invoice. Preview opens a modal preview dialog; otherwise the
         /// report goes to the user's A4 printer only when its status reads "Online". Any exception,
-        /// including a missing header, is caught and ignored, so callers get no error signal.
+        /// including a missing header, is caught and shown to the user.
         /// </summary>
         public static void PrintInvoice(string InvoiceNumber, string CustNumber, bool Preview, bool FromPayment, bool ByQty)
         {
@@ -159,7 +159,7 @@ namespace SolriTec.Classes
 
                 GenPrinting.ReportParameters RP = new GenPrinting.ReportParameters();
                 // UseAddr2 is nullable and .Value is read directly, so a header with no value
-                // throws here and the outer catch ends the method with nothing printed.
+                // throws here and the outer catch shows it, with nothing printed.
                 RP = GenPrinting.GetReportParameters(TheInvoiceHeader.UseAddr2.Value);
                 TermsCond TC = new TermsCond();
                 TC = GenPrinting.GetTandC("INVOICE");
@@ -175,7 +175,7 @@ namespace SolriTec.Classes
                     TheReport.bsHeader.DataSource = TheInvoiceHeader;
                     TheReport.bsLines.DataSource = TheInvoiceLines;
                     TheReport.bsTerms.DataSource = TC;
-
+                    TheReport.Parameters[0].Value = Compreg;
                     TheReport.bsReportParameters.DataSource = RP;
                     // Bank details follow the cash-invoice setting only when PaymentType is
                     // exactly "Cash"; for any other payment type the band keeps its designer
@@ -208,11 +208,13 @@ namespace SolriTec.Classes
                             catch (Exception ex)
                             {
                                 XtraMessageBox.Show(ex.Message, "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                return;
                             }
                         }
                         else
                         {
                             XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
                         }
                     }
                 }
@@ -281,6 +283,7 @@ namespace SolriTec.Classes
                         else
                         {
                             XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
                         }
                     }
                 }
@@ -333,16 +336,18 @@ namespace SolriTec.Classes
                         else
                         {
                             XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
                         }
                     }
                 }
 
-                // Runs after every branch, so the invoice is flagged as printed after a preview
-                // and also after the offline message.
+                // Runs after a preview or a print; the offline message and a failed print
+                // return before it, so the invoice is flagged only once sent.
                 UpdateInvoicePrinted(InvoiceNumber);
             }
             catch (Exception ex)
             {
+                XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 
             }
         }
@@ -426,6 +431,7 @@ namespace SolriTec.Classes
                         else
                         {
                             XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
                         }
                     }
                 }
@@ -477,15 +483,17 @@ namespace SolriTec.Classes
                         else
                         {
                             XtraMessageBox.Show("Default Printer is not online. Please check the printer to continue.", "Printer Offline", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
                         }
                     }
                 }
 
-                // As in PrintInvoice, the printed flag is set whichever branch ran.
+                // As in PrintInvoice, the printed flag is set after a preview or a print only.
                 UpdateInvoicePrinted(InvoiceNumber);
             }
             catch (Exception ex)
             {
+                XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             }
         }
@@ -650,19 +658,20 @@ namespace SolriTec.Classes
                 TheSendMailForm.Show();
 
                 // Reached only when the export succeeded, because any earlier exception jumps to
-                // the empty catch.
+                // the catch.
                 UpdateInvoicePrinted(InvoiceNumber);
             }
             catch (Exception ex)
             {
+                XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             }
         }
 
         /// <summary>
-        /// Writes the invoice PDF to the Temp folder and returns its full path, or an empty string
-        /// when building or exporting fails. The report is disposed by the using block once the
-        /// file is written.
+        /// Writes the invoice PDF to the Temp folder and returns its full path; a failure in
+        /// building or exporting is passed on to the caller. The report is disposed by the using
+        /// block once the file is written.
         /// </summary>
         public static string CreatePDFInvoice(string CustNumber, string InvoiceNumber, bool ByQty)
         {
@@ -672,7 +681,7 @@ namespace SolriTec.Classes
             try
             {
                 // CreateInvoiceDocument does not catch anything, so a missing invoice or a data
-                // error surfaces here and turns into the empty return value.
+                // error surfaces here and is rethrown.
                 using (XtraReport SbTheReport = CreateInvoiceDocument(CustNumber, InvoiceNumber, ByQty))
                 {
                     SbTheReport.ExportToPdf(saveDir + "Invoice" + CustNumber.Trim() + " - " + InvoiceNumber + ".pdf");
@@ -682,11 +691,11 @@ namespace SolriTec.Classes
             }
             catch (Exception ex)
             {
+                throw;
             }
 
 
-            // Callers must treat an empty string as failure; EmailClosedInvoice passes it on
-            // unchecked as the attachment path.
+            // Only reached on success, so callers never get an empty path.
             return ReturnPath;
         }
 
@@ -822,14 +831,14 @@ namespace SolriTec.Classes
         /// <summary>
         /// Sends a finished invoice straight to the customer's stored address with no form.
         /// PubClass.MyBonusM selects the branded HTML path; otherwise a plain text message goes out
-        /// through SendSimpleEMail. Errors are caught and ignored.
+        /// through SendSimpleEMail. Errors are caught and shown.
         /// </summary>
         public static void EmailClosedInvoice(string CustNumber, string InvoiceNumber, bool ByQty)
         {
             try
             {
-                // The PDF is generated first; when generation fails, the path is an empty string
-                // and is still added as the attachment.
+                // The PDF is generated first; when generation fails, its error ends the method
+                // before any mail is built.
                 string PDFPath = CreatePDFInvoice(CustNumber, InvoiceNumber, ByQty);
 
                 GenPrinting.ReportParameters RP = new GenPrinting.ReportParameters();
@@ -878,6 +887,7 @@ namespace SolriTec.Classes
             }
             catch (Exception ex)
             {
+                XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             }
         }
@@ -1098,7 +1108,7 @@ namespace SolriTec.Classes
         /// Combines every invoice closed on or after FromDate, followed by every IBT transfer dated
         /// on or after FromDate, into one multi-page report for the customer. The first invoice's
         /// report becomes the container and later documents append their rendered pages. Errors
-        /// stop the merge and return whatever has been collected.
+        /// stop the merge and are passed on to the caller.
         /// </summary>
         public static rptCustInvoice CreateInvoiceReport(string CustNumber, DateTime FromDate, CustomerStatement.CustAgeing ThisAgeing, GenPrinting.ReportParameters RP, TermsCond TC)
         {
@@ -1184,6 +1194,7 @@ namespace SolriTec.Classes
             }
             catch(Exception e)
             {
+                throw;
             }
             return TheReport;
         }
@@ -1302,7 +1313,7 @@ namespace SolriTec.Classes
 
         /// <summary>
         /// Prints a payment-request slip bound to the invoice header alone, with no lines or
-        /// ageing. There is no preview option, the printed flag is not set, and errors are ignored.
+        /// ageing. There is no preview option, the printed flag is not set, and errors are shown.
         /// </summary>
         public static void PrintInvoicePaymentRequest(string InvoiceNumber)
         {
@@ -1318,7 +1329,7 @@ namespace SolriTec.Classes
                 // data.
                 TheReport.bsHeader.DataSource = Header;
 
-                if (PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserA4Printer(PubClass.PUserName)).ToString() == "Online")
+                if (PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserRecieptPrinter(PubClass.PUserName)).ToString() == "Online")
                 {
                     TheReport.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
                     TheReport.Dispose();
@@ -1331,6 +1342,7 @@ namespace SolriTec.Classes
             }
             catch(Exception e)
             {
+                XtraMessageBox.Show(e.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             }
         }
@@ -1370,6 +1382,7 @@ namespace SolriTec.Classes
             }
             catch(Exception e)
             {
+                XtraMessageBox.Show(e.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             }
         }

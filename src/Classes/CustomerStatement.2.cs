@@ -100,9 +100,9 @@ namespace SolriTec.Classes
 
         
         /// <summary>
-        /// Same sum as the period version but cut at a caller-given date. The cut is inclusive, and
-        /// the ByDate statement lines also start at FromDate inclusive, so a journal dated exactly
-        /// FromDate is counted both in the opening balance and as a line.
+        /// Same sum as the period version but cut at a caller-given date. The cut is exclusive, as
+        /// the ByDate statement lines start at FromDate inclusive, so a journal dated exactly
+        /// FromDate is counted once, as a line.
         /// </summary>
         public static double GetBalanceBFByDate(string CustNumber, DateTime FromDate, bool IsConsStatement)
         {
@@ -114,11 +114,11 @@ namespace SolriTec.Classes
                 {
                     if (IsConsStatement)
                     {
-                        ThisBalBF = LINQData.Journals.Where(J => J.JournalDate <= CalcDate && J.Client == CustNumber).Select(J => (double)J.IntAmount).Sum();
+                        ThisBalBF = LINQData.Journals.Where(J => J.JournalDate < CalcDate && J.Client == CustNumber).Select(J => (double)J.IntAmount).Sum();
                     }
                     else
                     {
-                        ThisBalBF = LINQData.Journals.Where(J => J.JournalDate <= CalcDate && J.Client == CustNumber).Select(J => (double)J.Amount).Sum();
+                        ThisBalBF = LINQData.Journals.Where(J => J.JournalDate < CalcDate && J.Client == CustNumber).Select(J => (double)J.Amount).Sum();
                     }
                 }
             }
@@ -543,12 +543,10 @@ namespace SolriTec.Classes
             int ThisMonth = DateTime.Now.Month;
             int ThisYear = DateTime.Now.Year;
             int StmDay = MelvinixDataLib.FinancialDLLinq.GetStatementDay();
-            // The statement date is built as day/month/year text with 23:59:59 and parsed with the
-            // current culture, so the day-first order only holds where the culture reads dates
-            // that way; a month-first culture swaps day and month. A statement day above the
-            // current month's length (for example 31 in a 30-day month) makes the parse throw
-            // rather than clamp.
-            DateTime StmDate = Convert.ToDateTime(StmDay.ToString() + "/" + ThisMonth.ToString() + "/" + ThisYear.ToString() + " 23:59:59");
+            // The statement date is built from its parts with 23:59:59, whatever the culture. A
+            // statement day above the current month's length (for example 31 in a 30-day month)
+            // is clamped to the month's last day.
+            DateTime StmDate = new DateTime(ThisYear, ThisMonth, Math.Min(StmDay, DateTime.DaysInMonth(ThisYear, ThisMonth)), 23, 59, 59);
             int TempDay = DateTime.Now.Day;
 
             // If today is already past this month's statement cut-off, the cut-off itself counts
@@ -715,7 +713,7 @@ namespace SolriTec.Classes
 
         /// <summary>
         /// Legal statement print or preview. Its ageing object is left empty, and the report date
-        /// parameter is not set here. Errors are silently ignored.
+        /// parameter is not set here. Errors are shown.
         /// </summary>
         public static void PrintLegalStatement(string CustNumber, StatementPeriod STP, bool Preview)
         {
@@ -769,8 +767,9 @@ namespace SolriTec.Classes
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         }
@@ -826,8 +825,9 @@ namespace SolriTec.Classes
                 ThisMail.Show();
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             }
 
@@ -1076,8 +1076,9 @@ namespace SolriTec.Classes
                 ThisMail.Show();
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             }
 
@@ -1201,8 +1202,9 @@ namespace SolriTec.Classes
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -1265,8 +1267,9 @@ namespace SolriTec.Classes
                 
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             }
 

@@ -78,8 +78,7 @@ namespace SolriTec.Classes
 
 
                     // GetCalcDate is called inside the try, so a failure while building the
-                    // cutoff, such as a statement day that does not exist in the current month,
-                    // also ends with 0.
+                    // cutoff, such as no statement day being set, also ends with 0.
                     CalcDate = GetCalcDate(Period);
 
 
@@ -614,11 +613,11 @@ namespace SolriTec.Classes
             // The statement day comes from configuration in MelvinixDataLib and is used as the day
             // of the month.
             int StatementDay = MelvinixDataLib.FinancialDLLinq.GetStatementDay();
-            // The text is built as day/month/year and parsed with the current culture, so it
-            // relies on a day-first date format. A statement day that the current month lacks
-            // makes the parse throw. Later month shifts go through AddMonths, which moves a day
-            // past the end of a shorter month to that month's last day.
-            DateTime StatementDate = Convert.ToDateTime(StatementDay.ToString() + "/" + Month.ToString() + "/" + Year.ToString() + " 23:59:59");
+            // The date is built from its parts, whatever the culture. A statement day that the
+            // current month lacks becomes its last day, and no statement day (0) throws. Later
+            // month shifts go through AddMonths, which likewise moves a day past the end of a
+            // shorter month to that month's last day.
+            DateTime StatementDate = new DateTime(Year, Month, Math.Min(StatementDay, DateTime.DaysInMonth(Year, Month)), 23, 59, 59);
 
             Day = DateTime.Now.Day;
             // The 23:59:59 time part means the statement day itself counts as not yet passed until
@@ -803,8 +802,7 @@ namespace SolriTec.Classes
         }
         /// <summary>
         /// Legal statement print path. It binds rows from GetLegalStatement, does not set the
-        /// statement-date parameter, and swallows any exception silently, so a failure shows
-        /// nothing to the user.
+        /// statement-date parameter, and shows any exception to the user.
         /// </summary>
         public static void PrintLegalStatement(string CustNumber, StatementPeriod STP, bool Preview)
         {
@@ -857,14 +855,16 @@ namespace SolriTec.Classes
 
 
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         /// <summary>
         /// Builds the same report as PrintStatement, exports it to a PDF in the Temp folder and
         /// opens the application's send-mail form with that PDF attached, for the user to finish
-        /// and send. Failures are swallowed, so if the export fails the form is not shown.
+        /// and send. Failures are shown, and if the export fails the form is not shown.
         /// </summary>
         public static void EMailStatement(string CustNumber, StatementPeriod STP, bool ByDate, DateTime DateFrom, DateTime DateTo, bool IsConsStatement, bool IncludeCredits = false)
         {
@@ -913,8 +913,9 @@ namespace SolriTec.Classes
                 Email.Show();
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             }
         }
@@ -1141,7 +1142,7 @@ namespace SolriTec.Classes
         /// <summary>
         /// Legal-statement counterpart of EMailStatement: it exports
         /// LegalStatement&lt;customer&gt;.pdf and opens the send-mail form with the subject
-        /// C&lt;customer&gt;/LEGALSTATEMENT/&lt;customer&gt;. Failures are swallowed.
+        /// C&lt;customer&gt;/LEGALSTATEMENT/&lt;customer&gt;. Failures are shown.
         /// </summary>
         public static void EMailLegalStatement(string CustNumber, StatementPeriod STP)
         {
@@ -1185,8 +1186,9 @@ namespace SolriTec.Classes
                 Email.Show();
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             }
         }
@@ -1231,7 +1233,7 @@ namespace SolriTec.Classes
         /// <summary>
         /// Prints or previews the statement followed by the customer's invoices since a start date,
         /// as one document. The statement and invoice reports share one ageing, one parameter set
-        /// and one terms object. Exceptions are swallowed.
+        /// and one terms object. Exceptions are shown.
         /// </summary>
         public static void PrintStatementWithInvoices(string CustNumber, StatementPeriod STP, bool ByDate, DateTime DateFrom, DateTime DateTo, bool Preview, bool IsConsStatement, bool IncludeCredits = false)
         {
@@ -1317,8 +1319,10 @@ namespace SolriTec.Classes
 
             }
 
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         /// <summary>
@@ -1384,8 +1388,9 @@ namespace SolriTec.Classes
                 Email.Show();
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DevExpress.XtraEditors.XtraMessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             }
         }

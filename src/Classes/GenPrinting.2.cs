@@ -35,8 +35,7 @@ namespace SolriTec.Classes
                     // reaches the report as null rather than "".
                     reportParameter.EmailAddress = isAddress2 ? mm.EmailAddress2 : mm.EmailAddress;
                     // The second logo falls back to the first logo when it is null. If both are
-                    // null, BinToImg is handed null and throws, because it calls ToArray on its
-                    // argument.
+                    // null, BinToImg is handed null and gives no logo.
                     reportParameter.Logo = isAddress2 ? mm.Logo2 == null ? GenPrinting.BinToImg(mm.Logo) : GenPrinting.BinToImg(mm.Logo2) : GenPrinting.BinToImg(mm.Logo);
                     reportParameter.PostalAddress1 = isAddress2 ? mm.PostalAddress12 == null ? "" : mm.PostalAddress12 : mm.PostalAddress1 == null ? "" : mm.PostalAddress1;
                     reportParameter.PostalAddress2 = isAddress2 ? mm.PostalAddress22 == null ? "" : mm.PostalAddress22 : mm.PostalAddress2 == null ? "" : mm.PostalAddress2;
@@ -262,17 +261,18 @@ namespace SolriTec.Classes
         #endregion
 
         /// <summary>
-        /// Turns a database image column into a Bitmap. Bin must not be null. The stream is closed
-        /// straight after the Bitmap is built, even though a GDI+ Bitmap read from a stream expects
-        /// that stream to stay open for the image's lifetime.
+        /// Turns a database image column into a Bitmap; a null Bin gives null. The stream is closed
+        /// straight after the Bitmap is built, so the Bitmap returned is a copy that does not
+        /// need it.
         /// </summary>
         public static Image BinToImg(System.Data.Linq.Binary Bin)
         {
+            if (Bin == null) return null;
             byte[] b = Bin.ToArray();
             System.IO.MemoryStream _AspectsMemoryStream = new System.IO.MemoryStream();
             int offset = 0;
             _AspectsMemoryStream.Write(b, offset, b.Length - offset);
-            Bitmap _AspectsImage = new Bitmap(_AspectsMemoryStream);
+            Bitmap _AspectsImage = new Bitmap(new Bitmap(_AspectsMemoryStream));
             _AspectsMemoryStream.Close();
             _AspectsMemoryStream.Dispose();
 

@@ -88,8 +88,8 @@ namespace SolriTec.Classes
                     // null handling and can reach the report as null.
                     RP.EmailAddress = isAddress2 ? ParameterDetails.EmailAddress2 : ParameterDetails.EmailAddress;
                     // The logo is the only field that falls back across sets: with isAddress2 true
-                    // and Logo2 null, the main Logo is decoded instead. BinToImg needs a non-null
-                    // Binary, so whichever logo column it ends up reading must hold image bytes.
+                    // and Logo2 null, the main Logo is decoded instead. A null logo column gives no
+                    // logo.
                     RP.Logo = isAddress2 ? (ParameterDetails.Logo2 == null ? BinToImg(ParameterDetails.Logo) : BinToImg(ParameterDetails.Logo2)) : BinToImg(ParameterDetails.Logo);
                     RP.PostalAddress1 = isAddress2 ? (ParameterDetails.PostalAddress12 == null ? "" : ParameterDetails.PostalAddress12) : (ParameterDetails.PostalAddress1 == null ? "" : ParameterDetails.PostalAddress1);
                     RP.PostalAddress2 = isAddress2 ? (ParameterDetails.PostalAddress22 == null ? "" : ParameterDetails.PostalAddress22) : (ParameterDetails.PostalAddress2 == null ? "" : ParameterDetails.PostalAddress2);
@@ -295,16 +295,18 @@ namespace SolriTec.Classes
 
         /// <summary>
         /// Copies the whole byte array of a LINQ to SQL Binary into a MemoryStream and decodes it
-        /// as a Bitmap. Bin must not be null. The bytes must be in an image format GDI+ can read,
-        /// or the Bitmap constructor throws ArgumentException.
+        /// as a Bitmap, copied so that it outlives the stream. A null Bin gives null. The bytes
+        /// must be in an image format GDI+ can read, or the Bitmap constructor throws
+        /// ArgumentException.
         /// </summary>
         public static Image BinToImg(System.Data.Linq.Binary Bin)
         {
+            if (Bin == null) return null;
             byte[] bytes = Bin.ToArray();
             System.IO.MemoryStream ms = new System.IO.MemoryStream();
             int start = 0;
             ms.Write(bytes, start, bytes.Length - start);
-            Bitmap img = new Bitmap(ms);
+            Bitmap img = new Bitmap(new Bitmap(ms));
             ms.Close();
             ms.Dispose();
             return img;

@@ -35,6 +35,16 @@ namespace SolriTec.Tests
         }
 
         [Fact]
+        public void NoLogoStoredGivesTheHeaderWithoutALogo()
+        {
+            Db.Execute("UPDATE Parameters SET Logo = NULL");
+
+            Assert.Equal("Main Trading", GenPrinting.GetReportParameters(false).TradingName);
+            Assert.Null(GenPrinting.GetReportParameters(false).Logo);
+            Assert.Null(GenPrinting.GetReportParameters(true).Logo);
+        }
+
+        [Fact]
         public void CustomerAndSupplierNullsBecomeEmptyAndCurrencyR()
         {
             Db.Execute("INSERT INTO Customer (CustomerNumber, CustomerName, PaymentTerms) VALUES ('C001', 'Acme', 30)");

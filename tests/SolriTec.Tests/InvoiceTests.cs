@@ -89,6 +89,23 @@ namespace SolriTec.Tests
         }
 
         [Fact]
+        public void OfflinePrinterLeavesTheInvoiceUnprinted()
+        {
+            Db.Execute("UPDATE Users SET A4Printer = 'NoSuchPrinter'");
+
+            Assert.Contains("Printer Offline", Windows.CloseModals(() => CustomerInvoice.PrintInvoice("INV1", "C001", false, false, true)).Single());
+
+            Assert.False(Printed("Printed"));
+        }
+
+        [Fact]
+        public void AMissingInvoiceIsShownWhenPrintedOrMailed()
+        {
+            Assert.StartsWith("Error", Windows.CloseModals(() => CustomerInvoice.PrintInvoice("INV9", "C001", true, false, true)).Single());
+            Assert.StartsWith("Error", Windows.CloseModals(() => CustomerInvoice.EmailClosedInvoice("C001", "INV9", true)).Single());
+        }
+
+        [Fact]
         public void UnsavedInvoicePrintsTheCallersLines()
         {
             List<InvoiceLine> Lines = new List<InvoiceLine> { new InvoiceLine { Description = "Hat", IsAlias = true, Colour = "Red", Size = "S" } };
@@ -110,7 +127,7 @@ namespace SolriTec.Tests
             Assert.Contains("Shirt - Blue - M", Windows.PdfText(Pdf));
             Assert.True(Printed("Printed"));
             Assert.Equal(Pdf, CustomerInvoice.CreatePDFInvoice("C001", "INV1", false).Replace('\\', '/'));
-            Assert.Equal("", CustomerInvoice.CreatePDFInvoice("C001", "INV9", false));
+            Assert.ThrowsAny<Exception>(() => CustomerInvoice.CreatePDFInvoice("C001", "INV9", false));
         }
 
         [Fact]
@@ -157,11 +174,14 @@ namespace SolriTec.Tests
         [Fact]
         public void PaymentRequestPrintsOnTheReceiptPrinter()
         {
+            Db.Execute("UPDATE Users SET A4Printer = 'NoSuchPrinter'");
             string[] Before = Windows.Printed();
 
-            CustomerInvoice.PrintInvoicePaymentRequest("INV1");
+            Assert.Empty(Windows.CloseModals(() => CustomerInvoice.PrintInvoicePaymentRequest("INV1")));
 
             Assert.Contains("PAYMENT REQUEST", Windows.WaitForPrinted(Before));
+            Db.Execute("UPDATE Users SET A4Printer = 'A4PDF', ReceiptPrinter = 'NoSuchPrinter'");
+            Assert.Contains("Printer Offline", Windows.CloseModals(() => CustomerInvoice.PrintInvoicePaymentRequest("INV1")).Single());
         }
 
         [Fact]

@@ -59,6 +59,24 @@ namespace SolriTec.Tests
         }
 
         [Fact]
+        public void CutOffHoldsInAMonthFirstCultureAndForADayPastTheMonthsEnd()
+        {
+            System.Globalization.CultureInfo Culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                Assert.Equal(Cut, GetCalcDate(StatementPeriod.Current));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = Culture;
+            }
+
+            Db.Execute("UPDATE Parameters SET StatementDay = 31");
+            Assert.Equal(new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month), 23, 59, 59).AddMonths(-1), GetCalcDate(StatementPeriod.Current));
+        }
+
+        [Fact]
         public void BalancesSumTheJournalsUpToTheCutOffOrBeforeTheFromDate()
         {
             Assert.Equal(150, GetBalanceBF("C001", StatementPeriod.Current, false));
