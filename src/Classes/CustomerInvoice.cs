@@ -682,9 +682,9 @@ namespace SolriTec.Classes
             {
                 // CreateInvoiceDocument does not catch anything, so a missing invoice or a data
                 // error surfaces here and is rethrown.
-                using (XtraReport SbTheReport = CreateInvoiceDocument(CustNumber, InvoiceNumber, ByQty))
+                using (XtraReport TheReport = CreateInvoiceDocument(CustNumber, InvoiceNumber, ByQty))
                 {
-                    SbTheReport.ExportToPdf(saveDir + "Invoice" + CustNumber.Trim() + " - " + InvoiceNumber + ".pdf");
+                    TheReport.ExportToPdf(saveDir + "Invoice" + CustNumber.Trim() + " - " + InvoiceNumber + ".pdf");
 
                     ReturnPath = saveDir + "Invoice" + CustNumber.Trim() + " - " + InvoiceNumber + ".pdf";
                 }
@@ -1080,9 +1080,9 @@ namespace SolriTec.Classes
             {
                 strResult = se.Message;
             }
-            catch (SmtpServerException e10)
+            catch (SmtpServerException ex)
             {
-                strResult = string.Format("Exception: Server Respond: {0}", e10.ErrorMessage);
+                strResult = string.Format("Exception: Server Respond: {0}", ex.ErrorMessage);
             }
             catch (System.Net.Sockets.SocketException ce)
             {
@@ -1237,8 +1237,6 @@ namespace SolriTec.Classes
                 {
                     TheReport.pnlExtraVehicle.Visible = false;
                 }
-                // This is the only builder that also binds the customer record, so layouts used
-                // from here can show customer fields without a header lookup.
                 TheReport.pnlAgeing.Visible = !Parameters.DisableAgeingOnInvoicePrint();
 
                 TheReport.bsAgeing.DataSource = ThisAgeing;
@@ -1246,6 +1244,8 @@ namespace SolriTec.Classes
                 TheReport.bsLines.DataSource = TheInvoiceLines;
                 TheReport.bsTerms.DataSource = TC;
                 TheReport.Parameters[0].Value = Compreg;
+                // This is the only builder that also binds the customer record, so layouts used
+                // from here can show customer fields without a header lookup.
                 // RC is looked up once for each invoice even when the same customer repeats across
                 // a merged report.
                 TheReport.bsReportCustomer.DataSource = RC;
