@@ -110,10 +110,10 @@ namespace SolriTec.Classes
                     RP.TradingName = isAddress2 ? ParameterDetails.TradingName2 : ParameterDetails.TradingName;
                     RP.VATNumber = ParameterDetails.VATNumber == null ? "" : ParameterDetails.VATNumber;
                     //For Banking details.
-                    RP.AccountHolder = ParameterDetails.AccountHolder == null ? "" : ParameterDetails.AccountHolder;
                     // Banking fields are shared by both address sets, and each becomes an empty
                     // string when null, so the banking block never receives null once a row
                     // exists.
+                    RP.AccountHolder = ParameterDetails.AccountHolder == null ? "" : ParameterDetails.AccountHolder;
                     RP.AccountName = ParameterDetails.AccountName == null ? "" : ParameterDetails.AccountName;
                     RP.AccountNumber = ParameterDetails.AccountNumber == null ? "" : ParameterDetails.AccountNumber;
                     RP.AccountType = ParameterDetails.AccountType == null ? "" : ParameterDetails.AccountType;
@@ -219,7 +219,7 @@ namespace SolriTec.Classes
                     // Nullable numeric columns become 0 when null. Convert.ToInt16 throws
                     // OverflowException for values outside -32768 to 32767, so a PaymentTerms of
                     // 40000, for example, makes the whole lookup throw.
-                    RC.CreditLimit = (CustDetails.CreditLimit == null ? 0 : Convert.ToDouble(CustDetails.CreditLimit)); ;
+                    RC.CreditLimit = (CustDetails.CreditLimit == null ? 0 : Convert.ToDouble(CustDetails.CreditLimit));
                     RC.PaymentTerms = (CustDetails.PaymentTerms == null ? (Int16)0 : Convert.ToInt16(CustDetails.PaymentTerms)); 
                     RC.SettlementTerms = (CustDetails.SettlementTerms == null ? (Int16)0 : Convert.ToInt16(CustDetails.SettlementTerms)); 
                     RC.Discount = (CustDetails.Discount == null ? (Int16)0 : Convert.ToInt16(CustDetails.Discount)); 
@@ -265,7 +265,7 @@ namespace SolriTec.Classes
         /// </summary>
         public static ReportSupplier GetReportSupplier(string SuppNumber)
         {
-            ReportSupplier RP = new ReportSupplier();
+            ReportSupplier RS = new ReportSupplier();
             using (MelvinixDataContext QryReportSupplier = new MelvinixDataContext())
             {
 
@@ -273,24 +273,24 @@ namespace SolriTec.Classes
 
                 if (SupDetails != null)
                 {
-                    RP.SupplierNumber = SupDetails.SupplierNumber;
-                    RP.SupplierName = SupDetails.SupplierName;
-                    RP.Address1 = SupDetails.Address1 == String.Empty || SupDetails.Address1 == null ? "" : SupDetails.Address1;
-                    RP.Address2 = SupDetails.Address2 == String.Empty || SupDetails.Address2 == null ? "" : SupDetails.Address2;
-                    RP.Address4 = SupDetails.Address4 == String.Empty || SupDetails.Address4 == null ? "" : SupDetails.Address4;
-                    RP.Address3 = SupDetails.Address3 == String.Empty || SupDetails.Address3 == null ? "" : SupDetails.Address3;
-                    RP.AddressCode = SupDetails.AddressCode == String.Empty || SupDetails.AddressCode == null ? "" : SupDetails.AddressCode;
+                    RS.SupplierNumber = SupDetails.SupplierNumber;
+                    RS.SupplierName = SupDetails.SupplierName;
+                    RS.Address1 = SupDetails.Address1 == String.Empty || SupDetails.Address1 == null ? "" : SupDetails.Address1;
+                    RS.Address2 = SupDetails.Address2 == String.Empty || SupDetails.Address2 == null ? "" : SupDetails.Address2;
+                    RS.Address4 = SupDetails.Address4 == String.Empty || SupDetails.Address4 == null ? "" : SupDetails.Address4;
+                    RS.Address3 = SupDetails.Address3 == String.Empty || SupDetails.Address3 == null ? "" : SupDetails.Address3;
+                    RS.AddressCode = SupDetails.AddressCode == String.Empty || SupDetails.AddressCode == null ? "" : SupDetails.AddressCode;
 
-                    RP.PostalAddress1 = SupDetails.PostalAddress1 == String.Empty || SupDetails.PostalAddress1 == null ? "" : SupDetails.PostalAddress1;
-                    RP.PostalAddress2 = SupDetails.PostalAddress2 == String.Empty || SupDetails.PostalAddress2 == null ? "" : SupDetails.PostalAddress2;
-                    RP.PostalAddress3 = SupDetails.PostalAddress3 == String.Empty || SupDetails.PostalAddress3 == null ? "" : SupDetails.PostalAddress3;
-                    RP.PostalAddress4 = SupDetails.PostalAddress4 == String.Empty || SupDetails.PostalAddress4 == null ? "" : SupDetails.PostalAddress4;
-                    RP.PostalAddressCode = SupDetails.PostalAddressCode == String.Empty || SupDetails.PostalAddressCode == null ? "" : SupDetails.PostalAddressCode;
+                    RS.PostalAddress1 = SupDetails.PostalAddress1 == String.Empty || SupDetails.PostalAddress1 == null ? "" : SupDetails.PostalAddress1;
+                    RS.PostalAddress2 = SupDetails.PostalAddress2 == String.Empty || SupDetails.PostalAddress2 == null ? "" : SupDetails.PostalAddress2;
+                    RS.PostalAddress3 = SupDetails.PostalAddress3 == String.Empty || SupDetails.PostalAddress3 == null ? "" : SupDetails.PostalAddress3;
+                    RS.PostalAddress4 = SupDetails.PostalAddress4 == String.Empty || SupDetails.PostalAddress4 == null ? "" : SupDetails.PostalAddress4;
+                    RS.PostalAddressCode = SupDetails.PostalAddressCode == String.Empty || SupDetails.PostalAddressCode == null ? "" : SupDetails.PostalAddressCode;
 
-                    RP.VatNumber = SupDetails.VATNumber == String.Empty || SupDetails.VATNumber == null ? "" : SupDetails.VATNumber;
+                    RS.VatNumber = SupDetails.VATNumber == String.Empty || SupDetails.VATNumber == null ? "" : SupDetails.VATNumber;
                 }
             }
-            return RP;
+            return RS;
         }
 
         /// <summary>
