@@ -607,7 +607,6 @@ namespace SolriTec.Classes
 
             }
 
-            int Day = DateTime.Now.Day;
             int Month = DateTime.Now.Month;
             int Year = DateTime.Now.Year;
             // The statement day comes from configuration in MelvinixDataLib and is used as the day
@@ -619,7 +618,6 @@ namespace SolriTec.Classes
             // shorter month to that month's last day.
             DateTime StatementDate = new DateTime(Year, Month, Math.Min(StatementDay, DateTime.DaysInMonth(Year, Month)), 23, 59, 59);
 
-            Day = DateTime.Now.Day;
             // The 23:59:59 time part means the statement day itself counts as not yet passed until
             // the day is over.
             if (DateTime.Now > StatementDate)
@@ -644,7 +642,7 @@ namespace SolriTec.Classes
         public static CustAgeing GetCustAgeing(string CustNumber, bool IncludeCredits, bool ByDate, DateTime DateFrom, DateTime DateTo)
         {
             CustAgeing CA = new CustAgeing();
-            MelvinixDataLib.Customers.CustomerAgeing CustAgeing = new MelvinixDataLib.Customers.CustomerAgeing();
+            MelvinixDataLib.Customers.CustomerAgeing ByDateAgeing = new MelvinixDataLib.Customers.CustomerAgeing();
 
             // Configuration switch that picks, when not by date, between the statement-day refresh
             // and UpdateCustomerAgeingNoJournals.
@@ -664,7 +662,7 @@ namespace SolriTec.Classes
                     // switch is on, because the other branch below makes the same call.
                     if (ByDate)
                     {
-                        CustAgeing = MelvinixDataLib.Customers.RefreshCustomerAgeingBySTDayByDate(CustNumber, DateTo);
+                        ByDateAgeing = MelvinixDataLib.Customers.RefreshCustomerAgeingBySTDayByDate(CustNumber, DateTo);
                     }
                     else
                     {
@@ -675,7 +673,7 @@ namespace SolriTec.Classes
                 else
                     if (ByDate)
                     {
-                        CustAgeing = MelvinixDataLib.Customers.RefreshCustomerAgeingBySTDayByDate(CustNumber, DateTo);
+                        ByDateAgeing = MelvinixDataLib.Customers.RefreshCustomerAgeingBySTDayByDate(CustNumber, DateTo);
                     }
                     else
                     {
@@ -687,11 +685,11 @@ namespace SolriTec.Classes
             // All others read the customer table.
             if (ByDate && !IncludeCredits)
             {
-                CA.AgeingBalC = CustAgeing.SCurrent;
-                CA.AgeingBal30 = CustAgeing.S30Days;
-                CA.AgeingBal60 = CustAgeing.S60Days;
-                CA.AgeingBal90 = CustAgeing.S90Days;
-                CA.AgeingBal120 = CustAgeing.S120Days;
+                CA.AgeingBalC = ByDateAgeing.SCurrent;
+                CA.AgeingBal30 = ByDateAgeing.S30Days;
+                CA.AgeingBal60 = ByDateAgeing.S60Days;
+                CA.AgeingBal90 = ByDateAgeing.S90Days;
+                CA.AgeingBal120 = ByDateAgeing.S120Days;
             }
             else
             {
@@ -1074,7 +1072,7 @@ namespace SolriTec.Classes
                 // With no signature row for the user, the message ends at "Kind Regards".
                 if (Sig != null)
                 {
-                    byte[] SigCodeLines = Sig.Signature.ToArray();
+                    byte[] SigBytes = Sig.Signature.ToArray();
 
                     // Next(1, 100) picks a file number from 1 to 99, so the signature goes to a
                     // file such as sig42.rtf.
@@ -1088,9 +1086,9 @@ namespace SolriTec.Classes
                         File.Delete(path + "sig" + c.ToString() + ".rtf");
                     }
 
-                    using (System.IO.Stream CodeLines = System.IO.File.OpenWrite(path + "sig" + c.ToString() + ".rtf"))
+                    using (System.IO.Stream SigStream = System.IO.File.OpenWrite(path + "sig" + c.ToString() + ".rtf"))
                     {
-                        CodeLines.Write(SigCodeLines, 0, SigCodeLines.Length);
+                        SigStream.Write(SigBytes, 0, SigBytes.Length);
                     }
                     using (FileStream SigUserFile = new FileStream(path + "sig" + c.ToString() + ".rtf", FileMode.Open))
                     {
