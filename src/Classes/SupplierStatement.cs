@@ -111,7 +111,7 @@ using System.Windows;
 				{
 					Balance = (double)JNL.AccBalance,
 					Credit = JNL.Amount < 0 ? (double)JNL.Amount * -1 : 0.00,
-					Debit = (JNL.Amount > 0 ? (double?)JNL.Amount : (double?)0.00) ?? 0,
+					Debit = (JNL.Amount > 0 ? JNL.Amount : (double?)0.00) ?? 0,
 					JournalDate = (DateTime)JNL.InvDate,
 					Description = JNL.JournalDesc,
 					Reference = JNL.Reference,
@@ -143,17 +143,17 @@ using System.Windows;
     {
         using (MelvinixDataContext DB = new MelvinixDataContext())
         {
-            Supplier Suppaging = DB.Suppliers.Where(P => P.SupplierNumber == SupplierNumber).FirstOrDefault();
+            Supplier oSupplier = DB.Suppliers.Where(P => P.SupplierNumber == SupplierNumber).FirstOrDefault();
             SuppAgeing Ageing = new SuppAgeing();
 
-            if (Suppaging != null)
+            if (oSupplier != null)
             {
-                Ageing.AgeingBalC = (double)Suppaging.Ageing01;
-                Ageing.AgeingBal30 = (double)Suppaging.Ageing02;
-                Ageing.AgeingBal60 = (double)Suppaging.Ageing03;
-                Ageing.AgeingBal90 = (double)Suppaging.Ageing04;
-                Ageing.AgeingBal120 = (double)Suppaging.Ageing05;
-                Ageing.AgeingTotal = (double)Suppaging.Ageing05 + (double)Suppaging.Ageing04 + (double)Suppaging.Ageing03 + (double)Suppaging.Ageing02 + (double)Suppaging.Ageing01;
+                Ageing.AgeingBalC = (double)oSupplier.Ageing01;
+                Ageing.AgeingBal30 = (double)oSupplier.Ageing02;
+                Ageing.AgeingBal60 = (double)oSupplier.Ageing03;
+                Ageing.AgeingBal90 = (double)oSupplier.Ageing04;
+                Ageing.AgeingBal120 = (double)oSupplier.Ageing05;
+                Ageing.AgeingTotal = (double)oSupplier.Ageing05 + (double)oSupplier.Ageing04 + (double)oSupplier.Ageing03 + (double)oSupplier.Ageing02 + (double)oSupplier.Ageing01;
             }
             else
             {
