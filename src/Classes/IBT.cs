@@ -495,16 +495,16 @@ namespace SolriTec.Classes
 
                 // The request report binds only header, lines and report parameters, with no
                 // ageing or terms.
-                Reports.rptIBTransferRequest printSO = new Reports.rptIBTransferRequest();
-                printSO.bsHeader.DataSource = _header;
-                printSO.bsLines.DataSource = _lines;
-                printSO.bsReportParameters.DataSource = _repPars;
+                Reports.rptIBTransferRequest printRequest = new Reports.rptIBTransferRequest();
+                printRequest.bsHeader.DataSource = _header;
+                printRequest.bsLines.DataSource = _lines;
+                printRequest.bsReportParameters.DataSource = _repPars;
 
 
                 if (Preview)
                 {
 
-                    DevExpress.XtraReports.UI.ReportPrintTool reportPrintTool = new DevExpress.XtraReports.UI.ReportPrintTool(printSO);
+                    DevExpress.XtraReports.UI.ReportPrintTool reportPrintTool = new DevExpress.XtraReports.UI.ReportPrintTool(printRequest);
 
                     reportPrintTool.ShowPreviewDialog();
 
@@ -516,9 +516,9 @@ namespace SolriTec.Classes
                 {
                     if ((melvinix.PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserA4Printer(melvinix.PubClass.PUserName)).ToString() == "Online"))
                     {
-                        printSO.Print(UserInfo.GetUserA4Printer(melvinix.PubClass.PUserName));
+                        printRequest.Print(UserInfo.GetUserA4Printer(melvinix.PubClass.PUserName));
 
-                        printSO.Dispose();
+                        printRequest.Dispose();
                     }
                     else
                     {
@@ -561,16 +561,16 @@ namespace SolriTec.Classes
                 GenPrinting.ReportParameters _repPars = new GenPrinting.ReportParameters();
                 _repPars = GenPrinting.GetReportParameters(false);
 
-                Reports.rptIBTransferRequest printSO = new Reports.rptIBTransferRequest();
-                printSO.bsHeader.DataSource = _header;
-                printSO.bsLines.DataSource = _lines;
-                printSO.bsReportParameters.DataSource = _repPars;
+                Reports.rptIBTransferRequest printRequest = new Reports.rptIBTransferRequest();
+                printRequest.bsHeader.DataSource = _header;
+                printRequest.bsLines.DataSource = _lines;
+                printRequest.bsReportParameters.DataSource = _repPars;
 
                 // The supplier number in the file name comes from the loaded header, not from the
                 // parameter; a null header throws here and the method returns false.
-                printSO.ExportToPdf(Destination + "TR" + _header.SupplierNumber.Trim() + " - " + TRNumber + ".pdf");
+                printRequest.ExportToPdf(Destination + "TR" + _header.SupplierNumber.Trim() + " - " + TRNumber + ".pdf");
 
-                printSO.Dispose();
+                printRequest.Dispose();
 
                 MelvinixCore.ISendMailForm sendMailForm = MelvinixCore.AppNavigation.CreateSendMail();
 
