@@ -137,22 +137,22 @@ namespace SolriTec.Classes
         {
             try
             {
-                GenPrinting.ReportCustomer rp = new GenPrinting.ReportCustomer();
-                rp = GenPrinting.GetReportCustomer(CustomerNumber);
+                GenPrinting.ReportCustomer rc = new GenPrinting.ReportCustomer();
+                rc = GenPrinting.GetReportCustomer(CustomerNumber);
 
                 // The balance is read from CustomerStatement when this method runs, so it reflects
                 // whatever has been posted by then.
                 double dfCurrBalance = CustomerStatement.GetCurrentBalance(CustomerNumber);
                 
-                GenPrinting.ReportParameters rp2 = new GenPrinting.ReportParameters();
-                rp2 = GenPrinting.GetReportParameters(false);
+                GenPrinting.ReportParameters rp = new GenPrinting.ReportParameters();
+                rp = GenPrinting.GetReportParameters(false);
 
                 TermsCond TandC = new TermsCond();
                 TandC = GenPrinting.GetTandC("RECEIPT");
 
                 SolriTec.Reports.rptReceiptCustPayment report = new SolriTec.Reports.rptReceiptCustPayment();
-                report.bsCustomer.DataSource = rp;
-                report.bsReportParameters.DataSource = rp2;
+                report.bsCustomer.DataSource = rc;
+                report.bsReportParameters.DataSource = rp;
                 report.bsTerms.DataSource = TandC;
                 report.Parameters[0].Value = AmoutTendered;
                 report.Parameters[1].Value = ReceiptNumber;
@@ -328,17 +328,17 @@ namespace SolriTec.Classes
                 GenPrinting.ReportParameters oRP = new GenPrinting.ReportParameters();
                 oRP = GenPrinting.GetReportParameters(false);
 
-                SolriTec.Reports.rptReceiptMyBonus rptCustPayment = new Reports.rptReceiptMyBonus();
+                SolriTec.Reports.rptReceiptMyBonus report = new Reports.rptReceiptMyBonus();
 
-                rptCustPayment.bsReportParameters.DataSource = oRP;
-                rptCustPayment.bsBalanceData.DataSource = BD;
+                report.bsReportParameters.DataSource = oRP;
+                report.bsBalanceData.DataSource = BD;
 
-                rptCustPayment.Parameters[0].Value = CardNumber;
+                report.Parameters[0].Value = CardNumber;
 
                 if (PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserRecieptPrinter(PubClass.PUserName)).ToString() == "Online")
                 {
-                    rptCustPayment.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
-                    rptCustPayment.Dispose();
+                    report.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
+                    report.Dispose();
                 }
                 else
                 {
