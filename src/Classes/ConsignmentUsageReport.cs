@@ -33,16 +33,16 @@ namespace SolriTec.Classes
         public static void PrintConsInvoice(string ConsInvNumber, string  SupplierNumber, bool Preview, List<MelvinixDataLib.Consignment.ConsignmentReport> CS)
         {
             //Setup the Header
-            MelvinixDataLib.ConsignmentTable ConsHeader = new MelvinixDataLib.ConsignmentTable();
-            ConsHeader = MelvinixDataLib.Consignment.GetConsignmentUsageInfoHeader(ConsInvNumber);
+            MelvinixDataLib.ConsignmentTable ConsRow = new MelvinixDataLib.ConsignmentTable();
+            ConsRow = MelvinixDataLib.Consignment.GetConsignmentUsageInfoHeader(ConsInvNumber);
             ConsHeader CH = new ConsHeader();
-            CH.DocumentNumber = ConsHeader.DocumentNo;
+            CH.DocumentNumber = ConsRow.DocumentNo;
             // TransDate is nullable on the table row, so .Value throws InvalidOperationException
             // when the header has no date.
-            CH.TransDate = ConsHeader.TransDate.Value;
-            CH.Exclusive = ConsHeader.TransQty;
-            CH.VAT = ConsHeader.UnitCostPrice;
-            CH.Inclusive = ConsHeader.TransTotal ;
+            CH.TransDate = ConsRow.TransDate.Value;
+            CH.Exclusive = ConsRow.TransQty;
+            CH.VAT = ConsRow.UnitCostPrice;
+            CH.Inclusive = ConsRow.TransTotal ;
             //Setup the supplier
             GenPrinting.ReportSupplier ReportSupplier = new GenPrinting.ReportSupplier();
             ReportSupplier = GenPrinting.GetReportSupplier(SupplierNumber);
@@ -166,7 +166,7 @@ namespace SolriTec.Classes
                     // Example: two paid rows for one part with InvCost 30 and 20 and TransQty 3
                     // and 2 give TotalCost 50, Qty 5 and Cost 50 / 5 = 10. When the summed
                     // quantity is 0, Cost is set to 0 instead of dividing by zero.
-                    var dtEE = from CS in Items
+                    var UsageLines = from CS in Items
                                select new ConsLines
                                {
                                    // Example: part ABC with barcode 123 gives "ABC - (123)", which
@@ -185,7 +185,7 @@ namespace SolriTec.Classes
                     // Sorting and ToList both run inside the using block, so the query executes
                     // while the data context is still open, and the list stays usable after the
                     // context is disposed.
-                    Lines = dtEE.OrderBy(x => x.PartNumber).ToList();
+                    Lines = UsageLines.OrderBy(x => x.PartNumber).ToList();
                 }
             }
             catch (Exception exc)
@@ -217,21 +217,21 @@ namespace SolriTec.Classes
             try
             {
                 //Setup the Header
-                MelvinixDataLib.ConsignmentTable ConsHeader = new MelvinixDataLib.ConsignmentTable();
-                ConsHeader = MelvinixDataLib.Consignment.GetConsignmentUsageInfoHeader(ConsInvNumber);
+                MelvinixDataLib.ConsignmentTable ConsRow = new MelvinixDataLib.ConsignmentTable();
+                ConsRow = MelvinixDataLib.Consignment.GetConsignmentUsageInfoHeader(ConsInvNumber);
                 ConsHeader CH = new ConsHeader();
-                CH.DocumentNumber = ConsHeader.DocumentNo;
-                CH.TransDate = ConsHeader.TransDate.Value;
-                CH.Exclusive = ConsHeader.TransQty;
-                CH.VAT = ConsHeader.UnitCostPrice;
-                CH.Inclusive = ConsHeader.TransTotal;
+                CH.DocumentNumber = ConsRow.DocumentNo;
+                CH.TransDate = ConsRow.TransDate.Value;
+                CH.Exclusive = ConsRow.TransQty;
+                CH.VAT = ConsRow.UnitCostPrice;
+                CH.Inclusive = ConsRow.TransTotal;
 
                 //Serialize a list of the lines
                 XmlSerializer Ser = new XmlSerializer(typeof(List<MelvinixDataLib.Consignment.ConsignmentReport>));
                 // The XML file is named after the header document number; for example, document
                 // D100 gives "ConsUsage - D100.xml", and an existing file with that name is
                 // overwritten. The using block closes the writer before the file is attached.
-                using (TextWriter WriteFileStream = new StreamWriter(dir + "ConsUsage - " + ConsHeader.DocumentNo + ".xml"))
+                using (TextWriter WriteFileStream = new StreamWriter(dir + "ConsUsage - " + ConsRow.DocumentNo + ".xml"))
                 {
                     Ser.Serialize(WriteFileStream, CS);
                 }
@@ -262,7 +262,7 @@ namespace SolriTec.Classes
                 // The PDF path is given both as MailAttachment and as PDFFile, while the XML path
                 // goes into x_arAttachments; all of them repeat the path strings built above.
                 i_MailForm.MailAttachment = dir + "ConsignmentUsagereport" + SupplierNumber.Trim() + ".pdf";
-                i_MailForm.x_arAttachments.Add(dir + @"ConsUsage - " + ConsHeader.DocumentNo + ".xml");
+                i_MailForm.x_arAttachments.Add(dir + @"ConsUsage - " + ConsRow.DocumentNo + ".xml");
                 i_MailForm.MType = MelvinixCore.Classes.eNums.MailType.Supplier;
                 // Example: supplier "123" and invoice "CI1" give the subject "S123/CONSIGNMENT/CI1".
                 i_MailForm.iSubject = "S" + SupplierNumber.Trim() + "/CONSIGNMENT/" + ConsInvNumber.Trim();
@@ -368,7 +368,7 @@ namespace SolriTec.Classes
 
                 MelvinixDataLib.InvoiceHeaderCon Header = new MelvinixDataLib.InvoiceHeaderCon();
                 List<MelvinixDataLib.InvoiceLineCon> Lines = new List<MelvinixDataLib.InvoiceLineCon>();
-                CustomerStatement.CustAgeing Custom = new CustomerStatement.CustAgeing();
+                CustomerStatement.CustAgeing Ageing = new CustomerStatement.CustAgeing();
 
                 Header = GetInvoiceHeader(InvoiceNumber);
                 Lines = GetInvoiceLines(InvoiceNumber);
@@ -377,7 +377,7 @@ namespace SolriTec.Classes
                 // and the report is then bound to an empty CustAgeing.
                 if (CCust.Trim().ToUpper() != CustNumber.Trim().ToUpper())
                 {
-                    Custom = CustomerStatement.GetCustAgeing(CustNumber.Trim(), false, false, DateTime.Now, DateTime.Now);
+                    Ageing = CustomerStatement.GetCustAgeing(CustNumber.Trim(), false, false, DateTime.Now, DateTime.Now);
                 }
 
                 GenPrinting.ReportParameters ReportParameters = new GenPrinting.ReportParameters();
@@ -390,7 +390,7 @@ namespace SolriTec.Classes
                 // The ageing panel is hidden when DisableAgeingOnInvoicePrint returns true; the
                 // ageing data is bound either way.
                 CI.pnlAgeing.Visible = !MelvinixDataLib.Parameters.DisableAgeingOnInvoicePrint();
-                CI.bsAgeing.DataSource = Custom;
+                CI.bsAgeing.DataSource = Ageing;
                 CI.bsHeader.DataSource = Header;
                 CI.bsLines.DataSource = Lines;
                 CI.bsTerms.DataSource = TCond;
@@ -440,13 +440,13 @@ namespace SolriTec.Classes
 
                 MelvinixDataLib.InvoiceHeaderCon Header = new MelvinixDataLib.InvoiceHeaderCon();
                 List<MelvinixDataLib.InvoiceLineCon> Lines = new List<MelvinixDataLib.InvoiceLineCon>();
-                CustomerStatement.CustAgeing Custom = new CustomerStatement.CustAgeing();
+                CustomerStatement.CustAgeing Ageing = new CustomerStatement.CustAgeing();
 
                 Header = GetInvoiceHeader(InvoiceNumber);
                 Lines = GetInvoiceLines(InvoiceNumber);
                 if (CCust.Trim().ToUpper() != CustNumber.Trim().ToUpper())
                 {
-                    Custom = CustomerStatement.GetCustAgeing(CustNumber.Trim(), false, false, DateTime.Now, DateTime.Now);
+                    Ageing = CustomerStatement.GetCustAgeing(CustNumber.Trim(), false, false, DateTime.Now, DateTime.Now);
                 }
 
                 GenPrinting.ReportParameters ReportParameters = new GenPrinting.ReportParameters();
@@ -456,7 +456,7 @@ namespace SolriTec.Classes
                 TCond = GenPrinting.GetTandC("INVOICE");
 
                 Reports.rptCustInvoiceCons CI = new Reports.rptCustInvoiceCons();
-                CI.bsAgeing.DataSource = Custom;
+                CI.bsAgeing.DataSource = Ageing;
                 CI.bsHeader.DataSource = Header;
                 CI.bsLines.DataSource = Lines;
                 CI.bsTerms.DataSource = TCond;
