@@ -67,11 +67,10 @@ namespace SolriTec.Classes
                 rpt.bsHeader.DataSource = GCHdr;
                 rpt.bsLines.DataSource = GCLines;
                 rpt.bsReportParameters.DataSource = rptParam;
-                Boolean p = Preview;
 
                 // The receipt printer must report "Online", otherwise the offline message is shown
                 // and nothing prints.
-                if (!p)
+                if (!Preview)
                     if (melvinix.PrinterStatusHelper.CheckPrinterStatus(MelvinixDataLib.UserInfo.GetUserRecieptPrinter(melvinix.PubClass.PUserName)).ToString() == "Online")
                     {
                         rpt.Print(MelvinixDataLib.UserInfo.GetUserRecieptPrinter(melvinix.PubClass.PUserName));
@@ -85,7 +84,7 @@ namespace SolriTec.Classes
 
                 else
                 {
-                    if (p == true)
+                    if (Preview == true)
                     {
                         ReportPrintTool printtool = new ReportPrintTool(rpt);
                         printtool.ShowPreviewDialog();

@@ -41,10 +41,9 @@ namespace SolriTec.Classes
                 rpt.bsReportParameters.DataSource = rptParam;
                 rpt.bsQResp.DataSource = QR ;
 
-                Boolean p = Preview;
                 // Any status other than "Online" on the user's A4 printer stops printing with a
                 // message.
-                if (!p)
+                if (!Preview)
                     if (melvinix.PrinterStatusHelper.CheckPrinterStatus(MelvinixDataLib.UserInfo.GetUserA4Printer(melvinix.PubClass.PUserName)).ToString() == "Online")
                     {
                         rpt.Print(MelvinixDataLib.UserInfo.GetUserA4Printer(melvinix.PubClass.PUserName));
@@ -57,7 +56,7 @@ namespace SolriTec.Classes
                     }
                 else
                 {
-                    if (p == true)
+                    if (Preview == true)
                     {
                         ReportPrintTool printtool = new ReportPrintTool(rpt);
                         printtool.ShowPreviewDialog();
@@ -106,8 +105,7 @@ namespace SolriTec.Classes
                 rpt.bsReportParameters.DataSource = rptParam;
                 rpt.bsQResp.DataSource = QR;
 
-                Boolean p = Preview;
-                if (!p)
+                if (!Preview)
                     if (melvinix.PrinterStatusHelper.CheckPrinterStatus(MelvinixDataLib.UserInfo.GetUserA4Printer(melvinix.PubClass.PUserName)).ToString() == "Online")
                     {
                         rpt.Print(MelvinixDataLib.UserInfo.GetUserA4Printer(melvinix.PubClass.PUserName));
@@ -120,7 +118,7 @@ namespace SolriTec.Classes
                     }
                 else
                 {
-                    if (p == true)
+                    if (Preview == true)
                     {
                         ReportPrintTool printtool = new ReportPrintTool(rpt);
                         printtool.ShowPreviewDialog();
