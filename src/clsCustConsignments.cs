@@ -35,14 +35,14 @@ namespace SolriTec
                 // The customer record goes to the report through bsCustomer and the stock rows
                 // through bsData. ShowPreviewDialog blocks until the preview window closes, so
                 // Dispose only runs once the user is finished with it.
-                var source = new ReportPrintTool(new SolriTec.Reports.rptCustConsignmentStock
+                var printTool = new ReportPrintTool(new SolriTec.Reports.rptCustConsignmentStock
                 {
                     bsCustomer = { DataSource = ReportCustomerData },
                     bsData = { DataSource = CustConsStock }
                 }, false);
-                source.ShowPreviewDialog();
+                printTool.ShowPreviewDialog();
 
-                source.Dispose();
+                printTool.Dispose();
             }
             catch (Exception ex)
             {
@@ -56,13 +56,12 @@ namespace SolriTec
 
             using (var ctx = new MelvinixDataContext())
             {
-                List<CustConsignment> ConsData = new List<CustConsignment>();
 
                 // Only the customer filter runs in SQL; ToList brings the rows into memory before
                 // grouping, so the sums are done client-side. Each group is one part and alias
                 // pair for one document type, so an item with receipts, usage invoices and credits
                 // gives three groups, which the loop below merges.
-                var consLines = ctx.CustConsignments.Where(X => X.CustomerNumber == CustomerNumber).ToList().GroupBy(g => new { g.PartNumber, g.AliasItemcode, g.DocType }).Select(group => new
+                var groupedTransactions = ctx.CustConsignments.Where(X => X.CustomerNumber == CustomerNumber).ToList().GroupBy(g => new { g.PartNumber, g.AliasItemcode, g.DocType }).Select(group => new
                 {
                     group.Key.PartNumber,
                     group.Key.AliasItemcode,
@@ -71,7 +70,7 @@ namespace SolriTec
                     TotalCost = group.Sum(x => x.TransTotal),
                 }).ToList();
 
-                foreach (var item in consLines)
+                foreach (var item in groupedTransactions)
                 {
                     // Rows are matched on AliasItemcode and PartNumber together, which is the
                     // group key without DocType, so each pair ends up as exactly one ConsLines
