@@ -507,15 +507,15 @@ namespace SolriTec
 		}
 	}
 	
+	/// <summary>
+	/// ParameterReport has no change notification and no column marked IsPrimaryKey. LINQ to
+	/// SQL can read dbo.Parameters rows through it but treats them as read-only, so edits to
+	/// these objects are not written back by SubmitChanges.
+	/// </summary>
 	[global::System.Data.Linq.Mapping.TableAttribute(Name="dbo.Parameters")]
 	public partial class ParameterReport
 	{
 
-		/// <summary>
-		/// ParameterReport has no change notification and no column marked IsPrimaryKey. LINQ to
-		/// SQL can read dbo.Parameters rows through it but treats them as read-only, so edits to
-		/// these objects are not written back by SubmitChanges.
-		/// </summary>
 		private string _TradingName;
 
 		private string _RegisteredName;
