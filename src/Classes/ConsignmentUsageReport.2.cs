@@ -44,26 +44,26 @@ namespace SolriTec.Classes
             // stored date is null.
             Inv = Consignment.GetConsignmentUsageInfoHeader(ConsInvNumber);
 
-            var objBindingL = new ConsHeader();
-            objBindingL.DocumentNumber = Inv.DocumentNo;
-            objBindingL.TransDate = Inv.TransDate.Value;
+            var consHeader = new ConsHeader();
+            consHeader.DocumentNumber = Inv.DocumentNo;
+            consHeader.TransDate = Inv.TransDate.Value;
             // The header fields are filled from differently named columns: TransQty goes to
             // Exclusive and UnitCostPrice to VAT, and Qty is never set, so it stays 0.
-            objBindingL.Exclusive = Inv.TransQty;
-            objBindingL.VAT = Inv.UnitCostPrice;
-            objBindingL.Inclusive = Inv.TransTotal;
+            consHeader.Exclusive = Inv.TransQty;
+            consHeader.VAT = Inv.UnitCostPrice;
+            consHeader.Inclusive = Inv.TransTotal;
 
             //Get Supplier Details
-            var vs = new GenPrinting.ReportSupplier();
-            vs = GenPrinting.GetReportSupplier(SupplierNumber);
+            var supplier = new GenPrinting.ReportSupplier();
+            supplier = GenPrinting.GetReportSupplier(SupplierNumber);
 
             GenPrinting.ReportParameters p;
             p = GenPrinting.GetReportParameters(false);
 
             //send template to the printer
             var x = new rptConsignmentUsage();
-            x.bsConsHeader.DataSource = objBindingL; //3*** CONSIGNMENT HEADER
-            x.bsSupplier.DataSource = vs; //1*** SUPPLIER
+            x.bsConsHeader.DataSource = consHeader; //3*** CONSIGNMENT HEADER
+            x.bsSupplier.DataSource = supplier; //1*** SUPPLIER
             x.bsReportParameters.DataSource = p; //4*** SCR PARAMETERS
             x.bsConsLines.DataSource = CS; //5*** INVOICE LINES
             if (Preview == false)
@@ -172,12 +172,12 @@ namespace SolriTec.Classes
                 var Inv = new ConsignmentTable();
                 Inv = Consignment.GetConsignmentUsageInfoHeader(ConsInvNumber);
 
-                var objBindingL = new ConsHeader();
-                objBindingL.DocumentNumber = Inv.DocumentNo;
-                objBindingL.TransDate = Inv.TransDate.Value;
-                objBindingL.Exclusive = Inv.TransQty;
-                objBindingL.VAT = Inv.UnitCostPrice;
-                objBindingL.Inclusive = Inv.TransTotal;
+                var consHeader = new ConsHeader();
+                consHeader.DocumentNumber = Inv.DocumentNo;
+                consHeader.TransDate = Inv.TransDate.Value;
+                consHeader.Exclusive = Inv.TransQty;
+                consHeader.VAT = Inv.UnitCostPrice;
+                consHeader.Inclusive = Inv.TransTotal;
 
                 //Create document to save
                 var serializer = new System.Xml.Serialization.XmlSerializer(typeof (List<ConsignmentReport>));
@@ -192,16 +192,16 @@ namespace SolriTec.Classes
                 }
 
                 //Get Supplier Details
-                var vs = new GenPrinting.ReportSupplier();
-                vs = GenPrinting.GetReportSupplier(SupplierNumber);
+                var supplier = new GenPrinting.ReportSupplier();
+                supplier = GenPrinting.GetReportSupplier(SupplierNumber);
 
                 GenPrinting.ReportParameters p;
                 p = GenPrinting.GetReportParameters(false);
 
-                //send template to the printer
+                //build the report for the PDF export
                 var x = new rptConsignmentUsage();
-                x.bsConsHeader.DataSource = objBindingL; //3*** CONSIGNMENT HEADER
-                x.bsSupplier.DataSource = vs; //1*** SUPPLIER
+                x.bsConsHeader.DataSource = consHeader; //3*** CONSIGNMENT HEADER
+                x.bsSupplier.DataSource = supplier; //1*** SUPPLIER
                 x.bsReportParameters.DataSource = p; //4*** SCR PARAMETERS
                 x.bsConsLines.DataSource = CS; //5*** INVOICE LINES
                 // The PDF must be written before the mail form opens because the form attaches it
@@ -268,14 +268,14 @@ namespace SolriTec.Classes
             const bool previewB = true;
 
             //Get Supplier Details
-            var vs = new GenPrinting.ReportSupplier();
-            vs = GenPrinting.GetReportSupplier(SupplierNumber);
+            var supplier = new GenPrinting.ReportSupplier();
+            supplier = GenPrinting.GetReportSupplier(SupplierNumber);
 
             //send template to the printer
             var x = new rptConsignmentAdjust();
             // Adjustment rows are bound as given; the supplier is the only other data source.
             x.bsData.DataSource = ConsStockAdj;
-            x.bsSupplier.DataSource = vs; //1*** SUPPLIER
+            x.bsSupplier.DataSource = supplier; //1*** SUPPLIER
             if (Preview == false)
             {
                 if (PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserA4Printer(PubClass.PUserName)).ToString() ==
@@ -442,7 +442,7 @@ namespace SolriTec.Classes
                 var T = new TermsCond();
                 T = GenPrinting.GetTandC("INVOICE");
 
-                //send template to the printer
+                //build the report for the PDF export
                 var x = new rptCustInvoiceCons();
 
                 x.bsAgeing.DataSource = AG;

@@ -56,7 +56,7 @@ namespace SolriTec.Classes
             try
             {
                 string CashAccount = Customers.GetCashAccountCust();
-                string AccNo = Customers.GetCustCompregNumber(CustNumber);
+                string Compreg = Customers.GetCustCompregNumber(CustNumber);
                 InvoiceHeader IH = new InvoiceHeader();
                 List<InvoiceLine> InvoiceLines = new List<InvoiceLine>();
                 CustomerStatement.CustAgeing RCA = new CustomerStatement.CustAgeing();
@@ -102,7 +102,7 @@ namespace SolriTec.Classes
                     R.bsHeader.DataSource = IH;
                     R.bsLines.DataSource = InvoiceLines;
                     R.bsTerms.DataSource = TC;
-                    R.Parameters[0].Value = AccNo;
+                    R.Parameters[0].Value = Compreg;
                     R.bsReportParameters.DataSource = RP;
                     // If the invoice payment type is cash then display or hide the bank information
                     if (IH.PaymentType == "Cash")
@@ -181,7 +181,7 @@ namespace SolriTec.Classes
 
                         // The first report parameter carries the customer's registration number
                         // from GetCustCompregNumber.
-                        R.Parameters[0].Value = AccNo;
+                        R.Parameters[0].Value = Compreg;
                         // Consignment documents get different titles and captions and do not show
                         // the VAT number.
                         R.lblInvoiceType.Text = IH.IsConsignment ? "CONSIGNMENT DOCUMENT" : "TAX INVOICE";
@@ -246,7 +246,7 @@ namespace SolriTec.Classes
                         R.bsLines.DataSource = InvoiceLines;
                         R.bsTerms.DataSource = TC;
 
-                        R.Parameters[0].Value = AccNo;
+                        R.Parameters[0].Value = Compreg;
                         R.bsReportParameters.DataSource = RP;
                         // If the invoice payment type is cash then display or hide the bank information
                         if (IH.PaymentType == "Cash")
@@ -295,7 +295,7 @@ namespace SolriTec.Classes
             try
             {
                 string CashAccount = Customers.GetCashAccountCust();
-                string AccNo = Customers.GetCustCompregNumber(CustNumber);
+                string Compreg = Customers.GetCustCompregNumber(CustNumber);
                 InvoiceHeader IH = new InvoiceHeader();
                 List<InvoiceLine> InvoiceLines = new List<InvoiceLine>();
                 CustomerStatement.CustAgeing RCA = new CustomerStatement.CustAgeing();
@@ -330,7 +330,7 @@ namespace SolriTec.Classes
                     R.bsHeader.DataSource = IH;
                     R.bsLines.DataSource = InvoiceLines;
                     R.bsTerms.DataSource = TC;
-                    R.Parameters[0].Value = AccNo;
+                    R.Parameters[0].Value = Compreg;
                     R.bsReportParameters.DataSource = RP;
                     // If the invoice payment type is cash then display or hide the bank information
                     if (IH.PaymentType == "Cash")
@@ -388,7 +388,7 @@ namespace SolriTec.Classes
                     R.bsHeader.DataSource = IH;
                     R.bsLines.DataSource = InvoiceLines;
                     R.bsTerms.DataSource = TC;
-                    R.Parameters[0].Value = AccNo;
+                    R.Parameters[0].Value = Compreg;
                     R.bsReportParameters.DataSource = RP;
                     // If the invoice payment type is cash then display or hide the bank information
                     if (IH.PaymentType == "Cash")
@@ -434,7 +434,7 @@ namespace SolriTec.Classes
             try
             {
                 string CashAccount = Customers.GetCashAccountCust();
-                string AccNo = Customers.GetCustCompregNumber(CustNumber);
+                string Compreg = Customers.GetCustCompregNumber(CustNumber);
                 InvoiceHeader IH = new InvoiceHeader();
                 List<InvoiceLine> InvoiceLines = new List<InvoiceLine>();
                 CustomerStatement.CustAgeing RCA = new CustomerStatement.CustAgeing();
@@ -465,7 +465,7 @@ namespace SolriTec.Classes
                     R.bsHeader.DataSource = IH;
                     R.bsLines.DataSource = InvoiceLines;
                     R.bsTerms.DataSource = TC;
-                    R.Parameters[0].Value = AccNo;
+                    R.Parameters[0].Value = Compreg;
                     R.bsReportParameters.DataSource = RP;
                     // If the invoice payment type is cash then display or hide the bank information
                     if (IH.PaymentType == "Cash")
@@ -509,7 +509,7 @@ namespace SolriTec.Classes
                         R.bsLines.DataSource = InvoiceLines;
                         R.bsTerms.DataSource = TC;
 
-                        R.Parameters[0].Value = AccNo;
+                        R.Parameters[0].Value = Compreg;
                         R.lblInvoiceType.Text = IH.IsConsignment ? "CONSIGNMENT DOCUMENT" : "TAX INVOICE";
                         R.lblInvoiceNumber.Text = IH.IsConsignment ? "Document Number:" : "Invoice Number:";
                         R.lblInvoiceDate.Text = IH.IsConsignment ? "Transaction Date:" : "Invoice Date:";
@@ -553,7 +553,7 @@ namespace SolriTec.Classes
                         R.bsHeader.DataSource = IH;
                         R.bsLines.DataSource = InvoiceLines;
                         R.bsTerms.DataSource = TC;
-                        R.Parameters[0].Value = AccNo;
+                        R.Parameters[0].Value = Compreg;
                         R.bsReportParameters.DataSource = RP;
                         R.pnlAgeing.Visible = !MelvinixDataLib.Parameters.DisableAgeingOnInvoicePrint();
                         // If the invoice payment type is cash then display or hide the bank information
@@ -601,7 +601,7 @@ namespace SolriTec.Classes
             try
             {
                 string CashAccount = Customers.GetCashAccountCust();
-                string AccNo = Customers.GetCustCompregNumber(CustNumber);
+                string Compreg = Customers.GetCustCompregNumber(CustNumber);
                 InvoiceHeader IH = new InvoiceHeader();
                 List<InvoiceLine> InvoiceLines = new List<InvoiceLine>();
                 CustomerStatement.CustAgeing RCA = new CustomerStatement.CustAgeing();
@@ -632,7 +632,7 @@ namespace SolriTec.Classes
                     R.bsHeader.DataSource = IH;
                     R.bsLines.DataSource = InvoiceLines;
                     R.bsTerms.DataSource = TC;
-                    R.Parameters[0].Value = AccNo;
+                    R.Parameters[0].Value = Compreg;
                     R.bsReportParameters.DataSource = RP;
                     // If the invoice payment type is cash then display or hide the bank information
                     if (IH.PaymentType == "Cash")
@@ -676,7 +676,7 @@ namespace SolriTec.Classes
                         R.bsLines.DataSource = InvoiceLines;
                         R.bsTerms.DataSource = TC;
 
-                        R.Parameters[0].Value = AccNo;
+                        R.Parameters[0].Value = Compreg;
                         R.bsReportParameters.DataSource = RP;
                         R.pnlAgeing.Visible = !MelvinixDataLib.Parameters.DisableAgeingOnInvoicePrint();
                         // If the invoice payment type is cash then display or hide the bank information
@@ -716,7 +716,7 @@ namespace SolriTec.Classes
                         R.bsHeader.DataSource = IH;
                         R.bsLines.DataSource = InvoiceLines;
                         R.bsTerms.DataSource = TC;
-                        R.Parameters[0].Value = AccNo;
+                        R.Parameters[0].Value = Compreg;
                         R.bsReportParameters.DataSource = RP;
                         R.pnlAgeing.Visible = !MelvinixDataLib.Parameters.DisableAgeingOnInvoicePrint();
                         // If the invoice payment type is cash then display or hide the bank information
@@ -858,11 +858,10 @@ namespace SolriTec.Classes
                 MhtData.LoadDocument(appPath + "BGInvoice-" + InvoiceNumber.Trim() + ".mht", DevExpress.XtraRichEdit.DocumentFormat.Mht);
                 MhtData.SaveDocument(appPath + "BGInvoice-" + InvoiceNumber.Trim() + ".html", DevExpress.XtraRichEdit.DocumentFormat.Html);
 
-                SmtpClient SmtpC = new SmtpClient();
 
                 // Only the file name is passed here; SendBackgroundEMail adds the Temp folder path
                 // itself.
-                bool Success = await SendBackgroundEMail(SmtpC, MailFrom, subject, MailTo, "", m_arAttachment, "BGInvoice-" + InvoiceNumber.Trim() + ".html");
+                await SendBackgroundEMail(new SmtpClient(), MailFrom, subject, MailTo, "", m_arAttachment, "BGInvoice-" + InvoiceNumber.Trim() + ".html");
             }
             catch (Exception)
             {
@@ -928,12 +927,12 @@ namespace SolriTec.Classes
                 oMail.Priority = MailPriority.Normal;
                 oMail.Headers.RemoveAt(27);
 
-                int ii, y;
+                int iCount, i;
                 // Each attachment entry is taken as a file path. Any entry that is not a string
                 // becomes null.
-                for (ii = m_arAttachment.Count, y = 0; y < ii; y++)
+                for (iCount = m_arAttachment.Count, i = 0; i < iCount; i++)
                 {
-                    oMail.AddAttachment(m_arAttachment[y] as string);
+                    oMail.AddAttachment(m_arAttachment[i] as string);
                 }
 
                 // An empty server name means the message goes to the local SMTP service with no
@@ -1056,7 +1055,7 @@ namespace SolriTec.Classes
                 {
                     TIHeaders = Db.TransfersIBTHeaders.Where(I => I.CustomerNumber == CustNumber && I.IBTDate >= FromDate).ToList();
                 }
-                foreach (TransfersIBTHeader IH in TIHeaders)
+                foreach (TransfersIBTHeader TIH in TIHeaders)
                 {
                     // With no invoices, the first IBT turns the empty base report into a hidden
                     // page source and adds the IBT pages to it. Later IBTs are simply appended.
@@ -1068,14 +1067,14 @@ namespace SolriTec.Classes
                             Report.Visible = false;
                             Report.CreateDocument();
                             rptIBT R = new rptIBT();
-                            R = IBT.CreateIBTReport(CustNumber, IH.IBTNumber);
+                            R = IBT.CreateIBTReport(CustNumber, TIH.IBTNumber);
                             R.CreateDocument();
                             Report.Pages.AddRange(R.Pages);
                         }
                         else
                         {
                             rptIBT Rep = new rptIBT();
-                            Rep = IBT.CreateIBTReport(CustNumber, IH.IBTNumber);
+                            Rep = IBT.CreateIBTReport(CustNumber, TIH.IBTNumber);
                             Rep.CreateDocument();
                             Report.Pages.AddRange(Rep.Pages);
                         }
@@ -1083,7 +1082,7 @@ namespace SolriTec.Classes
                     else
                     {
                         rptIBT Rep = new rptIBT();
-                        Rep = IBT.CreateIBTReport(CustNumber, IH.IBTNumber);
+                        Rep = IBT.CreateIBTReport(CustNumber, TIH.IBTNumber);
                         Rep.CreateDocument();
                         Report.Pages.AddRange(Rep.Pages);
                     }
@@ -1109,7 +1108,7 @@ namespace SolriTec.Classes
             rptCustInvoice Report = new rptCustInvoice();
             try
             {
-                string AccNo = Customers.GetCustCompregNumber(CustNumber);
+                string Compreg = Customers.GetCustCompregNumber(CustNumber);
                 InvoiceHeader IH = new InvoiceHeader();
                 List<InvoiceLine> InvoiceLines = new List<InvoiceLine>();
                 // Load the invoice
@@ -1147,7 +1146,7 @@ namespace SolriTec.Classes
                 Report.bsLines.DataSource = InvoiceLines;
                 Report.bsTerms.DataSource = TC;
 
-                Report.Parameters[0].Value = AccNo;
+                Report.Parameters[0].Value = Compreg;
                 Report.bsReportCustomer.DataSource = RC;
                 Report.bsReportParameters.DataSource = RP;
             }
@@ -1166,7 +1165,7 @@ namespace SolriTec.Classes
             rptCustInvoice Report = new rptCustInvoice();
             try
             {
-                string AccNo = Customers.GetCustCompregNumber(CustNumber);
+                string Compreg = Customers.GetCustCompregNumber(CustNumber);
                 InvoiceHeader IH = new InvoiceHeader();
                 List<InvoiceLine> InvoiceLines = new List<InvoiceLine>();
                 CustomerStatement.CustAgeing ThisAgeing = new CustomerStatement.CustAgeing();
@@ -1184,7 +1183,7 @@ namespace SolriTec.Classes
                 Report.bsLines.DataSource = InvoiceLines;
                 Report.bsTerms.DataSource = TC;
 
-                Report.Parameters[0].Value = AccNo;
+                Report.Parameters[0].Value = Compreg;
                 Report.bsReportParameters.DataSource = RP;
 
             }

@@ -58,10 +58,10 @@ namespace SolriTec.Classes
         /// </summary>
         public static double GetBalanceBF(string CustNumber, StatementPeriod Period, bool IsConsStatement)
         {
-            double ThisBalBF = (double)0.00D;
+            double ThisBalBF = 0.00D;
             if (Period == StatementPeriod.All)
             {
-                ThisBalBF = (double)0.00D;
+                ThisBalBF = 0.00D;
             }
             else
             {
@@ -106,7 +106,7 @@ namespace SolriTec.Classes
         /// </summary>
         public static double GetBalanceBFByDate(string CustNumber, DateTime FromDate, bool IsConsStatement)
         {
-            double ThisBalBF = (double)0.00D;
+            double ThisBalBF = 0.00D;
             try
             {
                 DateTime CalcDate = FromDate;
@@ -136,20 +136,20 @@ namespace SolriTec.Classes
         /// </summary>
         public static double GetCurrentBalance(string CustNumber)
         {
-            double ThisBalBF = (double)0.00D;
+            double ThisBalance = 0.00D;
 
             try
             {
                 using (DataDataContext LINQData = new DataDataContext())
                 {
-                    ThisBalBF = LINQData.Journals.Where(J => J.Client == CustNumber).Select(J => (double)J.Amount).Sum();
+                    ThisBalance = LINQData.Journals.Where(J => J.Client == CustNumber).Select(J => (double)J.Amount).Sum();
                 }
             }
             catch (Exception)
             {
             }
 
-            return ThisBalBF;
+            return ThisBalance;
         }
 
 
@@ -159,10 +159,10 @@ namespace SolriTec.Classes
         /// </summary>
         public static double GetLegalBalanceBF(string CustNumber, StatementPeriod Period)
         {
-            double ThisBalBF = (double)0.00D;
+            double ThisBalBF = 0.00D;
             if (Period == StatementPeriod.All)
             {
-                ThisBalBF = (double)0.00D;
+                ThisBalBF = 0.00D;
             }
             else
             {
@@ -193,7 +193,7 @@ namespace SolriTec.Classes
         {
             List<CStatement> ThisStatement = new List<CStatement>();
             
-            double ThisBalBF = (double)0.00D;
+            double ThisBalBF = 0.00D;
             // The opening balance is worked out before the period checks, so for All it is
             // computed and then not used.
             if (ByDate)
@@ -220,8 +220,8 @@ namespace SolriTec.Classes
                         ThisStatement = LINQData.Journals.Where(x => x.Client == CustNumber).Select(JNL => new CStatement
                         {
                             Balance = (Double)JNL.Balance,
-                            Credit = (JNL.IntAmount ?? (Double)0.00D) < (Double)0.00D ? (Double)JNL.IntAmount * (Double)-1.00D : (Double)0.00D,
-                            Debit = (JNL.IntAmount ?? (Double)0.00D) > (Double)0.00D ? (Double)JNL.IntAmount : (Double)0.00D,
+                            Credit = (JNL.IntAmount ?? 0.00D) < 0.00D ? (Double)JNL.IntAmount * -1.00D : 0.00D,
+                            Debit = (JNL.IntAmount ?? 0.00D) > 0.00D ? (Double)JNL.IntAmount : 0.00D,
                             JournalDate = (DateTime)JNL.JournalDate,
                             Description = JNL.JournalDesc,
                             Reference = JNL.Reference
@@ -232,8 +232,8 @@ namespace SolriTec.Classes
                         ThisStatement = LINQData.Journals.Where(x => x.Client == CustNumber).Select(JNL => new CStatement
                         {
                             Balance = (Double)JNL.Balance,
-                            Credit = (JNL.Amount ?? (Double)0.00D) < (Double)0.00D ? (Double)JNL.Amount * (Double)-1.00D : (Double)0.00D,
-                            Debit = (JNL.Amount ?? (Double)0.00D) > (Double)0.00D ? (Double)JNL.Amount : (Double)0.00D,
+                            Credit = (JNL.Amount ?? 0.00D) < 0.00D ? (Double)JNL.Amount * -1.00D : 0.00D,
+                            Debit = (JNL.Amount ?? 0.00D) > 0.00D ? (Double)JNL.Amount : 0.00D,
                             JournalDate = (DateTime)JNL.JournalDate,
                             Description = JNL.JournalDesc,
                             Reference = JNL.Reference
@@ -256,8 +256,8 @@ namespace SolriTec.Classes
                             ThisStatement = LINQData.Journals.Where(x => x.Client == CustNumber && x.JournalDate >= FromDate && x.JournalDate <= DateTo).Select(JNL => new CStatement
                             {
                                 Balance = (Double)JNL.Balance,
-                                Credit = (JNL.IntAmount ?? (Double)0.00D) < (Double)0.00D ? (Double)JNL.IntAmount * (Double)-1.00D : (Double)0.00D,
-                                Debit = (JNL.IntAmount ?? (Double)0.00D) > (Double)0.00D ? (Double)JNL.IntAmount : (Double)0.00D,
+                                Credit = (JNL.IntAmount ?? 0.00D) < 0.00D ? (Double)JNL.IntAmount * -1.00D : 0.00D,
+                                Debit = (JNL.IntAmount ?? 0.00D) > 0.00D ? (Double)JNL.IntAmount : 0.00D,
                                 JournalDate = (DateTime)JNL.JournalDate,
                                 Description = JNL.JournalDesc,
                                 Reference = JNL.Reference
@@ -268,8 +268,8 @@ namespace SolriTec.Classes
                             ThisStatement = LINQData.Journals.Where(x => x.Client == CustNumber && x.JournalDate >= FromDate && x.JournalDate <= DateTo).Select(JNL => new CStatement
                             {
                                 Balance = (Double)JNL.Balance,
-                                Credit = (JNL.Amount ?? (Double)0.00D) < (Double)0.00D ? (Double)JNL.Amount * (Double)-1.00D : (Double)0.00D,
-                                Debit = (JNL.Amount ?? (Double)0.00D) > (Double)0.00D ? (Double)JNL.Amount : (Double)0.00D,
+                                Credit = (JNL.Amount ?? 0.00D) < 0.00D ? (Double)JNL.Amount * -1.00D : 0.00D,
+                                Debit = (JNL.Amount ?? 0.00D) > 0.00D ? (Double)JNL.Amount : 0.00D,
                                 JournalDate = (DateTime)JNL.JournalDate,
                                 Description = JNL.JournalDesc,
                                 Reference = JNL.Reference
@@ -307,8 +307,8 @@ namespace SolriTec.Classes
                             ThisStatement = LINQData.Journals.Where(x => x.Client == CustNumber && x.JournalDate >= CalcDate).Select(JNL => new CStatement
                             {
                                 Balance = (Double)JNL.Balance,
-                                Credit = (JNL.IntAmount ?? (Double)0.00D) < (Double)0.00D ? (Double)JNL.IntAmount * (Double)-1.00D : (Double)0.00D,
-                                Debit = (JNL.IntAmount ?? (Double)0.00D) > (Double)0.00D ? (Double)JNL.IntAmount : (Double)0.00D,
+                                Credit = (JNL.IntAmount ?? 0.00D) < 0.00D ? (Double)JNL.IntAmount * -1.00D : 0.00D,
+                                Debit = (JNL.IntAmount ?? 0.00D) > 0.00D ? (Double)JNL.IntAmount : 0.00D,
                                 JournalDate = (DateTime)JNL.JournalDate,
                                 Description = JNL.JournalDesc,
                                 Reference = JNL.Reference
@@ -319,8 +319,8 @@ namespace SolriTec.Classes
                             ThisStatement = LINQData.Journals.Where(x => x.Client == CustNumber && x.JournalDate >= CalcDate).Select(JNL => new CStatement
                             {
                                 Balance = (Double)JNL.Balance,
-                                Credit = (JNL.Amount ?? (Double)0.00D) < (Double)0.00D ? (Double)JNL.Amount * (Double)-1.00D : (Double)0.00D,
-                                Debit = (JNL.Amount ?? (Double)0.00D) > (Double)0.00D ? (Double)JNL.Amount : (Double)0.00D,
+                                Credit = (JNL.Amount ?? 0.00D) < 0.00D ? (Double)JNL.Amount * -1.00D : 0.00D,
+                                Debit = (JNL.Amount ?? 0.00D) > 0.00D ? (Double)JNL.Amount : 0.00D,
                                 JournalDate = (DateTime)JNL.JournalDate,
                                 Description = JNL.JournalDesc,
                                 Reference = JNL.Reference
@@ -361,8 +361,8 @@ namespace SolriTec.Classes
                     ThisStatement = LINQData.Journals.Where(x => x.Client == CustNumber && x.JournalDate >= FromDate && x.JournalDate <= DateTo).Select(JNL => new CStatement
                     {
                         Balance = (Double)JNL.Balance,
-                        Credit = (JNL.IntAmount ?? (Double)0.00D) < (Double)0.00D ? (Double)JNL.IntAmount * (Double)-1.00D : (Double)0.00D,
-                        Debit = (JNL.IntAmount ?? (Double)0.00D) > (Double)0.00D ? (Double)JNL.IntAmount : (Double)0.00D,
+                        Credit = (JNL.IntAmount ?? 0.00D) < 0.00D ? (Double)JNL.IntAmount * -1.00D : 0.00D,
+                        Debit = (JNL.IntAmount ?? 0.00D) > 0.00D ? (Double)JNL.IntAmount : 0.00D,
                         JournalDate = (DateTime)JNL.JournalDate,
                         Description = JNL.JournalDesc,
                         Reference = JNL.Reference
@@ -373,8 +373,8 @@ namespace SolriTec.Classes
                     ThisStatement = LINQData.Journals.Where(x => x.Client == CustNumber && x.JournalDate >= FromDate && x.JournalDate <= DateTo).Select(JNL => new CStatement
                     {
                         Balance = (Double)JNL.Balance,
-                        Credit = (JNL.Amount ?? (Double)0.00D) < (Double)0.00D ? (Double)JNL.Amount * (Double)-1.00D : (Double)0.00D,
-                        Debit = (JNL.Amount ?? (Double)0.00D) > (Double)0.00D ? (Double)JNL.Amount : (Double)0.00D,
+                        Credit = (JNL.Amount ?? 0.00D) < 0.00D ? (Double)JNL.Amount * -1.00D : 0.00D,
+                        Debit = (JNL.Amount ?? 0.00D) > 0.00D ? (Double)JNL.Amount : 0.00D,
                         JournalDate = (DateTime)JNL.JournalDate,
                         Description = JNL.JournalDesc,
                         Reference = JNL.Reference
@@ -401,8 +401,8 @@ namespace SolriTec.Classes
                     ThisStatement = LINQData.Journals.Where(x => x.Client == CustNumber && x.JournalDate >= FromDate && x.JournalDate <= DateTo).Select(JNL => new CStatementLedger
                     {
                         Balance = (Double)JNL.Balance,
-                        Credit = (JNL.IntAmount ?? (Double)0.00D) < (Double)0.00D ? (Double)JNL.IntAmount * (Double)-1.00D : (Double)0.00D,
-                        Debit = (JNL.IntAmount ?? (Double)0.00D) > (Double)0.00D ? (Double)JNL.IntAmount : (Double)0.00D,
+                        Credit = (JNL.IntAmount ?? 0.00D) < 0.00D ? (Double)JNL.IntAmount * -1.00D : 0.00D,
+                        Debit = (JNL.IntAmount ?? 0.00D) > 0.00D ? (Double)JNL.IntAmount : 0.00D,
                         JournalDate = (DateTime)JNL.JournalDate,
                         Description = JNL.JournalDesc,
                         Reference = JNL.Reference,
@@ -414,8 +414,8 @@ namespace SolriTec.Classes
                     ThisStatement = LINQData.Journals.Where(x => x.Client == CustNumber && x.JournalDate >= FromDate && x.JournalDate <= DateTo).Select(JNL => new CStatementLedger
                     {
                         Balance = (Double)JNL.Balance,
-                        Credit = (JNL.Amount ?? (Double)0.00D) < (Double)0.00D ? (Double)JNL.Amount * (Double)-1.00D : (Double)0.00D,
-                        Debit = (JNL.Amount ?? (Double)0.00D) > (Double)0.00D ? (Double)JNL.Amount : (Double)0.00D,
+                        Credit = (JNL.Amount ?? 0.00D) < 0.00D ? (Double)JNL.Amount * -1.00D : 0.00D,
+                        Debit = (JNL.Amount ?? 0.00D) > 0.00D ? (Double)JNL.Amount : 0.00D,
                         JournalDate = (DateTime)JNL.JournalDate,
                         Description = JNL.JournalDesc,
                         Reference = JNL.Reference,
@@ -449,8 +449,8 @@ namespace SolriTec.Classes
                     ThisStatement = LINQData.JournalLegals.Where(x => x.Client == CustNumber).Select(JNL => new CStatement
                     {
                         Balance = (Double)JNL.Balance,
-                        Credit = (Double)JNL.Amount < (Double)0.00D ? (Double)JNL.Amount * (Double)-1.00D : (Double)0.00D,
-                        Debit = (Double)JNL.Amount > (Double)0.00D ? (Double)JNL.Amount : (Double)0.00D,
+                        Credit = (Double)JNL.Amount < 0.00D ? (Double)JNL.Amount * -1.00D : 0.00D,
+                        Debit = (Double)JNL.Amount > 0.00D ? (Double)JNL.Amount : 0.00D,
                         JournalDate = (DateTime)JNL.JournalDate,
                         Description = JNL.JournalDesc,
                         Reference = JNL.Reference
@@ -466,8 +466,8 @@ namespace SolriTec.Classes
                     ThisStatement = LINQData.JournalLegals.Where(x => x.Client == CustNumber && x.JournalDate >= CalcDate).Select(JNL => new CStatement
                     {
                         Balance = (Double)JNL.Balance,
-                        Credit = (Double)JNL.Amount < (Double)0.00D ? (Double)JNL.Amount * (Double)-1.00D : (Double)0.00D,
-                        Debit = (Double)JNL.Amount > (Double)0.00D ? (Double)JNL.Amount : (Double)0.00D,
+                        Credit = (Double)JNL.Amount < 0.00D ? (Double)JNL.Amount * -1.00D : 0.00D,
+                        Debit = (Double)JNL.Amount > 0.00D ? (Double)JNL.Amount : 0.00D,
                         JournalDate = (DateTime)JNL.JournalDate,
                         Description = JNL.JournalDesc,
                         Reference = JNL.Reference
@@ -498,7 +498,7 @@ namespace SolriTec.Classes
         {
             // This initial value is always overwritten below; the result is always a statement
             // cut-off at 23:59:59, never the current time.
-            DateTime Var = DateTime.Now;
+            DateTime CalcDate = DateTime.Now;
 
             int Correction = 0;
 
@@ -539,7 +539,6 @@ namespace SolriTec.Classes
                     }
             }
 
-            int ThisDay = DateTime.Now.Day;
             int ThisMonth = DateTime.Now.Month;
             int ThisYear = DateTime.Now.Year;
             int StmDay = MelvinixDataLib.FinancialDLLinq.GetStatementDay();
@@ -547,7 +546,6 @@ namespace SolriTec.Classes
             // statement day above the current month's length (for example 31 in a 30-day month)
             // is clamped to the month's last day.
             DateTime StmDate = new DateTime(ThisYear, ThisMonth, Math.Min(StmDay, DateTime.DaysInMonth(ThisYear, ThisMonth)), 23, 59, 59);
-            int TempDay = DateTime.Now.Day;
 
             // If today is already past this month's statement cut-off, the cut-off itself counts
             // as the latest closed period; otherwise the previous month's cut-off is used. Example
@@ -555,13 +553,13 @@ namespace SolriTec.Classes
             // gives 25 January.
             if (DateTime.Now > StmDate)
             {
-                Var = StmDate.AddMonths(-Correction);
+                CalcDate = StmDate.AddMonths(-Correction);
             }
             else
             {
-                Var = StmDate.AddMonths(-(Correction + 1));
+                CalcDate = StmDate.AddMonths(-(Correction + 1));
             }
-            return Var;
+            return CalcDate;
         }
 
         /// <summary>
@@ -926,7 +924,6 @@ namespace SolriTec.Classes
 
             string _TempFolder = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
             _TempFolder += "\\Temp\\";
-            string _Template = _TempFolder + "temp.html";
 
             try
             {
@@ -942,8 +939,7 @@ namespace SolriTec.Classes
                 Reports.rptCustInvoice ThisReport = CustomerInvoice.CreateInvoiceReport(CustNumber, InvoiceNumber, ThisAgeing, RP, tblTandC);
                 ThisReport.CreateDocument();
 
-                System.Drawing.Imaging.ImageFormat FrmtPNG = System.Drawing.Imaging.ImageFormat.Png;
-                DevExpress.XtraPrinting.ImageExportOptions Options = new DevExpress.XtraPrinting.ImageExportOptions(FrmtPNG);
+                DevExpress.XtraPrinting.ImageExportOptions Options = new DevExpress.XtraPrinting.ImageExportOptions(System.Drawing.Imaging.ImageFormat.Png);
                 // Only page 1 is rendered at 300 dpi for the inline picture; the full invoice is
                 // in the PDF.
                 Options.ExportMode = DevExpress.XtraPrinting.ImageExportMode.SingleFilePageByPage;

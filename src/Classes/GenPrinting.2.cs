@@ -20,50 +20,50 @@ namespace SolriTec.Classes
             using (DataDataContext db = new DataDataContext())
             {
                
-                var mm = db.ParameterReports.Select(P => P).FirstOrDefault();
-                if(mm != null)
+                var ParameterDetails = db.ParameterReports.Select(P => P).FirstOrDefault();
+                if(ParameterDetails != null)
                 {
                     // When isAddress2 is true the second address set is used throughout. Null
                     // address strings become "" so report expressions that join lines never see
                     // null.
-                    reportParameter.Address1 = isAddress2 ? mm.Address12 == null ? "" : mm.Address12 : mm.Address1 == null ? "" : mm.Address1;
-                    reportParameter.Address2 = isAddress2 ? mm.Address22 == null ? "" : mm.Address22 : mm.Address2 == null ? "" : mm.Address2;
-                    reportParameter.Address3 = isAddress2 ? mm.Address32 == null ? "" : mm.Address32 : mm.Address3 == null ? "" : mm.Address3;
-                    reportParameter.Address4 = isAddress2 ? mm.Address42 == null ? "" : mm.Address42 : mm.Address4 == null ? "" : mm.Address4;
-                    reportParameter.AddressCode = isAddress2 ? mm.AddressCode2 == null ? "" : mm.AddressCode2 : mm.AddressCode == null ? "" : mm.AddressCode;
+                    reportParameter.Address1 = isAddress2 ? ParameterDetails.Address12 == null ? "" : ParameterDetails.Address12 : ParameterDetails.Address1 == null ? "" : ParameterDetails.Address1;
+                    reportParameter.Address2 = isAddress2 ? ParameterDetails.Address22 == null ? "" : ParameterDetails.Address22 : ParameterDetails.Address2 == null ? "" : ParameterDetails.Address2;
+                    reportParameter.Address3 = isAddress2 ? ParameterDetails.Address32 == null ? "" : ParameterDetails.Address32 : ParameterDetails.Address3 == null ? "" : ParameterDetails.Address3;
+                    reportParameter.Address4 = isAddress2 ? ParameterDetails.Address42 == null ? "" : ParameterDetails.Address42 : ParameterDetails.Address4 == null ? "" : ParameterDetails.Address4;
+                    reportParameter.AddressCode = isAddress2 ? ParameterDetails.AddressCode2 == null ? "" : ParameterDetails.AddressCode2 : ParameterDetails.AddressCode == null ? "" : ParameterDetails.AddressCode;
                     // The e-mail and phone fields are not null-coalesced, so a missing value
                     // reaches the report as null rather than "".
-                    reportParameter.EmailAddress = isAddress2 ? mm.EmailAddress2 : mm.EmailAddress;
+                    reportParameter.EmailAddress = isAddress2 ? ParameterDetails.EmailAddress2 : ParameterDetails.EmailAddress;
                     // The second logo falls back to the first logo when it is null. If both are
                     // null, BinToImg is handed null and gives no logo.
-                    reportParameter.Logo = isAddress2 ? mm.Logo2 == null ? GenPrinting.BinToImg(mm.Logo) : GenPrinting.BinToImg(mm.Logo2) : GenPrinting.BinToImg(mm.Logo);
-                    reportParameter.PostalAddress1 = isAddress2 ? mm.PostalAddress12 == null ? "" : mm.PostalAddress12 : mm.PostalAddress1 == null ? "" : mm.PostalAddress1;
-                    reportParameter.PostalAddress2 = isAddress2 ? mm.PostalAddress22 == null ? "" : mm.PostalAddress22 : mm.PostalAddress2 == null ? "" : mm.PostalAddress2;
-                    reportParameter.PostalAddress3 = isAddress2 ? mm.PostalAddress32 == null ? "" : mm.PostalAddress32 : mm.PostalAddress3 == null ? "" : mm.PostalAddress3;
-                    reportParameter.PostalAddress4 = isAddress2 ? mm.PostalAddress42 == null ? "" : mm.PostalAddress42 : mm.PostalAddress4 == null ? "" : mm.PostalAddress4;
-                    reportParameter.PostalAddressCode = isAddress2 ? mm.PostalAddressCode2 == null ? "" : mm.PostalAddressCode2 : mm.PostalAddressCode == null ? "" : mm.PostalAddressCode;
+                    reportParameter.Logo = isAddress2 ? ParameterDetails.Logo2 == null ? GenPrinting.BinToImg(ParameterDetails.Logo) : GenPrinting.BinToImg(ParameterDetails.Logo2) : GenPrinting.BinToImg(ParameterDetails.Logo);
+                    reportParameter.PostalAddress1 = isAddress2 ? ParameterDetails.PostalAddress12 == null ? "" : ParameterDetails.PostalAddress12 : ParameterDetails.PostalAddress1 == null ? "" : ParameterDetails.PostalAddress1;
+                    reportParameter.PostalAddress2 = isAddress2 ? ParameterDetails.PostalAddress22 == null ? "" : ParameterDetails.PostalAddress22 : ParameterDetails.PostalAddress2 == null ? "" : ParameterDetails.PostalAddress2;
+                    reportParameter.PostalAddress3 = isAddress2 ? ParameterDetails.PostalAddress32 == null ? "" : ParameterDetails.PostalAddress32 : ParameterDetails.PostalAddress3 == null ? "" : ParameterDetails.PostalAddress3;
+                    reportParameter.PostalAddress4 = isAddress2 ? ParameterDetails.PostalAddress42 == null ? "" : ParameterDetails.PostalAddress42 : ParameterDetails.PostalAddress4 == null ? "" : ParameterDetails.PostalAddress4;
+                    reportParameter.PostalAddressCode = isAddress2 ? ParameterDetails.PostalAddressCode2 == null ? "" : ParameterDetails.PostalAddressCode2 : ParameterDetails.PostalAddressCode == null ? "" : ParameterDetails.PostalAddressCode;
                     // With the second set, a null RegisteredName2 becomes "". With the first set,
                     // a null RegisteredName passes through as null.
-                    reportParameter.RegisteredName = isAddress2 ? mm.RegisteredName2 == null ? "" : mm.RegisteredName2 : mm.RegisteredName;
+                    reportParameter.RegisteredName = isAddress2 ? ParameterDetails.RegisteredName2 == null ? "" : ParameterDetails.RegisteredName2 : ParameterDetails.RegisteredName;
                     // The registration and VAT numbers come from a single column whichever address
                     // set is chosen.
-                    reportParameter.RegistrationNumber = mm.RegistrationNumber;
-                    reportParameter.TelCellNumber = isAddress2 ? mm.TelCellNumber2: mm.TelCellNumber;
-                    reportParameter.TelFaxCode = isAddress2 ? mm.TelFaxCode2 : mm.TelFaxCode;
-                    reportParameter.TelFaxNumber = isAddress2 ? mm.TelFaxNumber2 : mm.TelFaxNumber;
-                    reportParameter.TelWorkCode = isAddress2 ? mm.TelWorkCode2 : mm.TelWorkCode;
-                    reportParameter.TelWorkNumber = isAddress2 ? mm.TelWorkNumber2 : mm.TelWorkNumber;
-                    reportParameter.TradingName = isAddress2 ? mm.TradingName2 : mm.TradingName;
-                    reportParameter.VATNumber = mm.VATNumber == null ? "" : mm.VATNumber;
+                    reportParameter.RegistrationNumber = ParameterDetails.RegistrationNumber;
+                    reportParameter.TelCellNumber = isAddress2 ? ParameterDetails.TelCellNumber2: ParameterDetails.TelCellNumber;
+                    reportParameter.TelFaxCode = isAddress2 ? ParameterDetails.TelFaxCode2 : ParameterDetails.TelFaxCode;
+                    reportParameter.TelFaxNumber = isAddress2 ? ParameterDetails.TelFaxNumber2 : ParameterDetails.TelFaxNumber;
+                    reportParameter.TelWorkCode = isAddress2 ? ParameterDetails.TelWorkCode2 : ParameterDetails.TelWorkCode;
+                    reportParameter.TelWorkNumber = isAddress2 ? ParameterDetails.TelWorkNumber2 : ParameterDetails.TelWorkNumber;
+                    reportParameter.TradingName = isAddress2 ? ParameterDetails.TradingName2 : ParameterDetails.TradingName;
+                    reportParameter.VATNumber = ParameterDetails.VATNumber == null ? "" : ParameterDetails.VATNumber;
 
                     // The banking details are shared by both address sets and are always coalesced
                     // to "".
-                    reportParameter.AccountHolder = mm.AccountHolder == null ? "" : mm.AccountHolder;
-                    reportParameter.AccountName = mm.AccountName == null ? "" : mm.AccountName;
-                    reportParameter.AccountNumber = mm.AccountNumber == null ? "" : mm.AccountNumber;
-                    reportParameter.AccountType = mm.AccountType == null ? "" : mm.AccountType;
-                    reportParameter.BankName = mm.BankName == null ? "" : mm.BankName;
-                    reportParameter.BranchCode = mm.BranchCode == null ? "" : mm.BranchCode;
+                    reportParameter.AccountHolder = ParameterDetails.AccountHolder == null ? "" : ParameterDetails.AccountHolder;
+                    reportParameter.AccountName = ParameterDetails.AccountName == null ? "" : ParameterDetails.AccountName;
+                    reportParameter.AccountNumber = ParameterDetails.AccountNumber == null ? "" : ParameterDetails.AccountNumber;
+                    reportParameter.AccountType = ParameterDetails.AccountType == null ? "" : ParameterDetails.AccountType;
+                    reportParameter.BankName = ParameterDetails.BankName == null ? "" : ParameterDetails.BankName;
+                    reportParameter.BranchCode = ParameterDetails.BranchCode == null ? "" : ParameterDetails.BranchCode;
                 }   
             }
             return reportParameter;
@@ -78,46 +78,46 @@ namespace SolriTec.Classes
             ReportCustomer reportCust = new ReportCustomer();
             using (MelvinixDataContext db = new MelvinixDataContext())
             {
-                var mm = db.Customers.Where(P => P.CustomerNumber == CustNumber).FirstOrDefault();
-                if (mm != null)
+                var CustDetails = db.Customers.Where(P => P.CustomerNumber == CustNumber).FirstOrDefault();
+                if (CustDetails != null)
                 {
-                    reportCust.CustomerNumber = mm.CustomerNumber;
-                    reportCust.CustomerName = mm.CustomerName;
+                    reportCust.CustomerNumber = CustDetails.CustomerNumber;
+                    reportCust.CustomerName = CustDetails.CustomerName;
                     // Comparing to string.Empty maps "" to "", so only the null test changes the
                     // value.
-                    reportCust.Initial = mm.Initial == string.Empty || mm.Initial == null ? "" : mm.Initial;
-                    reportCust.CustomertFirstName = mm.CustomertFirstName;
-                    reportCust.Title = mm.Title == string.Empty || mm.Title == null ? "" : mm.Title;
+                    reportCust.Initial = CustDetails.Initial == string.Empty || CustDetails.Initial == null ? "" : CustDetails.Initial;
+                    reportCust.CustomertFirstName = CustDetails.CustomertFirstName;
+                    reportCust.Title = CustDetails.Title == string.Empty || CustDetails.Title == null ? "" : CustDetails.Title;
 
-                    reportCust.Address1 = mm.Address1 == string.Empty || mm.Address1 == null ? "" : mm.Address1;
-                    reportCust.Address2 = mm.Address2 == string.Empty || mm.Address2 == null ? "" : mm.Address2;
-                    reportCust.Address4 = mm.Address4 == string.Empty || mm.Address4 == null ? "" : mm.Address4;
-                    reportCust.Address3 = mm.Address3 == string.Empty || mm.Address3 == null ? "" : mm.Address3;
-                    reportCust.AddressCode = mm.AddressCode == string.Empty || mm.AddressCode == null ? "" : mm.AddressCode;
+                    reportCust.Address1 = CustDetails.Address1 == string.Empty || CustDetails.Address1 == null ? "" : CustDetails.Address1;
+                    reportCust.Address2 = CustDetails.Address2 == string.Empty || CustDetails.Address2 == null ? "" : CustDetails.Address2;
+                    reportCust.Address4 = CustDetails.Address4 == string.Empty || CustDetails.Address4 == null ? "" : CustDetails.Address4;
+                    reportCust.Address3 = CustDetails.Address3 == string.Empty || CustDetails.Address3 == null ? "" : CustDetails.Address3;
+                    reportCust.AddressCode = CustDetails.AddressCode == string.Empty || CustDetails.AddressCode == null ? "" : CustDetails.AddressCode;
 
-                    reportCust.PostalAddress1 = mm.PostalAddress1 == string.Empty || mm.PostalAddress1 == null ? "" : mm.PostalAddress1;
-                    reportCust.PostalAddress2 = mm.PostalAddress2 == string.Empty || mm.PostalAddress2 == null ? "" : mm.PostalAddress2;
-                    reportCust.PostalAddress3 = mm.PostalAddress3 == string.Empty || mm.PostalAddress3 == null ? "" : mm.PostalAddress3;
-                    reportCust.PostalAddress4 = mm.PostalAddress4 == string.Empty || mm.PostalAddress4 == null ? "" : mm.PostalAddress4;
-                    reportCust.PostalAddressCode = mm.PostalAddressCode == string.Empty || mm.PostalAddressCode == null ? "" : mm.PostalAddressCode;
-                    reportCust.VatNumber = mm.VatNumber == string.Empty || mm.VatNumber == null ? "" : mm.VatNumber;
+                    reportCust.PostalAddress1 = CustDetails.PostalAddress1 == string.Empty || CustDetails.PostalAddress1 == null ? "" : CustDetails.PostalAddress1;
+                    reportCust.PostalAddress2 = CustDetails.PostalAddress2 == string.Empty || CustDetails.PostalAddress2 == null ? "" : CustDetails.PostalAddress2;
+                    reportCust.PostalAddress3 = CustDetails.PostalAddress3 == string.Empty || CustDetails.PostalAddress3 == null ? "" : CustDetails.PostalAddress3;
+                    reportCust.PostalAddress4 = CustDetails.PostalAddress4 == string.Empty || CustDetails.PostalAddress4 == null ? "" : CustDetails.PostalAddress4;
+                    reportCust.PostalAddressCode = CustDetails.PostalAddressCode == string.Empty || CustDetails.PostalAddressCode == null ? "" : CustDetails.PostalAddressCode;
+                    reportCust.VatNumber = CustDetails.VatNumber == string.Empty || CustDetails.VatNumber == null ? "" : CustDetails.VatNumber;
 
                     // Nullable credit and term columns default to 0. The PaymentTerms,
                     // SettlementTerms and Discount values are narrowed to short, so any value
                     // outside the short range wraps.
-                    reportCust.CreditLimit = mm.CreditLimit == null ? 0 : (double) mm.CreditLimit.Value;
-                    reportCust.PaymentTerms = mm.PaymentTerms == null ? (short) 0 : (short) mm.PaymentTerms.Value;
-                    reportCust.SettlementTerms = mm.SettlementTerms == null ? (short)0 : (short)mm.SettlementTerms.Value;
-                    reportCust.Discount = mm.Discount == null ? (short)0 : (short)mm.Discount.Value;
+                    reportCust.CreditLimit = CustDetails.CreditLimit == null ? 0 : CustDetails.CreditLimit.Value;
+                    reportCust.PaymentTerms = CustDetails.PaymentTerms == null ? (short) 0 : (short) CustDetails.PaymentTerms.Value;
+                    reportCust.SettlementTerms = CustDetails.SettlementTerms == null ? (short)0 : (short)CustDetails.SettlementTerms.Value;
+                    reportCust.Discount = CustDetails.Discount == null ? (short)0 : (short)CustDetails.Discount.Value;
                     // CreditBalance has no null check, unlike the fields around it.
-                    reportCust.CreditBalance = (double)mm.CreditBalance;
+                    reportCust.CreditBalance = (double)CustDetails.CreditBalance;
 
                     // A customer with no currency prints with "R" as the symbol.
-                    reportCust.Currency = mm.Currency == null ?  "R" : mm.Currency;
-                    reportCust.IDNumber = mm.IdCoNo == null ? "" : mm.IdCoNo;
-                    reportCust.EMail = mm.EmailAddress == null ? "" : mm.EmailAddress;
-                    reportCust.CellNumber = mm.TelCellNumber == null ? "" : mm.TelCellNumber;
-                    reportCust.RegistrationNumber = mm.CompanyRegNumber == null ? "" : mm.CompanyRegNumber;
+                    reportCust.Currency = CustDetails.Currency == null ?  "R" : CustDetails.Currency;
+                    reportCust.IDNumber = CustDetails.IdCoNo == null ? "" : CustDetails.IdCoNo;
+                    reportCust.EMail = CustDetails.EmailAddress == null ? "" : CustDetails.EmailAddress;
+                    reportCust.CellNumber = CustDetails.TelCellNumber == null ? "" : CustDetails.TelCellNumber;
+                    reportCust.RegistrationNumber = CustDetails.CompanyRegNumber == null ? "" : CustDetails.CompanyRegNumber;
                 }
             }
             return reportCust;
@@ -133,24 +133,24 @@ namespace SolriTec.Classes
 
             using (MelvinixDataContext db = new MelvinixDataContext())
             {
-                var mm = db.Suppliers.Where(P => P.SupplierNumber == SuppNumber).FirstOrDefault();
-                if(mm != null)
+                var SupDetails = db.Suppliers.Where(P => P.SupplierNumber == SuppNumber).FirstOrDefault();
+                if(SupDetails != null)
                 {
-                    reportSupp.SupplierNumber = mm.SupplierNumber;
-                    reportSupp.SupplierName = mm.SupplierName;
+                    reportSupp.SupplierNumber = SupDetails.SupplierNumber;
+                    reportSupp.SupplierName = SupDetails.SupplierName;
 
-                    reportSupp.Address1 = mm.Address1 == string.Empty || mm.Address1 == null ? "" : mm.Address1;
-                    reportSupp.Address2 = mm.Address2 == string.Empty || mm.Address2 == null ? "" : mm.Address2;
-                    reportSupp.Address4 = mm.Address4 == string.Empty || mm.Address4 == null ? "" : mm.Address4;
-                    reportSupp.Address3 = mm.Address3 == string.Empty || mm.Address3 == null ? "" : mm.Address3;
-                    reportSupp.AddressCode = mm.AddressCode == string.Empty || mm.AddressCode == null ? "" : mm.AddressCode;
+                    reportSupp.Address1 = SupDetails.Address1 == string.Empty || SupDetails.Address1 == null ? "" : SupDetails.Address1;
+                    reportSupp.Address2 = SupDetails.Address2 == string.Empty || SupDetails.Address2 == null ? "" : SupDetails.Address2;
+                    reportSupp.Address4 = SupDetails.Address4 == string.Empty || SupDetails.Address4 == null ? "" : SupDetails.Address4;
+                    reportSupp.Address3 = SupDetails.Address3 == string.Empty || SupDetails.Address3 == null ? "" : SupDetails.Address3;
+                    reportSupp.AddressCode = SupDetails.AddressCode == string.Empty || SupDetails.AddressCode == null ? "" : SupDetails.AddressCode;
 
-                    reportSupp.PostalAddress1 = mm.PostalAddress1 == string.Empty || mm.PostalAddress1 == null ? "" : mm.PostalAddress1;
-                    reportSupp.PostalAddress2 = mm.PostalAddress2 == string.Empty || mm.PostalAddress2 == null ? "" : mm.PostalAddress2;
-                    reportSupp.PostalAddress3 = mm.PostalAddress3 == string.Empty || mm.PostalAddress3 == null ? "" : mm.PostalAddress3;
-                    reportSupp.PostalAddress4 = mm.PostalAddress4 == string.Empty || mm.PostalAddress4 == null ? "" : mm.PostalAddress4;
-                    reportSupp.PostalAddressCode = mm.PostalAddressCode == string.Empty || mm.PostalAddressCode == null ? "" : mm.PostalAddressCode;
-                    reportSupp.VatNumber = mm.VATNumber == string.Empty || mm.VATNumber == null ? "" : mm.VATNumber;
+                    reportSupp.PostalAddress1 = SupDetails.PostalAddress1 == string.Empty || SupDetails.PostalAddress1 == null ? "" : SupDetails.PostalAddress1;
+                    reportSupp.PostalAddress2 = SupDetails.PostalAddress2 == string.Empty || SupDetails.PostalAddress2 == null ? "" : SupDetails.PostalAddress2;
+                    reportSupp.PostalAddress3 = SupDetails.PostalAddress3 == string.Empty || SupDetails.PostalAddress3 == null ? "" : SupDetails.PostalAddress3;
+                    reportSupp.PostalAddress4 = SupDetails.PostalAddress4 == string.Empty || SupDetails.PostalAddress4 == null ? "" : SupDetails.PostalAddress4;
+                    reportSupp.PostalAddressCode = SupDetails.PostalAddressCode == string.Empty || SupDetails.PostalAddressCode == null ? "" : SupDetails.PostalAddressCode;
+                    reportSupp.VatNumber = SupDetails.VATNumber == string.Empty || SupDetails.VATNumber == null ? "" : SupDetails.VATNumber;
                 }
             }
             return reportSupp;
@@ -269,14 +269,14 @@ namespace SolriTec.Classes
         {
             if (Bin == null) return null;
             byte[] b = Bin.ToArray();
-            System.IO.MemoryStream _AspectsMemoryStream = new System.IO.MemoryStream();
+            System.IO.MemoryStream ms = new System.IO.MemoryStream();
             int offset = 0;
-            _AspectsMemoryStream.Write(b, offset, b.Length - offset);
-            Bitmap _AspectsImage = new Bitmap(new Bitmap(_AspectsMemoryStream));
-            _AspectsMemoryStream.Close();
-            _AspectsMemoryStream.Dispose();
+            ms.Write(b, offset, b.Length - offset);
+            Bitmap img = new Bitmap(new Bitmap(ms));
+            ms.Close();
+            ms.Dispose();
 
-            return _AspectsImage;
+            return img;
         }
 
         /// <summary>

@@ -106,12 +106,12 @@ namespace SolriTec.Classes
                 // The IBT document reuses the "INVOICE" terms and conditions.
                 rTCs = GenPrinting.GetTandC("INVOICE");
 
-                var rDin = new SolriTec.Reports.rptIBT();
-                rDin.bsAgeing.DataSource = age;
-                rDin.bsHeader.DataSource = iHeader;
-                rDin.bsLines.DataSource = iLines;
-                rDin.bsTerms.DataSource = rTCs;
-                rDin.bsReportParameters.DataSource = rReportParams;
+                var rIBT = new SolriTec.Reports.rptIBT();
+                rIBT.bsAgeing.DataSource = age;
+                rIBT.bsHeader.DataSource = iHeader;
+                rIBT.bsLines.DataSource = iLines;
+                rIBT.bsTerms.DataSource = rTCs;
+                rIBT.bsReportParameters.DataSource = rReportParams;
 
 
                 // Printing goes to the user's A4 printer only when its status text is exactly
@@ -125,8 +125,8 @@ namespace SolriTec.Classes
                     {
                         // The printer name is looked up a second time here rather than reused from
                         // the status check.
-                        rDin.Print(UserInfo.GetUserA4Printer(PubClass.PUserName));
-                        rDin.Dispose();
+                        rIBT.Print(UserInfo.GetUserA4Printer(PubClass.PUserName));
+                        rIBT.Dispose();
                     }
                     else
                     {
@@ -137,7 +137,7 @@ namespace SolriTec.Classes
                 {
                     if (Preview == OnOff)
                     {
-                        using (var rPrintTool = new DevExpress.XtraReports.UI.ReportPrintTool(rDin))
+                        using (var rPrintTool = new DevExpress.XtraReports.UI.ReportPrintTool(rIBT))
                         {
                             rPrintTool.ShowPreviewDialog();
                             rPrintTool.Dispose();
@@ -167,11 +167,11 @@ namespace SolriTec.Classes
                 GenPrinting.ReportParameters rReportParams = new GenPrinting.ReportParameters();
                 rReportParams = GenPrinting.GetReportParameters(false);
 
-                var rx = new rptIBTPickList();
+                var rPickList = new rptIBTPickList();
 
-                rx.bsHeader.DataSource = iHeader;
-                rx.bsLines.DataSource = iLines;
-                rx.bsReportParameters.DataSource = rReportParams;
+                rPickList.bsHeader.DataSource = iHeader;
+                rPickList.bsLines.DataSource = iLines;
+                rPickList.bsReportParameters.DataSource = rReportParams;
 
                 if (Preview == false)
                 {
@@ -180,8 +180,8 @@ namespace SolriTec.Classes
                         .CheckPrinterStatus(UserInfo.GetUserA4Printer(PubClass.PUserName)).ToString() ==
                         "Online")
                     {
-                        rx.Print(UserInfo.GetUserA4Printer(PubClass.PUserName));
-                        rx.Dispose();
+                        rPickList.Print(UserInfo.GetUserA4Printer(PubClass.PUserName));
+                        rPickList.Dispose();
                     }
                     else
                     {
@@ -192,7 +192,7 @@ namespace SolriTec.Classes
                 {
                     if (Preview == OnOff)
                     {
-                        using (var rPrintTool = new DevExpress.XtraReports.UI.ReportPrintTool(rx))
+                        using (var rPrintTool = new DevExpress.XtraReports.UI.ReportPrintTool(rPickList))
                         {
                             rPrintTool.ShowPreviewDialog();
                             rPrintTool.Dispose();
@@ -212,8 +212,8 @@ namespace SolriTec.Classes
         {
             // Both export files go in a Temp folder under the executable's directory. Existing
             // files with the same names are overwritten.
-            string OrderPath = Path.GetDirectoryName(Application.ExecutablePath);
-            OrderPath += @"\Temp\";
+            string TempPath = Path.GetDirectoryName(Application.ExecutablePath);
+            TempPath += @"\Temp\";
 
             try
             {
@@ -231,38 +231,38 @@ namespace SolriTec.Classes
                 TermsCond rTCs = new TermsCond();
                 rTCs = GenPrinting.GetTandC("INVOICE");
 
-                var DelNotes = new List<XIBTLine>();
-                DelNotes = GetSerialisesIBTLines(IBTNumber);
+                var xLines = new List<XIBTLine>();
+                xLines = GetSerialisesIBTLines(IBTNumber);
 
                 // The XML is written before the PDF. Both paths must exist before the mail form is
                 // shown, because the form takes them as attachments.
-                XmlSerializer writer = new XmlSerializer(typeof(List<XIBTLine>));
-                using (TextWriter xwriter = new StreamWriter(OrderPath + @"IBT - " + IBTNumber + @".xml"))
+                XmlSerializer serializer = new XmlSerializer(typeof(List<XIBTLine>));
+                using (TextWriter xwriter = new StreamWriter(TempPath + @"IBT - " + IBTNumber + @".xml"))
                 {
-                    writer.Serialize(xwriter, DelNotes);
+                    serializer.Serialize(xwriter, xLines);
                 }
 
-                var rDin = new SolriTec.Reports.rptIBT();
-                rDin.bsAgeing.DataSource = age;
-                rDin.bsHeader.DataSource = iHeader;
-                rDin.bsLines.DataSource = iLines;
-                rDin.bsTerms.DataSource = rTCs;
-                rDin.bsReportParameters.DataSource = rReportParams;
+                var rIBT = new SolriTec.Reports.rptIBT();
+                rIBT.bsAgeing.DataSource = age;
+                rIBT.bsHeader.DataSource = iHeader;
+                rIBT.bsLines.DataSource = iLines;
+                rIBT.bsTerms.DataSource = rTCs;
+                rIBT.bsReportParameters.DataSource = rReportParams;
 
                 // The PDF name embeds the trimmed customer number, but the XML name does not. The
                 // subject, file and attachment strings must be built the same way so they point to
                 // the same file.
-                rDin.ExportToPdf(OrderPath + @"IBT" + CustNumber.Trim() + @" - " + IBTNumber + @".pdf");
-                rDin.Dispose();
+                rIBT.ExportToPdf(TempPath + @"IBT" + CustNumber.Trim() + @" - " + IBTNumber + @".pdf");
+                rIBT.Dispose();
 
                 var rSendMail = new frmSendMailC();
                 rSendMail.MTypeNumber = CustNumber.Trim();
                 rSendMail.IsNew = true;
-                rSendMail.MailAttachment = OrderPath + @"IBT" + CustNumber.Trim() + @" - " + IBTNumber + @".pdf";
-                rSendMail.x_arAttachments.Add(OrderPath + @"IBT - " + IBTNumber + @".xml");
+                rSendMail.MailAttachment = TempPath + @"IBT" + CustNumber.Trim() + @" - " + IBTNumber + @".pdf";
+                rSendMail.x_arAttachments.Add(TempPath + @"IBT - " + IBTNumber + @".xml");
                 rSendMail.MType = MelvinixCore.Classes.eNums.MailType.Customer;
                 rSendMail.iSubject = @"C" + CustNumber.Trim() + @"/IBT/" + IBTNumber.Trim();
-                rSendMail.PDFFile = OrderPath + @"IBT" + CustNumber.Trim() + @" - " + IBTNumber + @".pdf";
+                rSendMail.PDFFile = TempPath + @"IBT" + CustNumber.Trim() + @" - " + IBTNumber + @".pdf";
 
                 // Show is modeless, so this method returns without knowing whether the mail was
                 // sent. EMailTR, by contrast, waits on ShowDialog.
@@ -281,7 +281,7 @@ namespace SolriTec.Classes
         /// </summary>
         public static rptIBT CreateIBTReport(string CustNumber, string IBTNumber)
         {
-            var rDin = new SolriTec.Reports.rptIBT();
+            var rIBT = new SolriTec.Reports.rptIBT();
             try
             {
                 var iHeader = new TransfersIBTHeader();
@@ -299,18 +299,18 @@ namespace SolriTec.Classes
                 rTCs = GenPrinting.GetTandC("INVOICE");
 
 
-                rDin.bsAgeing.DataSource = age;
-                rDin.bsHeader.DataSource = iHeader;
-                rDin.bsLines.DataSource = iLines;
-                rDin.bsTerms.DataSource = rTCs;
-                rDin.bsReportParameters.DataSource = rReportParams;
+                rIBT.bsAgeing.DataSource = age;
+                rIBT.bsHeader.DataSource = iHeader;
+                rIBT.bsLines.DataSource = iLines;
+                rIBT.bsTerms.DataSource = rTCs;
+                rIBT.bsReportParameters.DataSource = rReportParams;
 
             }
             catch (Exception Ex)
             {
             }
 
-            return rDin;
+            return rIBT;
         }
 
         /// <summary>
@@ -322,13 +322,13 @@ namespace SolriTec.Classes
             var ret = new List<XIBTLine>();
             using (var con = new TransfersDataContext())
             {
-                var x = new List<TransfersIBTLine>();
+                var ibtLines = new List<TransfersIBTLine>();
 
                 // Unlike GetIBTLines this query is not ordered by ID, so the XML line order is
                 // whatever the database returns.
-                x = con.TransfersIBTLines.Where(y => y.IBTNumber == IBTNumber).ToList();
+                ibtLines = con.TransfersIBTLines.Where(y => y.IBTNumber == IBTNumber).ToList();
 
-                foreach (var item in x)
+                foreach (var item in ibtLines)
                 {
                     // Each line makes its own inventory query against the same context, so the
                     // number of queries grows with the number of lines. If the part number is not
@@ -413,11 +413,11 @@ namespace SolriTec.Classes
                 GenPrinting.ReportParameters rReportParams = new GenPrinting.ReportParameters();
                 rReportParams = GenPrinting.GetReportParameters(false);
 
-                var rx = new rptIBTransferRequest();
+                var rRequest = new rptIBTransferRequest();
 
-                rx.bsHeader.DataSource = trHeader;
-                rx.bsLines.DataSource = trLines;
-                rx.bsReportParameters.DataSource = rReportParams;
+                rRequest.bsHeader.DataSource = trHeader;
+                rRequest.bsLines.DataSource = trLines;
+                rRequest.bsReportParameters.DataSource = rReportParams;
 
                 if (Preview == false)
                 {
@@ -426,8 +426,8 @@ namespace SolriTec.Classes
                         .CheckPrinterStatus(UserInfo.GetUserA4Printer(PubClass.PUserName)).ToString() ==
                         "Online")
                     {
-                        rx.Print(UserInfo.GetUserA4Printer(PubClass.PUserName));
-                        rx.Dispose();
+                        rRequest.Print(UserInfo.GetUserA4Printer(PubClass.PUserName));
+                        rRequest.Dispose();
                     }
                     else
                     {
@@ -438,7 +438,7 @@ namespace SolriTec.Classes
                 {
                     if (Preview == OnOff)
                     {
-                        using (var rPrintTool = new DevExpress.XtraReports.UI.ReportPrintTool(rx))
+                        using (var rPrintTool = new DevExpress.XtraReports.UI.ReportPrintTool(rRequest))
                         {
                             rPrintTool.ShowPreviewDialog();
                             rPrintTool.Dispose();
@@ -460,8 +460,8 @@ namespace SolriTec.Classes
         public static bool EMailTR(string TRNumber, string SupplierNumber, string RequestingBranchCode)
         {
             var SendOk = false;
-            string OrderPath = Path.GetDirectoryName(Application.ExecutablePath);
-            OrderPath += @"\Temp\";
+            string TempPath = Path.GetDirectoryName(Application.ExecutablePath);
+            TempPath += @"\Temp\";
 
             try
             {
@@ -474,24 +474,24 @@ namespace SolriTec.Classes
                 GenPrinting.ReportParameters rReportParams = new GenPrinting.ReportParameters();
                 rReportParams = GenPrinting.GetReportParameters(false);
 
-                var rx = new rptIBTransferRequest();
+                var rRequest = new rptIBTransferRequest();
 
-                rx.bsHeader.DataSource = trHeader;
-                rx.bsLines.DataSource = trLines;
-                rx.bsReportParameters.DataSource = rReportParams;
+                rRequest.bsHeader.DataSource = trHeader;
+                rRequest.bsLines.DataSource = trLines;
+                rRequest.bsReportParameters.DataSource = rReportParams;
 
                 // A missing header makes trHeader null, so this line throws and the method returns
                 // false.
-                rx.ExportToPdf(OrderPath + "TR" + trHeader.SupplierNumber.Trim() + " - " + TRNumber + ".pdf");
-                rx.Dispose();
+                rRequest.ExportToPdf(TempPath + "TR" + trHeader.SupplierNumber.Trim() + " - " + TRNumber + ".pdf");
+                rRequest.Dispose();
 
                 var rSendMail = new frmSendMailC();
                 rSendMail.MTypeNumber = trHeader.SupplierNumber.Trim();
                 rSendMail.IsNew = true;
-                rSendMail.MailAttachment = OrderPath + "TR" + trHeader.SupplierNumber.Trim() + " - " + TRNumber + ".pdf";
+                rSendMail.MailAttachment = TempPath + "TR" + trHeader.SupplierNumber.Trim() + " - " + TRNumber + ".pdf";
                 rSendMail.MType = MelvinixCore.Classes.eNums.MailType.Supplier;
                 rSendMail.iSubject = "S" + trHeader.SupplierNumber.Trim() + "/TR/" + TRNumber.Trim();
-                rSendMail.PDFFile = OrderPath + "TR" + trHeader.SupplierNumber.Trim() + " - " + TRNumber + ".pdf";
+                rSendMail.PDFFile = TempPath + "TR" + trHeader.SupplierNumber.Trim() + " - " + TRNumber + ".pdf";
 
                 // ShowDialog blocks until the form closes, so MailSuccess is read only after the
                 // user has finished with it.

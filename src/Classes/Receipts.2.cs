@@ -151,10 +151,10 @@ namespace SolriTec.Classes
 
             try
             {
+                // If the customer is not found, the slip still prints, with empty customer fields.
                 GenPrinting.ReportCustomer rptCust = new GenPrinting.ReportCustomer();
                 rptCust = GenPrinting.GetReportCustomer(CustomerNumber);
 
-                // If the customer is not found, the slip still prints, with empty customer fields.
                 double CurrentBalance = CustomerStatement.GetCurrentBalance(CustomerNumber);
 
 
@@ -272,27 +272,27 @@ namespace SolriTec.Classes
                 GenPrinting.ReportCustomer rptCust = new GenPrinting.ReportCustomer();
                 rptCust = GenPrinting.GetReportCustomer(CustomerNumber);
 
-                SolriTec.Reports.rptReceiptPeerFin rptCustPayment = new Reports.rptReceiptPeerFin();
+                SolriTec.Reports.rptReceiptPeerFin rptPeerFin = new Reports.rptReceiptPeerFin();
 
-                rptCustPayment.bsReportParameters.DataSource = oRP;
-                rptCustPayment.bsCustomer.DataSource = rptCust;
+                rptPeerFin.bsReportParameters.DataSource = oRP;
+                rptPeerFin.bsCustomer.DataSource = rptCust;
 
-                rptCustPayment.lblInvoiceType.Text = IsReprint ? "PeerFin Payment Receipt - Copy" : "PeerFin Payment Receipt";
+                rptPeerFin.lblInvoiceType.Text = IsReprint ? "PeerFin Payment Receipt - Copy" : "PeerFin Payment Receipt";
 
 
                 //Parameters
-                rptCustPayment.Parameters[0].Value = AmoutTendered;
-                rptCustPayment.Parameters[1].Value = Change;  
-                rptCustPayment.Parameters[2].Value = ReceiptNumber;
-                rptCustPayment.Parameters[3].Value = LoanApplicationID.ToString();
-                rptCustPayment.Parameters[4].Value = PaymentMethod;
-                rptCustPayment.Parameters[5].Value = PaymentDate;
+                rptPeerFin.Parameters[0].Value = AmoutTendered;
+                rptPeerFin.Parameters[1].Value = Change;  
+                rptPeerFin.Parameters[2].Value = ReceiptNumber;
+                rptPeerFin.Parameters[3].Value = LoanApplicationID.ToString();
+                rptPeerFin.Parameters[4].Value = PaymentMethod;
+                rptPeerFin.Parameters[5].Value = PaymentDate;
               
 
                 if (PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserRecieptPrinter(PubClass.PUserName)).ToString() == "Online")
                 {
-                    rptCustPayment.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
-                    rptCustPayment.Dispose();
+                    rptPeerFin.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
+                    rptPeerFin.Dispose();
                 }
                 else
                 {
@@ -322,26 +322,26 @@ namespace SolriTec.Classes
                 GenPrinting.ReportCustomer rptCust = new GenPrinting.ReportCustomer();
                 rptCust = GenPrinting.GetReportCustomer(CustomerNumber);
 
-                SolriTec.Reports.rptReceiptLayBy rptCustPayment = new Reports.rptReceiptLayBy();
+                SolriTec.Reports.rptReceiptLayBy rptLayBy = new Reports.rptReceiptLayBy();
 
-                rptCustPayment.bsReportParameters.DataSource = oRP;
-                rptCustPayment.bsCustomer.DataSource = rptCust;
+                rptLayBy.bsReportParameters.DataSource = oRP;
+                rptLayBy.bsCustomer.DataSource = rptCust;
 
-                rptCustPayment.lblInvoiceType.Text = IsReprint ? "LayBy Payment Receipt - Copy" : "LayBy Payment Receipt";
+                rptLayBy.lblInvoiceType.Text = IsReprint ? "LayBy Payment Receipt - Copy" : "LayBy Payment Receipt";
 
                 //Parameters
-                rptCustPayment.Parameters[0].Value = AmoutTendered;
-                rptCustPayment.Parameters[1].Value = Change;
-                rptCustPayment.Parameters[2].Value = ReceiptNumber;
-                rptCustPayment.Parameters[3].Value = AgreementNumber;
-                rptCustPayment.Parameters[4].Value = PaymentMethod;
-                rptCustPayment.Parameters[5].Value = PaymentDate;
+                rptLayBy.Parameters[0].Value = AmoutTendered;
+                rptLayBy.Parameters[1].Value = Change;
+                rptLayBy.Parameters[2].Value = ReceiptNumber;
+                rptLayBy.Parameters[3].Value = AgreementNumber;
+                rptLayBy.Parameters[4].Value = PaymentMethod;
+                rptLayBy.Parameters[5].Value = PaymentDate;
 
 
                 if (PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserRecieptPrinter(PubClass.PUserName)).ToString() == "Online")
                 {
-                    rptCustPayment.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
-                    rptCustPayment.Dispose();
+                    rptLayBy.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
+                    rptLayBy.Dispose();
                 }
                 else
                 {
@@ -367,17 +367,17 @@ namespace SolriTec.Classes
                 GenPrinting.ReportParameters oRP = new GenPrinting.ReportParameters();
                 oRP = GenPrinting.GetReportParameters(false);
 
-                SolriTec.Reports.rptReceiptMyBonus rptCustPayment = new Reports.rptReceiptMyBonus();
+                SolriTec.Reports.rptReceiptMyBonus rptMyBonus = new Reports.rptReceiptMyBonus();
 
-                rptCustPayment.bsReportParameters.DataSource = oRP;
-                rptCustPayment.bsBalanceData.DataSource = BD;
+                rptMyBonus.bsReportParameters.DataSource = oRP;
+                rptMyBonus.bsBalanceData.DataSource = BD;
 
-                rptCustPayment.Parameters[0].Value = CardNumber;
+                rptMyBonus.Parameters[0].Value = CardNumber;
 
                 if (PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserRecieptPrinter(PubClass.PUserName)).ToString() == "Online")
                 {
-                    rptCustPayment.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
-                    rptCustPayment.Dispose();
+                    rptMyBonus.Print(UserInfo.GetUserRecieptPrinter(PubClass.PUserName));
+                    rptMyBonus.Dispose();
                 }
                 else
                 {

@@ -102,19 +102,19 @@ namespace SolriTec.Classes
         {
             using (MelvinixDataContext db = new MelvinixDataContext())
             {
-                Supplier PS;
-                PS = db.Suppliers.Where(P => P.SupplierNumber == SupplierNumber).FirstOrDefault();
+                Supplier oSupplier;
+                oSupplier = db.Suppliers.Where(P => P.SupplierNumber == SupplierNumber).FirstOrDefault();
                 SuppAgeing Results = new SuppAgeing();
-                if (PS != null)
+                if (oSupplier != null)
                 {
-                    Results.AgeingBalC = (double)PS.Ageing01;
-                    Results.AgeingBal30 = (double)PS.Ageing02;
-                    Results.AgeingBal60 = (double)PS.Ageing03;
-                    Results.AgeingBal90 = (double)PS.Ageing04;
-                    Results.AgeingBal120 = (double)PS.Ageing05;
+                    Results.AgeingBalC = (double)oSupplier.Ageing01;
+                    Results.AgeingBal30 = (double)oSupplier.Ageing02;
+                    Results.AgeingBal60 = (double)oSupplier.Ageing03;
+                    Results.AgeingBal90 = (double)oSupplier.Ageing04;
+                    Results.AgeingBal120 = (double)oSupplier.Ageing05;
                     // The total is the sum of the five buckets. For example, buckets of 100, 50,
                     // 0, 25 and 0 give 175.
-                    Results.AgeingTotal = ((double)PS.Ageing05 + (double)PS.Ageing04 + (double)PS.Ageing03 + (double)PS.Ageing02 + (double)PS.Ageing01);
+                    Results.AgeingTotal = ((double)oSupplier.Ageing05 + (double)oSupplier.Ageing04 + (double)oSupplier.Ageing03 + (double)oSupplier.Ageing02 + (double)oSupplier.Ageing01);
                 }
                 else
                 {

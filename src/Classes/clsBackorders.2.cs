@@ -84,12 +84,11 @@ namespace SolriTec.Classes
                 rpt.bsLines.DataSource = InvBackOrderLines;
                 rpt.bsReportParameters.DataSource = rptParam;
 
-                Boolean p = Preview;
 
                 // The printer is looked up twice, once for the status check and once for printing.
                 // The status is compared as text, so any value other than "Online" counts as
                 // offline.
-                if (!p)
+                if (!Preview)
                     if (melvinix.PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserA4Printer(melvinix.PubClass.PUserName)).ToString() == "Online")
                     {
                         rpt.Print(UserInfo.GetUserA4Printer(melvinix.PubClass.PUserName));
@@ -103,7 +102,7 @@ namespace SolriTec.Classes
                 else
                 {
                     // Always true on this branch, because the outer test already handled false.
-                    if (p == true)
+                    if (Preview == true)
                     {
                         ReportPrintTool printtool = new ReportPrintTool(rpt);
                         printtool.ShowPreviewDialog();

@@ -87,11 +87,10 @@ namespace SolriTec.Classes
                 // Relies on the quotation report defining at least one parameter, at index 0.
                 rpt.Parameters[0].Value = title.ToUpper();
 
-                Boolean p = Preview;
 
                 // Any status text other than "Online" blocks printing and shows the offline
                 // message.
-                if (!p)
+                if (!Preview)
                     if (melvinix.PrinterStatusHelper.CheckPrinterStatus(UserInfo.GetUserA4Printer(melvinix.PubClass.PUserName)).ToString() == "Online")
                     {
                         rpt.Print(UserInfo.GetUserA4Printer(melvinix.PubClass.PUserName));
@@ -105,7 +104,7 @@ namespace SolriTec.Classes
 
                 else
                 {
-                    if (p == true)
+                    if (Preview == true)
                     {
                         ReportPrintTool printtool = new ReportPrintTool(rpt);
                         printtool.ShowPreviewDialog();
