@@ -10,12 +10,6 @@ namespace System.Data.SqlServerCe
     {
         public SqlCeParameter() { }
 
-        public SqlCeParameter(string parameterName, object value)
-        {
-            ParameterName = parameterName;
-            Value = value;
-        }
-
         public override DbType DbType { get; set; } = DbType.String;
         public SqlDbType SqlDbType { get; set; } = SqlDbType.NVarChar;
         public override ParameterDirection Direction { get; set; } = ParameterDirection.Input;
@@ -37,7 +31,6 @@ namespace System.Data.SqlServerCe
         public override int Count => items.Count;
         public override object SyncRoot => items;
 
-        public SqlCeParameter Add(string parameterName, object value) => AddWithValue(parameterName, value);
         public override void Clear() => items.Clear();
         public override bool Contains(object value) => items.Contains(value as SqlCeParameter);
         public override bool Contains(string value) => IndexOf(value) >= 0;
@@ -52,13 +45,6 @@ namespace System.Data.SqlServerCe
         protected override DbParameter GetParameter(string parameterName) => items[IndexOfName(parameterName)];
         protected override void SetParameter(int index, DbParameter value) => items[index] = (SqlCeParameter)value;
         protected override void SetParameter(string parameterName, DbParameter value) => items[IndexOfName(parameterName)] = (SqlCeParameter)value;
-
-        public SqlCeParameter AddWithValue(string parameterName, object value)
-        {
-            var parameter = new SqlCeParameter(parameterName, value);
-            items.Add(parameter);
-            return parameter;
-        }
 
         public override int Add(object value)
         {

@@ -33,14 +33,14 @@ namespace System.Data.SqlServerCe
             {
                 int open = matches[m].Index + matches[m].Length - 1;
                 int close = FindClose(sql, open);
-                string call = close < 0 ? null : FunctionFor(matches[m].Groups[1].Value.ToUpperInvariant(), SplitArguments(sql.Substring(open + 1, close - open - 1)));
+                string call = close < 0 ? null : FunctionFor(SplitArguments(sql.Substring(open + 1, close - open - 1)));
                 if (call != null) sql = sql.Substring(0, matches[m].Index) + call + sql.Substring(close + 1);
             }
             return sql;
         }
 
         // CONVERT(Type, x[, style]) becomes CAST(x AS <SQLite type>).
-        private static string FunctionFor(string name, List<string> args)
+        private static string FunctionFor(List<string> args)
         {
             return args.Count >= 2 ? "CAST(" + args[1] + " AS " + SqliteType(args[0].ToLowerInvariant()) + ")" : null;
         }
