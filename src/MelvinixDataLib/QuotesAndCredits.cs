@@ -1,7 +1,8 @@
 /*
  * Customer quotes, credit notes and credit exchanges, each a header row and its lines. An alias
- * line names a variant of the item by colour and size. A credit exchange takes goods back (its
- * credit lines) against goods sold in their place (its invoice lines).
+ * line names a variant of the item by colour and size, on a credit note by size. A credit
+ * exchange takes goods back (its credit lines) against goods sold in their place (its invoice
+ * lines).
  */
 using System;
 using System.Data.Linq;

@@ -1,7 +1,7 @@
 /*
  * The supplier's journal and the supplier documents: credit claim vouchers (CCV), purchase
  * orders, supplier invoices and goods received vouchers (GRV), each a header row and its lines.
- * An alias line names a variant of the item by colour and size.
+ * An alias line names a variant of the item: by colour and size on an order, by size on a CCV or GRV.
  */
 using System;
 using System.Data.Linq.Mapping;
