@@ -78,7 +78,7 @@ namespace SolriTec.Tests
         public void TheStartRunsAJobAndWritesWhatItReturns()
         {
             Db.Execute("INSERT INTO Customer (CustomerNumber, CustomerName) VALUES ('C001', 'Acme')");
-            TextWriter Console = System.Console.Out;
+            TextWriter SavedOut = System.Console.Out;
             StringWriter Output = new StringWriter();
             System.Console.SetOut(Output);
             try
@@ -87,7 +87,7 @@ namespace SolriTec.Tests
             }
             finally
             {
-                System.Console.SetOut(Console);
+                System.Console.SetOut(SavedOut);
             }
 
             Assert.Contains("CustomerName: Acme" + Environment.NewLine, Output.ToString());

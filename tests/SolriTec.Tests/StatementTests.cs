@@ -294,9 +294,9 @@ namespace SolriTec.Tests
             EMailWebStatementWithInvoiceDirect("C001", "a@example.com", "bob@example.com", "Your order", StatementPeriod.Current, false, Cut, Cut, out Success, "INV1", 7, " SO55 ");
 
             Assert.False(Success);
-            string Pdf = Windows.PdfText(Path.Combine(TempFolder, "InvoiceC001.pdf"));
-            Assert.Equal(80, Pdf.Split('\n').Count(l => l.Contains("Sock")));
-            Assert.Contains("Page 4 of 4", Pdf);
+            string Text = Windows.PdfText(Path.Combine(TempFolder, "InvoiceC001.pdf"));
+            Assert.Equal(80, Text.Split('\n').Count(l => l.Contains("Sock")));
+            Assert.Contains("Page 4 of 4", Text);
             using (Image Png = Image.FromStream(new MemoryStream(File.ReadAllBytes(Path.Combine(TempFolder, "InvoiceC001.png")))))
             {
                 Assert.True(Png.Width > Png.Height);
