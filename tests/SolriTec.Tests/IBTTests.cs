@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -154,21 +155,24 @@ namespace SolriTec.Tests
         public void EMailRequestIsNotSentWhenTheLicenceRefusesTheSend()
         {
             bool Sent = true;
+            List<string> Seen = new List<string>();
+            // One timer presses Send on the mail form and then reads and closes every modal window,
+            // so no second timer can close the form before Send is pressed.
             using (System.Windows.Forms.Timer Press = new System.Windows.Forms.Timer { Interval = 10 })
             {
                 Press.Tick += (sender, e) =>
                 {
-                    frmSendMailC Mail = Application.OpenForms.OfType<frmSendMailC>().FirstOrDefault(f => f.Visible);
-                    if (Mail != null)
+                    foreach (Form Modal in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                     {
-                        Press.Stop();
-                        Mail.Controls.OfType<Button>().Single(b => b.Text == "Send").PerformClick();
+                        (Modal as frmSendMailC)?.Controls.OfType<Button>().Single(b => b.Text == "Send").PerformClick();
+                        Seen.Add(Windows.Texts(Modal));
+                        Modal.Close();
                     }
                 };
                 Press.Start();
-
-                Assert.Contains("licence", Windows.CloseModals(() => Sent = IBT.EMailTR("TR1", "S20", "B01")).Single());
+                Sent = IBT.EMailTR("TR1", "S20", "B01");
             }
+            Assert.Contains("licence", Seen.Single());
             Assert.False(Sent);
         }
     }
