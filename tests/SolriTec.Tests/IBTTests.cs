@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -155,24 +154,9 @@ namespace SolriTec.Tests
         public void EMailRequestIsNotSentWhenTheLicenceRefusesTheSend()
         {
             bool Sent = true;
-            List<string> Seen = new List<string>();
-            // One timer presses Send on the mail form and then reads and closes every modal window,
-            // so no second timer can close the form before Send is pressed.
-            using (System.Windows.Forms.Timer Press = new System.Windows.Forms.Timer { Interval = 10 })
-            {
-                Press.Tick += (sender, e) =>
-                {
-                    foreach (Form Modal in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    {
-                        (Modal as frmSendMailC)?.Controls.OfType<Button>().Single(b => b.Text == "Send").PerformClick();
-                        Seen.Add(Windows.Texts(Modal));
-                        Modal.Close();
-                    }
-                };
-                Press.Start();
-                Sent = IBT.EMailTR("TR1", "S20", "B01");
-            }
-            Assert.Contains("licence", Seen.Single());
+            // Send is pressed on the mail form before the form is read and closed.
+            Assert.Contains("licence", Windows.CloseModals(() => Sent = IBT.EMailTR("TR1", "S20", "B01"),
+                Modal => (Modal as frmSendMailC)?.Controls.OfType<Button>().Single(b => b.Text == "Send").PerformClick()).Single());
             Assert.False(Sent);
         }
     }

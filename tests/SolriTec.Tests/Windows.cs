@@ -17,10 +17,10 @@ namespace SolriTec.Tests
         public static readonly string PrintedFolder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
 
         /// <summary>
-        /// Runs the job; every modal window it opens is read (its text and its controls' text)
-        /// and closed.
+        /// Runs the job; every modal window it opens is handed to BeforeReading, if given, then
+        /// read (its text and its controls' text) and closed.
         /// </summary>
-        public static List<string> CloseModals(Action Job)
+        public static List<string> CloseModals(Action Job, Action<Form> BeforeReading = null)
         {
             List<string> Seen = new List<string>();
             using (System.Windows.Forms.Timer Watch = new System.Windows.Forms.Timer { Interval = 100 })
@@ -29,6 +29,7 @@ namespace SolriTec.Tests
                 {
                     foreach (Form Modal in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                     {
+                        BeforeReading?.Invoke(Modal);
                         Seen.Add(Texts(Modal));
                         Modal.Close();
                     }
